@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no members.
+/// </summary>
+public class ScreenMain : ACEMonoBehaviour {}
