@@ -1,5 +1,167 @@
-// The start: placeholder until the host is written.
+// The start: does the Unity player's part. Builds scene 0 (which loads scene 1), runs frames at a fixed step and takes the
+// player's taps as typed commands from standard input (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
 public static class Program
 {
-	public static void Main(string[] args) { }
+	const float Step = 0.05f;
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+	public static void Main(string[] args)
+	{
+		Application.persistentDataPath = Environment.GetEnvironmentVariable("WHATIF_DATA") ?? Path.Combine(Environment.CurrentDirectory, "save");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		EngineHost.Reset();
+		SceneBuilder.BuildScene0();
+		bool started = false;
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			// leading `network` lines set the device's network before the game starts
+			if (!started && !line.StartsWith("network")) { Run(0.5f); started = true; }
+			EngineHost.Print("> " + line);
+			if (line == "quit") break;
+			Execute(line);
+			if (started) Run(0.5f);
+		}
+		if (!started) Run(0.5f);
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+	}
+
+	/// Runs frames for the given game time, then until background work (Loom) is done.
+	public static void Run(float seconds)
+	{
+		for (int i = 0; i < Math.Ceiling(seconds / Step - 1e-4); i++) EngineHost.Frame(Step);
+		for (int i = 0; i < 200 && !Frankfort.Threading.Loom.IsIdle; i++) EngineHost.Frame(Step);
+	}
+
+	public static void Execute(string line)
+	{
+		string[] p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string arg = p.Length > 1 ? p[1] : "";
+		try
+		{
+			switch (p[0])
+			{
+				case "tap": Tap(arg, p.Skip(2).ToArray()); break;
+				case "type": TypeText(arg, string.Join(" ", p.Skip(2))); break;
+				case "wait": Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+				case "show": Show(); break;
+				case "network":
+					Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+					break;
+				case "pause": EngineHost.Pause(true); break;
+				case "resume": EngineHost.Pause(false); break;
+				default: Say("unknown command: " + p[0] + " (tap, type, wait, show, network, pause, resume, quit)"); break;
+			}
+		}
+		catch (FormatException) { Say("bad number in: " + line); }
+	}
+
+	static void Say(string text) { EngineHost.Print("[Host] " + text); }
+
+	/// `tap <Type or object path>[#n].<Method> [args]`: the n-th active match (from 1) gets the call, as its button would.
+	static void Tap(string spec, string[] args)
+	{
+		string method;
+		Component target = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
+		if (target == null || Refused(target, spec)) return;
+		MethodInfo m = FindMethod(target.GetType(), method, args.Length);
+		ParameterInfo[] ps = m.GetParameters();
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+		{
+			Type pt = ps[i].ParameterType;
+			if (i >= args.Length) values[i] = ps[i].DefaultValue;
+			else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
+			else if (pt == typeof(string)) values[i] = args[i];
+			else values[i] = Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture);
+		}
+		try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null); }
+		catch (Exception e) { Debug.LogException(e); }
+	}
+
+	/// `type <Type or object path>[#n].<field> <text>`: types into the UIInput held by that field.
+	static void TypeText(string spec, string text)
+	{
+		string field;
+		Component target = Target(spec, out field, (c, name) => FindField(c.GetType(), name) != null);
+		if (target == null || Refused(target, spec)) return;
+		UIInput input = FindField(target.GetType(), field).GetValue(target) as UIInput;
+		if (input == null) Say(spec + " is not a UIInput");
+		else input.value = text;
+	}
+
+	/// Prints every visible label with its object path.
+	static void Show()
+	{
+		foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
+			if (label.isVisible && label.text.Length > 0) EngineHost.Print("  " + PathOf(label.transform) + ": " + label.text.Replace("\n", "\\n"));
+	}
+
+	static Component Target(string spec, out string member, Func<Component, string, bool> has)
+	{
+		int dot = spec.LastIndexOf('.');
+		string m = member = dot < 0 ? "" : spec.Substring(dot + 1);
+		Func<Component, bool> hasMember = c => has(c, m);
+		string name = dot < 0 ? spec : spec.Substring(0, dot);
+		int n = 1, hash = name.LastIndexOf('#');
+		if (hash >= 0) { n = int.Parse(name.Substring(hash + 1), CultureInfo.InvariantCulture); name = name.Substring(0, hash); }
+		Type type = typeof(MainScreen).Assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
+		List<Component> found = new List<Component>();
+		if (type != null) found.AddRange(Object.FindObjectsOfType(type).Cast<Component>().Where(hasMember));
+		else
+			foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+			{
+				string path = PathOf(go.transform);
+				Component c = (path == name || path.EndsWith("/" + name)) ? go.GetComponents<Component>().FirstOrDefault(hasMember) : null;
+				if (c != null) found.Add(c);
+			}
+		if (found.Count >= n && n > 0) return found[n - 1];
+		Say("no active " + name + (n > 1 ? " #" + n : "") + " with " + member + " (" + found.Count + " found)");
+		return null;
+	}
+
+	/// NGUI delivers no tap while the UICamera that renders the object's UI root is disabled.
+	static bool Refused(Component target, string spec)
+	{
+		UIRoot root = NGUITools.FindInParents<UIRoot>(target.gameObject);
+		if (root == null) return false;
+		Camera cam = NGUITools.FindCameraForLayer(root.gameObject.layer);
+		UICamera ui = cam != null ? cam.GetComponent<UICamera>() : null;
+		if (ui != null && ui.enabled) return false;
+		Say("refused " + spec + ": the UICamera of " + root.name + " is disabled");
+		return true;
+	}
+
+	static MethodInfo FindMethod(Type type, string name, int argc)
+	{
+		for (Type t = type; t != null; t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(Members))
+				if (m.Name == name && !m.ContainsGenericParameters && m.GetParameters().Length >= argc
+					&& m.GetParameters().Count(p => !p.IsOptional) <= argc) return m;
+		return null;
+	}
+
+	static FieldInfo FindField(Type type, string name)
+	{
+		for (Type t = type; t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, Members);
+			if (f != null) return f;
+		}
+		return null;
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 }

@@ -12,7 +12,7 @@ using ACE.Utilities;
 /// Main question loop: answer, show stats and reward, then submit when the next question comes up.
 /// The unanswered current question is saved and restored through storage.
 /// </summary>
-public class MainScreen : ACEMonoBehaviour, IStorable {
+public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 	[SerializeField] float m_FirstQuestionDelay = 2f;
 
 	[SerializeField] GameObject m_SplashscreenGO;
@@ -147,7 +147,7 @@ public class MainScreen : ACEMonoBehaviour, IStorable {
 
 		// Starts an asynchronous fetch. If the callback has not run yet, m_CurrentQuestion is
 		// still null and placeholder text is shown.
-		PrepareNextQuestion();
+		if (m_CurrentQuestion == null) PrepareNextQuestion();
 		if (m_CurrentQuestion == null) {
 			Debug.LogWarning("Waiting for question to download...");
 			m_GiftLabel.text = ACELocalizationManager.GetString("error.whatifnoquestion");

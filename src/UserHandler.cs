@@ -60,9 +60,8 @@ public class UserHandler : ACEMonoSingleton<UserHandler>, IStorable
 	{
 		if (!CurrentUser.HasConnectedAccount)
 		{
-			// Skipped once the account is marked connected, though this handler never sets that
-			// flag itself.
-			Server.connectAccount(User.LoginType.Facebook, FB.UserId);
+			// Skipped once the account is marked connected.
+			Server.connectAccount(User.LoginType.Facebook, FB.UserId, (success) => CurrentUser.HasConnectedAccount = success);
 		}
 	}
 

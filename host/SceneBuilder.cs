@@ -1,0 +1,249 @@
+// The start: builds the game's two scenes in code, the way the Unity editor's scene files would hold them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using ACE.Navigation;
+
+public static class SceneBuilder
+{
+	public const int MainLayer = 8, DialogLayer = 9;
+	static readonly Type[] s_Widgets = { typeof(UILabel), typeof(UISprite), typeof(UIWidget), typeof(UIToggle), typeof(UIInput), typeof(UIButton), typeof(GameObject), typeof(ParticleEmitter) };
+
+	/// Scene 0: LoadMainScene, which loads scene 1.
+	public static void BuildScene0()
+	{
+		EngineHost.SceneLoader = index => index == 0 ? Build(BuildScene0Objects) : index == 1 && Build(BuildScene1Objects);
+		EngineHost.BuildScene(BuildScene0Objects);
+	}
+
+	/// Scene 1: the main scene.
+	public static void BuildScene1()
+	{
+		EngineHost.BuildScene(BuildScene1Objects);
+	}
+
+	static bool Build(Action build) { build(); return true; }
+
+	static void BuildScene0Objects()
+	{
+		Go("LoadMainScene", null, true, typeof(LoadMainScene));
+	}
+
+	static void BuildScene1Objects()
+	{
+		List<GameObject> roots = new List<GameObject>();
+
+		// singletons
+		GameObject singletons = Go("Singletons", null, true);
+		roots.Add(singletons);
+		foreach (Type t in new[] { typeof(ACELocalizationManager), typeof(GameSettings), typeof(ACEAudio), typeof(UserHandler), typeof(LocalDB),
+			typeof(WIInventory), typeof(WIAdHandler), typeof(WIFacebookHandler), typeof(SpecialQuestionHandler), typeof(CommentWebView), typeof(Pushwoosh) })
+			Go(t.Name, singletons.transform, true, t);
+		GameObject quests = Go("WIQuestHandler", singletons.transform, true, typeof(WIQuestHandler));
+		foreach (Type t in new[] { typeof(DailyQuestionQuest), typeof(WatchVideoQuest), typeof(ShareOnFacebookQuest), typeof(ConnectFacebookQuest) })
+			Go(t.Name, quests.transform, true, t);
+
+		// the main UI: root, camera, app, screens
+		GameObject uiRoot = Root("UI Root", MainLayer);
+		roots.Add(uiRoot);
+		GameObject app = Go("ACEApp", uiRoot.transform, true, typeof(UIPanel), typeof(ACEApp));
+		GameObject screens = Go("Screens", app.transform, true, typeof(UIWidget));
+		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
+
+		GameObject main = Go("Main", screens.transform, true, typeof(ACEUIScreen), typeof(ScreenMain), typeof(MainScreen));
+		GameObject overview = Go("Overview", screens.transform, false, typeof(ACEUIScreen), typeof(OverviewScreen));
+		GameObject comments = Go("Comments", screens.transform, false, typeof(ACEUIScreen), typeof(CommentsScreen));
+		GameObject profile = Go("Profile", screens.transform, false, typeof(ACEUIScreen), typeof(ScreenProfile), typeof(UserListener));
+
+		MainScreen mainScreen = main.GetComponent<MainScreen>();
+		GameObject card = Go("QuestionCard", main.transform, true, typeof(UIWidget), typeof(ACEUIPlayAnimation));
+		Set(card.GetComponent<ACEUIPlayAnimation>(), "m_Receiver", main);
+		Set(card.GetComponent<ACEUIPlayAnimation>(), "m_Message", "OnWillShowNextQuestion");
+		Set(mainScreen, "m_NextQuestionAnimation", card.GetComponent<ACEUIPlayAnimation>());
+		Set(mainScreen, "m_GiftLabel", Go("GiftLabel", card.transform, true, typeof(UILabel)).GetComponent<UILabel>());
+		Set(mainScreen, "m_CurseLabel", Go("CurseLabel", card.transform, true, typeof(UILabel)).GetComponent<UILabel>());
+		Set(mainScreen, "m_UpvoteToggle", Toggle(main, "Upvote", 1));
+		Set(mainScreen, "m_DownvoteToggle", Toggle(main, "Downvote", 1));
+		Set(mainScreen, "m_TransitionToComments", Transition(main, "ToComments", comments, NavigationDirection.Backward));
+		Set(mainScreen, "m_TransitionToOverview", Transition(main, "ToOverview", overview, NavigationDirection.Forward));
+		Button(main, "YesButton", "Yes");
+		Button(main, "NoButton", "No");
+
+		Set(comments.GetComponent<CommentsScreen>(), "m_BackToMainTransition", Transition(comments, "BackToMain", main, NavigationDirection.Forward));
+		Transition(overview, "Back", main, NavigationDirection.Backward);
+		Transition(overview, "ToProfile", profile, NavigationDirection.Forward);
+		Transition(profile, "Back", overview, NavigationDirection.Backward);
+
+		// overview tabs: shop, write a question, my questions
+		GameObject shop = Go("ShopPage", overview.transform, true, typeof(ShopTab));
+		Table<GameModeTable, GameModeItem>(shop, "GameModeTable");
+		Table<ColorTable, ColorTableItem>(shop, "ColorTable");
+		Go("KidsMode", shop.transform, true, typeof(KidsMode));
+		Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList));
+		GameObject write = Go("WritePage", overview.transform, true, typeof(SubmitQuestionTab));
+		GameObject mine = Go("MyQuestionsPage", overview.transform, true, typeof(MyQuestionsTab));
+		Set(mine.GetComponent<MyQuestionsTab>(), "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>());
+		Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
+		Set(overview.GetComponent<OverviewScreen>(), "m_Tabs", TabBar(overview, new[] { shop, write, mine }, mine, new[] { "", "", "OnTabSelected" }, "Shop", "Write", "My questions"));
+
+		// the dialogs: their own root and camera, so they stay tappable while the main camera is off
+		GameObject dialogRoot = Root("Dialog Root", DialogLayer);
+		roots.Add(dialogRoot);
+		GameObject manager = Go("ACEDialogManager", dialogRoot.transform, true, typeof(ACEDialogManager));
+		foreach (Type t in new[] { typeof(ConfirmationDialog), typeof(InputDialog), typeof(MessageDialogFull), typeof(MessageDialogLight),
+			typeof(QuestionStatsDialog), typeof(AchievementDialog), typeof(BuyItemDialog), typeof(ModeOfferDialog) })
+			Go(t.Name, manager.transform, false, typeof(UIWidget), t);
+		GameObject coins = Go("CoinsDialog", manager.transform, false, typeof(UIWidget), typeof(CoinsDialog));
+		GameObject earn = Go("EarnPage", coins.transform, true);
+		Table<QuestsTable, QuestTableItem>(earn, "QuestsTable");
+		List<GameObject> streak = new List<GameObject>();
+		for (int i = 1; i <= 7; i++)
+		{
+			GameObject day = Go("Day" + i, earn.transform, true, typeof(UIWidget));
+			Go("Label", day.transform, true, typeof(UILabel)).GetComponent<UILabel>().text = "Day " + i;
+			streak.Add(day);
+		}
+		Set(coins.GetComponent<CoinsDialog>(), "m_DayStreakObjects", streak);
+		GameObject store = Go("StorePage", coins.transform, true);
+		CoinPacksTable packs = Table<CoinPacksTable, CoinPackTableItem>(store, "CoinPacksTable");
+		Set(packs, "m_LoadingWidget", Go("LoadingWidget", store.transform, false, typeof(UIWidget)).GetComponent<UIWidget>());
+		Set(coins.GetComponent<CoinsDialog>(), "m_Tabs", TabBar(coins, new[] { earn, store }, coins, new[] { "", "OnStoreTabSelected" }, "Free coins", "Store"));
+
+		foreach (GameObject root in roots) Fill(root);
+	}
+
+	// ---- building blocks ----
+	static GameObject Go(string name, Transform parent, bool active, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		foreach (Type t in components) go.AddComponent(t);
+		return go;
+	}
+
+	static GameObject Root(string name, int layer)
+	{
+		GameObject root = Go(name, null, true, typeof(UIRoot));
+		root.layer = layer;
+		GameObject cam = Go("Camera", root.transform, true, typeof(Camera), typeof(UICamera));
+		cam.GetComponent<Camera>().cullingMask = 1 << layer;
+		cam.GetComponent<Camera>().orthographic = true;
+		return root;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) { f.SetValue(target, value); return; }
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
+
+	static UIToggle Toggle(GameObject parent, string name, int group)
+	{
+		UIToggle toggle = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIToggle)).GetComponent<UIToggle>();
+		toggle.group = group;
+		return toggle;
+	}
+
+	static void Button(GameObject parent, string name, string eventName)
+	{
+		GameObject go = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIButton), typeof(ACEGAButtonEvent));
+		Set(go.GetComponent<ACEGAButtonEvent>(), "m_ButtonName", eventName);
+	}
+
+	static ACEUINavigationTransition Transition(GameObject from, string name, GameObject to, NavigationDirection direction)
+	{
+		ACEUINavigationTransition t = Go(name, from.transform, true, typeof(BoxCollider), typeof(ACEUINavigationTransition)).GetComponent<ACEUINavigationTransition>();
+		Set(t, "m_TargetScreen", to.GetComponent<ACEUIScreen>());
+		Set(t, "m_Direction", direction);
+		return t;
+	}
+
+	/// A table with its cell template (the prefab: an inactive cell with widget, button and collider).
+	static TTable Table<TTable, TCell>(GameObject parent, string name) where TTable : Component where TCell : Component
+	{
+		GameObject go = Go(name, parent.transform, true, typeof(TTable));
+		UIPanel panel = go.GetComponent<UIPanel>();
+		panel.clipping = UIDrawCall.Clipping.SoftClip;
+		panel.width = 600;
+		panel.height = 800;
+		panel.clipOffset = new Vector2(300, -400);
+		GameObject cell = Go("Cell", go.transform, false, typeof(UIWidget), typeof(UIButton), typeof(BoxCollider), typeof(TCell));
+		cell.GetComponent<UIWidget>().width = 600;
+		cell.GetComponent<UIWidget>().height = 120;
+		TTable table = go.GetComponent<TTable>();
+		Set(table, "m_CellObject", cell.GetComponent<TCell>());
+		return table;
+	}
+
+	/// A tab bar: one tab item per page; returns the tab objects (what the screens send OnClick to).
+	static List<GameObject> TabBar(GameObject parent, GameObject[] pages, GameObject receiver, string[] messages, params string[] titles)
+	{
+		GameObject bar = Go("Tabs", parent.transform, true, typeof(ACEUITabBar));
+		List<GameObject> tabs = new List<GameObject>();
+		ACEUITabItem[] items = new ACEUITabItem[pages.Length];
+		for (int i = 0; i < pages.Length; i++)
+		{
+			GameObject tab = Go("Tab" + i, bar.transform, true, typeof(UIWidget), typeof(BoxCollider), typeof(ACEUITabItem));
+			items[i] = tab.GetComponent<ACEUITabItem>();
+			items[i].TabIndex = i;
+			UILabel label = Go("TabLabel", tab.transform, true, typeof(UILabel)).GetComponent<UILabel>();
+			label.text = titles[i];
+			Set(items[i], "m_TabLabel", label);
+			tabs.Add(tab);
+		}
+		ACEUITabBar tabBar = bar.GetComponent<ACEUITabBar>();
+		Set(tabBar, "m_Items", items);
+		Set(tabBar, "m_Pages", pages);
+		Set(tabBar, "m_Receiver", receiver);
+		Set(tabBar, "m_Messages", messages);
+		return tabs;
+	}
+
+	/// What the prefabs hold: every null serialized widget/GameObject field of the game's components gets a child named after
+	/// the field; null serialized lists, arrays and strings become empty as Unity's serializer leaves them.
+	static void Fill(GameObject root)
+	{
+		Queue<Component> todo = new Queue<Component>(root.GetComponentsInChildren<ACEMonoBehaviour>(true));
+		while (todo.Count > 0)
+		{
+			Component c = todo.Dequeue();
+			if (c is ACEApp) continue;
+			for (Type t = c.GetType(); t != typeof(ACEMonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+					Type ft = f.FieldType;
+					string name = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name;
+					if (ft == typeof(string)) f.SetValue(c, "");
+					else if (Array.IndexOf(s_Widgets, ft) >= 0 || typeof(BuyableItem).IsAssignableFrom(ft))
+					{
+						GameObject child = Go(name, c.transform, true);
+						f.SetValue(c, ft == typeof(GameObject) ? (object)child : Widget(child, ft, todo));
+					}
+					else if (ft.IsArray && Array.IndexOf(s_Widgets, ft.GetElementType()) >= 0)
+					{
+						Array a = Array.CreateInstance(ft.GetElementType(), 1);
+						a.SetValue(Widget(Go(name, c.transform, true), ft.GetElementType(), todo), 0);
+						f.SetValue(c, a);
+					}
+					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				}
+		}
+	}
+
+	static Component Widget(GameObject child, Type type, Queue<Component> todo)
+	{
+		if (type == typeof(UIButton) || typeof(BuyableItem).IsAssignableFrom(type)) child.AddComponent<UISprite>().gameObject.AddComponent<BoxCollider>();
+		Component c = child.AddComponent(type);
+		if (c is ACEMonoBehaviour) todo.Enqueue(c);
+		return c;
+	}
+}

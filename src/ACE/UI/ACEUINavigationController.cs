@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using ACE.Navigation;
+
+/// <summary>
+/// Moves between screens: the old screen gets WillDisappear and the new one WillAppear at once,
+/// both Did callbacks come TransitionDuration later, when the old screen is hidden.
+/// </summary>
+public class ACEUINavigationController : ACEMonoBehaviour
+{
+	public static float TransitionDuration { get { return 0.4f; } }
+
+	readonly Stack<ACEUIScreen> m_History = new Stack<ACEUIScreen>();
+
+	/// <summary>
+	/// The screens left behind by forward transitions, newest first.
+	/// </summary>
+	public ACEUIScreen[] History { get { return m_History.ToArray(); } }
+
+	/// <summary>
+	/// The controller of the scene: the one under ACEApp's screens, or any active one.
+	/// </summary>
+	public static ACEUINavigationController Current
+	{
+		get
+		{
+			ACEUINavigationController controller = FindObjectOfType<ACEUINavigationController>();
+			return controller ? controller : ACEApp.NavigationController;
+		}
+	}
+
+	public void Transition(ACEUIScreen target, NavigationDirection direction, ACEBundle bundle)
+	{
+		ACEUIScreen from = ACEUIScreen.CurrentScreen;
+		if (target == from)
+		{
+			return;
+		}
+
+		ACETransitionParameter param = new ACETransitionParameter(bundle, direction, from, target);
+		if (param.Bundle.ContainsKey(BundleKeys.ClearStack))
+		{
+			m_History.Clear();
+		}
+		else if (direction == NavigationDirection.Backward && m_History.Count > 0 && m_History.Peek() == target)
+		{
+			m_History.Pop();
+		}
+		else if (from)
+		{
+			m_History.Push(from);
+		}
+
+		ACEUIScreen.CurrentScreen = target;
+		target.gameObject.SetActive(true);
+		if (from)
+		{
+			from.SendWillDisappear(param);
+		}
+		target.SendWillAppear(param);
+		StartCoroutine(FinishTransition(from, target, param));
+	}
+
+	IEnumerator FinishTransition(ACEUIScreen from, ACEUIScreen target, ACETransitionParameter param)
+	{
+		yield return new WaitForSeconds(TransitionDuration);
+		if (from)
+		{
+			from.gameObject.SetActive(false);
+			from.SendDidDisappear(param);
+		}
+		target.SendDidAppear(param);
+	}
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ACE.Navigation;
+
+/// <summary>
+/// The callbacks a screen's components get when the navigation controller shows or hides it.
+/// </summary>
+public interface IACEScreen
+{
+	void OnScreenWillAppear(ACETransitionParameter transitionParam);
+	void OnScreenDidAppear(ACETransitionParameter transitionParam);
+	void OnScreenWillDisappear(ACETransitionParameter transitionParam);
+	void OnScreenDidDisappear(ACETransitionParameter transitionParam);
+}
+
+/// <summary>
+/// What a transition carries to the screens: its bundle, direction and the two screens.
+/// </summary>
+public class ACETransitionParameter
+{
+	public ACEBundle Bundle { get; private set; }
+	public NavigationDirection Direction { get; private set; }
+	public ACEUIScreen FromScreen { get; private set; }
+	public ACEUIScreen ToScreen { get; private set; }
+
+	public ACETransitionParameter(ACEBundle bundle, NavigationDirection direction, ACEUIScreen from, ACEUIScreen to)
+	{
+		Bundle = bundle ?? new ACEBundle();
+		Direction = direction;
+		FromScreen = from;
+		ToScreen = to;
+	}
+
+	/// <summary>
+	/// The bundle value stored under the type's name, or default when there is none.
+	/// </summary>
+	public T Get<T>()
+	{
+		return Bundle.ContainsKey(typeof(T).Name) ? Bundle.get<T>(typeof(T).Name) : default(T);
+	}
+
+	public T GetFromBundle<T>(string key)
+	{
+		return Bundle.get<T>(key);
+	}
+}
+
+/// <summary>
+/// Marks a GameObject as a screen. The first screen enabled is the current one until a transition.
+/// </summary>
+public class ACEUIScreen : ACEMonoBehaviour
+{
+	public static ACEUIScreen CurrentScreen { get; internal set; }
+
+	/// <summary>
+	/// The screen the given object is part of, or null.
+	/// </summary>
+	public static ACEUIScreen GetScreenFor(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			ACEUIScreen screen = t.GetComponent<ACEUIScreen>();
+			if (screen != null)
+			{
+				return screen;
+			}
+		}
+		return null;
+	}
+
+	void OnEnable()
+	{
+		if (!CurrentScreen)
+		{
+			CurrentScreen = this;
+		}
+	}
+
+	internal void SendWillAppear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenWillAppear(p); }
+	internal void SendDidAppear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenDidAppear(p); }
+	internal void SendWillDisappear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenWillDisappear(p); }
+	internal void SendDidDisappear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenDidDisappear(p); }
+
+	List<IACEScreen> Listeners()
+	{
+		List<IACEScreen> listeners = new List<IACEScreen>();
+		foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			IACEScreen listener = behaviour as IACEScreen;
+			if (listener != null)
+			{
+				listeners.Add(listener);
+			}
+		}
+		return listeners;
+	}
+}

@@ -1,0 +1,177 @@
+// Stand-in for NGUI 3 (Tasharen): EventDelegate, UITweener, TweenAlpha and TweenVolume. Tweens move their value frame by frame
+// (Time.deltaTime) over their duration, then run onFinished.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	Callback m_Callback;
+	public bool oneShot;
+
+	public EventDelegate(Callback call) { m_Callback = call; }
+
+	public bool isValid { get { return m_Callback != null; } }
+
+	public void Execute()
+	{
+		if (m_Callback != null) m_Callback();
+	}
+
+	/// <summary>Runs every delegate of the list; one-shot ones are removed first.</summary>
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		foreach (EventDelegate del in list.ToArray())
+		{
+			if (del == null) continue;
+			if (del.oneShot) list.Remove(del);
+			del.Execute();
+		}
+	}
+
+	/// <summary>Replaces the list's content with the callback.</summary>
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		list.Clear();
+		return Add(list, callback);
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
+	{
+		EventDelegate del = new EventDelegate(callback) { oneShot = oneShot };
+		list.Add(del);
+		return del;
+	}
+
+	public static void Add(List<EventDelegate> list, EventDelegate del)
+	{
+		if (!list.Contains(del)) list.Add(del);
+	}
+
+	public static bool Remove(List<EventDelegate> list, EventDelegate del)
+	{
+		return list.Remove(del);
+	}
+}
+
+public abstract class UITweener : MonoBehaviour
+{
+	public float duration = 1f;
+	public float delay;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+	float m_Factor;
+	float m_DelayLeft;
+
+	/// <summary>Progress from 0 to 1.</summary>
+	public float tweenFactor { get { return m_Factor; } set { m_Factor = Mathf.Clamp01(value); } }
+
+	void Update()
+	{
+		float dt = Time.deltaTime;
+		if (m_DelayLeft > 0f)
+		{
+			m_DelayLeft -= dt;
+			if (m_DelayLeft > 0f) return;
+			dt = -m_DelayLeft;
+		}
+		m_Factor = duration > 0f ? Mathf.Clamp01(m_Factor + dt / duration) : 1f;
+		OnUpdate(m_Factor);
+		if (m_Factor < 1f) return;
+		enabled = false;
+		// A callback may Begin this tween again, which gives it a fresh list.
+		List<EventDelegate> finished = onFinished;
+		onFinished = new List<EventDelegate>();
+		EventDelegate.Execute(finished);
+	}
+
+	/// <summary>Applies the value at the given progress.</summary>
+	protected abstract void OnUpdate(float factor);
+
+	/// <summary>Gets or adds the tween on the object and restarts it.</summary>
+	public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+	{
+		T comp = go.GetComponent<T>();
+		if (comp == null) comp = go.AddComponent<T>();
+		comp.duration = duration;
+		comp.m_Factor = 0f;
+		comp.delay = comp.m_DelayLeft = delay;
+		comp.onFinished.Clear();
+		comp.enabled = true;
+		return comp;
+	}
+}
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+	UIRect m_Rect;
+	float m_Value = 1f;
+
+	UIRect Rect
+	{
+		get
+		{
+			if (m_Rect == null) m_Rect = GetComponent<UIRect>();
+			if (m_Rect == null) m_Rect = GetComponentInChildren<UIRect>();
+			return m_Rect;
+		}
+	}
+
+	/// <summary>Alpha of the UIRect on this object (or below it).</summary>
+	public float value
+	{
+		get { return Rect != null ? Rect.alpha : m_Value; }
+		set { m_Value = value; if (Rect != null) Rect.alpha = value; }
+	}
+
+	protected override void OnUpdate(float factor) { value = Mathf.Lerp(from, to, factor); }
+
+	public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+	{
+		TweenAlpha comp = Begin<TweenAlpha>(go, duration);
+		comp.from = comp.value;
+		comp.to = alpha;
+		if (duration <= 0f)
+		{
+			comp.value = alpha;
+			comp.enabled = false;
+		}
+		return comp;
+	}
+}
+
+public class TweenVolume : UITweener
+{
+	public float from;
+	public float to = 1f;
+	AudioSource m_Source;
+
+	public AudioSource audioSource
+	{
+		get
+		{
+			if (m_Source == null) m_Source = GetComponent<AudioSource>();
+			return m_Source;
+		}
+	}
+
+	/// <summary>Volume of the AudioSource on this object.</summary>
+	public float value
+	{
+		get { return audioSource != null ? audioSource.volume : 0f; }
+		set { if (audioSource != null) audioSource.volume = value; }
+	}
+
+	protected override void OnUpdate(float factor) { value = Mathf.Lerp(from, to, factor); }
+
+	public static TweenVolume Begin(GameObject go, float duration, float targetVolume)
+	{
+		TweenVolume comp = Begin<TweenVolume>(go, duration);
+		comp.from = comp.value;
+		comp.to = targetVolume;
+		return comp;
+	}
+}

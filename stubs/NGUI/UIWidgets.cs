@@ -1,0 +1,165 @@
+// Stand-in for NGUI 3 (Tasharen): labels, sprites, atlas/font assets, buttons, toggles and inputs. They keep their state; nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour { }
+
+public class UIFont : MonoBehaviour { }
+
+public class UILabel : UIWidget
+{
+	[SerializeField] string m_Text = "";
+	[SerializeField] UIFont m_Font;
+
+	public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+	public UIFont bitmapFont { get { return m_Font; } set { m_Font = value; } }
+}
+
+public class UISprite : UIWidget
+{
+	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+
+	[SerializeField] UIAtlas m_Atlas;
+	[SerializeField] string m_SpriteName;
+	[SerializeField] Type m_Type = Type.Simple;
+
+	public UIAtlas atlas { get { return m_Atlas; } set { m_Atlas = value; } }
+	public string spriteName { get { return m_SpriteName; } set { m_SpriteName = value; } }
+	public Type type { get { return m_Type; } set { m_Type = value; } }
+}
+
+public class UIButton : MonoBehaviour
+{
+	/// <summary>Widget whose colour shows the button state (this object when null).</summary>
+	public GameObject tweenTarget;
+	public Color disabledColor = Color.grey;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+	[SerializeField] Color m_DefaultColor = Color.white;
+
+	public Color defaultColor
+	{
+		get { return m_DefaultColor; }
+		set { m_DefaultColor = value; if (isEnabled) SetColor(value); }
+	}
+
+	/// <summary>Enabled with an enabled collider (or no collider); setting it switches the collider, else the component.</summary>
+	public bool isEnabled
+	{
+		get { return enabled && (collider == null || collider.enabled); }
+		set
+		{
+			if (isEnabled == value) return;
+			if (collider != null) collider.enabled = value;
+			else enabled = value;
+			SetColor(value ? m_DefaultColor : disabledColor);
+		}
+	}
+
+	void SetColor(Color c)
+	{
+		UIWidget w = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>();
+		if (w != null) w.color = c;
+	}
+
+	void OnClick()
+	{
+		if (isEnabled) EventDelegate.Execute(onClick);
+	}
+}
+
+public class UIToggle : MonoBehaviour
+{
+	static List<UIToggle> s_List = new List<UIToggle>();
+
+	/// <summary>Toggles sharing a non-zero group: one on at a time.</summary>
+	public int group;
+	public bool startsActive;
+	public bool optionCanBeNone;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	bool m_Active;
+	bool m_Started;
+
+	/// <summary>Before Start this only sets startsActive; afterwards turning a grouped toggle off is refused unless optionCanBeNone.</summary>
+	public bool value
+	{
+		get { return m_Started ? m_Active : startsActive; }
+		set
+		{
+			if (!m_Started) startsActive = value;
+			else if (group == 0 || value || optionCanBeNone) Set(value);
+		}
+	}
+
+	void OnEnable()
+	{
+		s_List.RemoveAll(t => t == null);
+		s_List.Add(this);
+	}
+	void OnDisable() { s_List.Remove(this); }
+
+	void Start()
+	{
+		if (m_Started) return;
+		m_Active = startsActive;
+		m_Started = true;
+	}
+
+	void OnClick()
+	{
+		if (enabled) value = !value;
+	}
+
+	void Set(bool state)
+	{
+		if (m_Active == state) return;
+		if (group != 0 && state)
+		{
+			foreach (UIToggle t in s_List.ToArray())
+			{
+				if (t != this && t != null && t.group == group) t.Set(false);
+			}
+		}
+		m_Active = state;
+		EventDelegate.Execute(onChange);
+	}
+}
+
+public class UIInput : MonoBehaviour
+{
+	public UILabel label;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	[SerializeField] string m_Value = "";
+	[SerializeField] string m_DefaultText;
+
+	/// <summary>Shown by the label while the value is empty.</summary>
+	public string defaultText
+	{
+		get { return m_DefaultText ?? ""; }
+		set { m_DefaultText = value; UpdateLabel(); }
+	}
+
+	public string value
+	{
+		get { return m_Value; }
+		set
+		{
+			value = value ?? "";
+			if (m_Value == value) return;
+			m_Value = value;
+			UpdateLabel();
+			EventDelegate.Execute(onChange);
+		}
+	}
+
+	void Awake()
+	{
+		if (label == null) label = NGUITools.AddChild<UILabel>(gameObject);
+		else if (m_DefaultText == null) m_DefaultText = label.text;
+		UpdateLabel();
+	}
+
+	void UpdateLabel()
+	{
+		if (label != null) label.text = string.IsNullOrEmpty(m_Value) ? defaultText : m_Value;
+	}
+}

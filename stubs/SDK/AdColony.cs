@@ -1,0 +1,50 @@
+// Stand-in for the AdColony Unity SDK: Configure loads a video for each zone on the next frame (when online) and raises
+// OnAdAvailabilityChange; ShowVideoAd plays a ready zone's video through and raises OnVideoFinished(true). Zones reload themselves.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AdColony : MonoBehaviour
+{
+	public delegate void AdAvailabilityChangeDelegate(bool available, string zone_id);
+	public delegate void VideoFinishedDelegate(bool ad_was_shown);
+
+	public static AdAvailabilityChangeDelegate OnAdAvailabilityChange;
+	public static VideoFinishedDelegate OnVideoFinished;
+
+	static string[] s_Zones = new string[0];
+	static HashSet<string> s_Ready = new HashSet<string>();
+
+	public static void Configure(string app_version, string app_id, params string[] zone_ids)
+	{
+		s_Zones = (string[])zone_ids.Clone();
+		SdkSession.NextFrame(() =>
+		{
+			if (!SdkSession.Online) return;
+			foreach (string zone in s_Zones)
+			{
+				if (s_Ready.Add(zone) && OnAdAvailabilityChange != null) OnAdAvailabilityChange(true, zone);
+			}
+		});
+	}
+
+	public static bool IsVideoAvailable(string zone_id = null)
+	{
+		return s_Ready.Contains(zone_id ?? (s_Zones.Length > 0 ? s_Zones[0] : ""));
+	}
+
+	public static bool ShowVideoAd(string zone_id = null)
+	{
+		if (!IsVideoAvailable(zone_id)) return false;
+		SdkSession.Print("[AdColony] video watched");
+		if (OnVideoFinished != null) OnVideoFinished(true);
+		return true;
+	}
+
+	internal static void Reset()
+	{
+		s_Zones = new string[0];
+		s_Ready.Clear();
+		OnAdAvailabilityChange = null;
+		OnVideoFinished = null;
+	}
+}

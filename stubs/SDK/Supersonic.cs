@@ -1,0 +1,90 @@
+// Stand-in for the Supersonic (IronSource) Unity SDK: Supersonic.Agent, SupersonicIAgent, SupersonicConfig, SupersonicEvents.
+// initOfferwall succeeds on the next frame (when online); showOfferwall lets the user complete an offer, credited at once.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public interface SupersonicIAgent
+{
+	void start();
+	void initOfferwall(string appKey, string userId);
+	void showOfferwall();
+}
+
+public class Supersonic
+{
+	const int OfferCredits = 10;
+	static SupersonicIAgent s_Agent;
+	static bool s_OfferwallReady;
+	static int s_TotalCredits;
+
+	public static SupersonicIAgent Agent { get { return s_Agent ?? (s_Agent = new LocalAgent()); } }
+
+	class LocalAgent : SupersonicIAgent
+	{
+		public void start() { }
+
+		public void initOfferwall(string appKey, string userId)
+		{
+			SdkSession.NextFrame(() =>
+			{
+				if (!SdkSession.Online) return;
+				s_OfferwallReady = true;
+				SupersonicEvents.RaiseOfferwallInitSuccess();
+			});
+		}
+
+		public void showOfferwall()
+		{
+			if (!s_OfferwallReady) return;
+			s_TotalCredits += OfferCredits;
+			SdkSession.Print("[Supersonic] offer completed: " + OfferCredits + " credits");
+			SupersonicEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> {
+				{ "credits", OfferCredits.ToString() }, { "totalCredits", s_TotalCredits.ToString() } });
+		}
+	}
+
+	internal static void Reset()
+	{
+		s_Agent = null;
+		s_OfferwallReady = false;
+		s_TotalCredits = 0;
+		SupersonicConfig.Reset();
+		SupersonicEvents.Reset();
+	}
+}
+
+public class SupersonicConfig
+{
+	static SupersonicConfig s_Instance;
+
+	public static SupersonicConfig Instance { get { return s_Instance ?? (s_Instance = new SupersonicConfig()); } }
+
+	public bool ClientSideCallbacks { get; private set; }
+
+	public void setClientSideCallbacks(bool status) { ClientSideCallbacks = status; }
+
+	internal static void Reset() { s_Instance = null; }
+}
+
+public class SupersonicEvents : MonoBehaviour
+{
+	public static event Action onOfferwallInitSuccessEvent;
+	public static event Action<Dictionary<string, object>> onOfferwallAdCreditedEvent;
+
+	internal static void RaiseOfferwallInitSuccess()
+	{
+		if (onOfferwallInitSuccessEvent != null) onOfferwallInitSuccessEvent();
+	}
+
+	internal static void RaiseOfferwallAdCredited(Dictionary<string, object> info)
+	{
+		if (onOfferwallAdCreditedEvent != null) onOfferwallAdCreditedEvent(info);
+	}
+
+	internal static void Reset()
+	{
+		onOfferwallInitSuccessEvent = null;
+		onOfferwallAdCreditedEvent = null;
+	}
+}

@@ -1,0 +1,106 @@
+// Stands in for Unity's media and scene components: AudioSource, AudioClip, Camera, Collider,
+// BoxCollider, ParticleEmitter, Texture2D. Nothing is rendered or heard; they keep their state.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		[SerializeField] float m_Length;
+		public float length { get { return m_Length; } }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { m_Name = name, m_Length = (float)lengthSamples / frequency };
+		}
+	}
+
+	/// Plays nothing: keeps clip, volume and a play position that advances with game time.
+	public class AudioSource : Behaviour
+	{
+		[SerializeField] AudioClip m_Clip;
+		public float volume = 1f, pitch = 1f;
+		public bool loop, mute, playOnAwake = true;
+		bool m_Playing;
+		float m_Offset;
+		double m_StartedAt;
+
+		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		float Elapsed
+		{
+			get
+			{
+				float t = m_Offset + (float)(EngineHost.s_Time - m_StartedAt);
+				return loop && m_Clip != null && m_Clip.length > 0 ? t % m_Clip.length : t;
+			}
+		}
+		public bool isPlaying { get { return m_Playing && m_Clip != null && (loop || Elapsed < m_Clip.length); } }
+		public float time
+		{
+			get { return m_Playing ? Elapsed : m_Offset; }
+			set { m_Offset = value; m_StartedAt = EngineHost.s_Time; }
+		}
+		public void Play() { if (!isPlaying) m_Offset = m_Playing ? 0 : m_Offset; m_Playing = true; m_StartedAt = EngineHost.s_Time; }
+		public void Pause() { m_Offset = time; m_Playing = false; }
+		public void Stop() { m_Playing = false; m_Offset = 0; }
+		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+
+	public class Camera : Behaviour
+	{
+		public int cullingMask = -1;
+		public float depth, orthographicSize = 1f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public bool orthographic;
+		public Color backgroundColor = Color.black;
+		public static Camera main { get { foreach (Camera c in allCameras) if (c.tag == "MainCamera") return c; return null; } }
+		public static Camera[] allCameras
+		{
+			get
+			{
+				List<Camera> l = new List<Camera>();
+				foreach (Object o in EngineHost.FindAll(typeof(Camera))) if (((Camera)o).enabled) l.Add((Camera)o);
+				return l.ToArray();
+			}
+		}
+		public static int allCamerasCount { get { return allCameras.Length; } }
+	}
+
+	public class Collider : Component
+	{
+		[SerializeField] bool m_Enabled = true;
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one, center;
+	}
+
+	/// Legacy particles: nothing is drawn; keeps whether it emits.
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true;
+		public int particleCount { get; private set; }
+		public void ClearParticles() { particleCount = 0; }
+	}
+
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture : Object
+	{
+		[SerializeField] internal int m_Width, m_Height;
+		public int width { get { return m_Width; } }
+		public int height { get { return m_Height; } }
+	}
+
+	/// A blank texture of the given size (a screenshot of a screen that is never drawn).
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+		public Color GetPixel(int x, int y) { return Color.clear; }
+	}
+}

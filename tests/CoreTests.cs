@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using ACE.Extensions.PushwooshHelper;
+using ACE.Extensions.Unity;
+using ACE.UI.Layout;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[Collection("Engine")]
+public class CoreTests : IDisposable
+{
+	class Keeper : IStorable
+	{
+		public Question Question;
+		public Keeper() { ACEStorage.RegisterSavingListener(OnSave); ACEStorage.RegisterLoadedListener(OnLoad); }
+		public void OnSave(string filename) { ACEStorage.SetValue(Question, "q", this); }
+		public void OnLoad(string filename) { ACEStorage.GetAndSetValue("q", this, ref Question); }
+	}
+
+	readonly List<string> m_Lines = new List<string>();
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N"));
+
+	public CoreTests()
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = m_Dir;
+		EngineHost.Output += m_Lines.Add;
+	}
+
+	public void Dispose() { EngineHost.Output -= m_Lines.Add; }
+
+	static string SourcePath([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
+	static void Restart() { EngineHost.Quit(); EngineHost.Reset(); }
+	static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.Frame(0.1f); }
+	static void SetField(object target, string name, object value) { target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value); }
+	void WriteCommon(string text) { Directory.CreateDirectory(m_Dir); File.WriteAllText(Path.Combine(m_Dir, ACEStorage.CommonStorageFilename), text); }
+
+	[Fact]
+	public void SettingsSurviveARestart()
+	{
+		GameSettings.Instance.GameColor = new BuyableColor { Id = "orange", Color = "ff9408" };
+		GameSettings.Instance.GameMode = new BuyableMode { Id = "crazy", Title = "Crazy" };
+		Restart();
+		Assert.Equal("orange", GameSettings.Instance.GameColor.Id);
+		Color theme = GameSettings.Instance.ThemeColor;
+		Assert.Equal(1f, theme.r, 2); Assert.Equal(0.58f, theme.g, 2); Assert.Equal(0.03f, theme.b, 2);
+		Assert.Equal("crazy", GameSettings.Instance.GameMode.Id);
+		Assert.Equal("Crazy", GameSettings.Instance.ModeTitle);
+	}
+
+	[Fact]
+	public void CallOnceCallsANewListenerRightAwayThenOnEachChange()
+	{
+		List<object> values = new List<object>();
+		GameSettings.Instance.RegisterListener("ModeTitle", (name, value) => values.Add(value), true);
+		Assert.Equal(new object[] { "" }, values);
+		GameSettings.Instance.GameMode = new BuyableMode { Title = "Crazy" };
+		Assert.Equal(new object[] { "", "Crazy" }, values);
+	}
+
+	[Fact]
+	public void ASavedSpecialQuestionLoadsAsOne()
+	{
+		new Keeper().Question = new SpecialQuestion { Gift = "fly", HasAnsweredYes = true, Group = new Question.QuestionGroup(),
+			Settings = new SpecialQuestion.SpecialSettings { IsActive = true, StopAfterYes = true } };
+		EngineHost.Pause(true);
+		EngineHost.Reset();
+		Keeper keeper = new Keeper();
+		SpecialQuestion loaded = Assert.IsType<SpecialQuestion>(keeper.Question);
+		Assert.Equal("fly", loaded.Gift);
+		Assert.True(loaded.IsCompleted);
+	}
+
+	[Fact]
+	public void ACorruptFileLoadsNothingAndLogsAnError()
+	{
+		WriteCommon("{ not json");
+		Assert.Null(new Keeper().Question);
+		Assert.Contains(m_Lines, l => l.StartsWith("[Error] ACEStorage: nothing loaded"));
+	}
+
+	[Fact]
+	public void ACorruptValueIsSkippedAndTheOthersLoad()
+	{
+		WriteCommon("{\"ACEAudio.MusicVolume\": \"loud\", \"ACEAudio.EffectVolume\": 0.25}");
+		Assert.Equal(0.25f, ACEAudio.EffectVolume);
+		Assert.Equal(1f, ACEAudio.MusicVolume);
+		Assert.Contains(m_Lines, l => l.StartsWith("[Error] ACEStorage: can't read 'MusicVolume'"));
+	}
+
+	[Fact]
+	public void VolumesSurviveARestart()
+	{
+		ACEAudio.MusicVolume = 0.8f;
+		ACEAudio.EffectVolume = 0.3f;
+		Restart();
+		Assert.Equal(0.8f, ACEAudio.MusicVolume);
+		Assert.Equal(0.3f, ACEAudio.EffectVolume);
+		Assert.Equal(0.4f, ACEAudio.MusicSource.volume, 3);
+	}
+
+	[Fact]
+	public void MusicFadesEndWhereTheySay()
+	{
+		AudioClip a = AudioClip.Create("a", 44100 * 60, 1, 44100, false), b = AudioClip.Create("b", 44100 * 60, 1, 44100, false);
+		ACEAudio.PlayMusic(a);
+		ACEAudio.FadeInMusic(b, 1f);
+		Frames(6);
+		Assert.Same(b, ACEAudio.MusicSource.clip);
+		Frames(6);
+		Assert.Equal(0.5f, ACEAudio.MusicSource.volume, 3);
+		ACEAudio.FadeMusicOut(1f);
+		Frames(11);
+		Assert.False(ACEAudio.IsMusicPlaying);
+		Assert.Equal(0f, ACEAudio.MusicSource.volume, 3);
+		bool done = false;
+		ACEAudio.FadeMusic(0.7f, 0.5f, () => done = true);
+		Frames(6);
+		Assert.True(done);
+		Assert.Equal(0.7f, ACEAudio.MusicSource.volume, 3);
+	}
+
+	[Fact]
+	public void AppFitsTheScreenAndTracksPressesAndFrames()
+	{
+		UIRoot root = new GameObject("UI Root").AddComponent<UIRoot>();
+		GameObject go = root.gameObject.AddChild("App");
+		go.SetActive(false);
+		ACEApp app = go.AddComponent<ACEApp>();
+		SetField(app, "m_UseFixedWith", true);
+		UILabel fps = go.AddChild<UILabel>("FPS");
+		SetField(app, "m_FPSLabel", fps);
+		Screen.width = 1080; Screen.height = 1920;
+		go.SetActive(true);
+		Assert.Same(app, ACEApp.Instance);
+		Assert.Equal(568, root.manualHeight);
+		Assert.Equal(60, Application.targetFrameRate);
+		Frames(21);
+		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal("10", fps.text);
+		List<string> events = new List<string>();
+		ACE.Application.OnPress press = p => events.Add("press " + p);
+		ACE.Application.OnDrag drag = d => events.Add("drag " + d.y);
+		ACEApp.onPress += press; ACEApp.onDrag += drag;
+		try
+		{
+			go.SendMessage("OnPress", true);
+			go.SendMessage("OnDrag", new Vector2(0, 5));
+		}
+		finally { ACEApp.onPress -= press; ACEApp.onDrag -= drag; }
+		Assert.Equal(new[] { "press True", "drag 5" }, events);
+		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Same(go.transform, ACEApp.Screens.transform.parent);
+	}
+
+	[Fact]
+	public void AConstraintAnchorsTheChosenSides()
+	{
+		UIWidget parent = new GameObject("Parent").AddComponent<UIWidget>();
+		parent.width = 400; parent.height = 200;
+		GameObject go = parent.gameObject.AddChild("Child");
+		go.SetActive(false);
+		UIWidget child = go.AddComponent<UIWidget>();
+		child.width = 50; child.height = 50;
+		ACEUIConstraint constraint = go.AddComponent<ACEUIConstraint>();
+		SetField(constraint, "m_Left", true); SetField(constraint, "m_Right", true); SetField(constraint, "m_RightOffset", -20f);
+		go.SetActive(true);
+		Assert.Equal(380, child.width);
+		Assert.Equal(50, child.height);
+		Assert.Equal(-10f, go.transform.localPosition.x);
+		Assert.True(child.IsConstrained(ConstraintAttribute.Left));
+		Assert.False(child.IsConstrained(ConstraintAttribute.Top));
+		parent.width = 600;
+		ACEUIConstraintHandler.UpdateAllConstraints(false);
+		Assert.Equal(580, child.width);
+	}
+
+	[Fact]
+	public void StringsAreFormattedAndAMissingKeyGivesTheKey()
+	{
+		Assert.Equal("40% said No", ACELocalizationManager.GetString("main.button.saidyesorno", 40, "No"));
+		Assert.Equal("Level 3!", ACELocalizedString.GetString("dialog.achievement.title", 3));
+		Assert.Equal("en", ACELocalizationManager.Instance.CurrentLanguage.LanguageCode);
+		Assert.Equal("no.such.key", ACELocalizedString.GetString("no.such.key"));
+		Assert.Contains("[Warning] Missing string: no.such.key", m_Lines);
+	}
+
+	[Fact]
+	public void EveryKeySrcAsksForIsInTheStrings()
+	{
+		string dir = Path.GetDirectoryName(Path.GetDirectoryName(SourcePath()));
+		foreach (string file in Directory.GetFiles(Path.Combine(dir, "src"), "*.cs", SearchOption.AllDirectories))
+			foreach (Match m in Regex.Matches(File.ReadAllText(file), "GetString\\(\"([^\"]+)\"\\s*[,)]"))
+				Assert.NotEqual(m.Groups[1].Value, ACELocalizedString.GetString(m.Groups[1].Value));
+	}
+
+	[Fact]
+	public void EventsReachGAWithTheirHierarchyAndValue()
+	{
+		BuyableMode mode = new BuyableMode { Name = "Crazy" };
+		ACEGAWrapper.PostEvent(new WIEvent.Shop.Buy(new BuyableColor { Name = "Orange", Price = 200, SalePercent = 25 }, true));
+		ACEGAWrapper.PostEvent(new WIEvent.Game.Answer(new Question(), mode, false));
+		ACEGAWrapper.PostEvent(new WIEvent.Game.Vote(new Question(), mode, QuestionAnswerAndVote.VoteType.UpVote));
+		ACEGAWrapper.PostEvent(new WIEvent.Dialog.SubmitQuestion(2, 50));
+		ACEGAWrapper.PostEvent(new WIEvent.Social.Share(WIEvent.Social.Network.Facebook, true, 5));
+		ACEGAWrapper.PostEvent(new WIEvent.Social.Invite(WIEvent.Social.Network.Facebook, 3));
+		GameObject button = new GameObject("Button");
+		SetField(button.AddComponent<ACEGAButtonEvent>(), "m_ButtonName", "Share");
+		button.SendMessage("OnClick");
+		Assert.Equal(new[] { "[GA] Shop:Buy:Yes:Color:Orange 150", "[GA] Game:Answer:No:Crazy", "[GA] Game:Vote:Up:Crazy",
+			"[GA] Dialog:SubmitQuestion:Total:case_2 50", "[GA] Social:Share:Yes:Facebook 5", "[GA] Social:Invite:Facebook 3",
+			"[GA] General:Button:Share" }, m_Lines.FindAll(l => l.StartsWith("[GA]")));
+	}
+
+	[Fact]
+	public void ToolsRunLaterInGameTimeAndShootTheScreen()
+	{
+		int runs = 0;
+		ACETools.RunAfterDelay(() => runs++, 1f);
+		Frames(9);
+		Assert.Equal(0, runs);
+		Frames(3);
+		Assert.Equal(1, runs);
+		Texture2D shot = null;
+		ACETools.PrintScreen(t => shot = t);
+		Assert.Equal(Screen.width, shot.width);
+		Assert.Equal(Screen.height, shot.height);
+		GameObject cell = new GameObject("Cell");
+		ACETools.Destroy(cell.AddComponent<UIWidget>(), true);
+		Assert.True(cell == null);
+	}
+
+	[Fact]
+	public void ExtensionsBuildAndSearchTheHierarchy()
+	{
+		GameObject root = new GameObject("Root");
+		GameObject template = root.AddChild("Template");
+		template.AddComponent<UIWidget>();
+		template.SetActive(false);
+		UIWidget copy = root.AddChild("Cells").InstantiateChild<UIWidget>(template, true);
+		Assert.True(copy.gameObject.activeSelf);
+		Assert.Same(root.AddUniqueChild("Cells"), root.AddUniqueChild("Cells"));
+		Assert.Same(copy, copy.gameObject.AddChild("Leaf").FindInParents<UIWidget>(w => true));
+		Assert.True(ACEExtensionsUnity.IsInHierarchy(root, copy.gameObject));
+		Assert.True(new Rect(0, 0, 10, -10).Intersects(new Rect(5, -5, 10, 10)));
+		Assert.False(new Rect(0, 0, 10, -10).Intersects(new Rect(5, 1, 10, 10)));
+	}
+
+	[Fact]
+	public void APushwooshNotificationIsScheduledInSeconds()
+	{
+		Pushwoosh.Instance.DoScheduleLocalNotification("hello", DateTime.Now.AddSeconds(90.5));
+		Assert.Contains("[Pushwoosh] local notification in 90 s: hello", m_Lines);
+	}
+}

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[Collection("Engine")]
+public class QuestTests : IDisposable
+{
+	readonly List<string> m_Lines = new List<string>();
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
+	DateTime m_Day = new DateTime(2026, 3, 2, 12, 0, 0);
+
+	public QuestTests()
+	{
+		Quest.Now = () => m_Day;
+		StartGame();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Output -= m_Lines.Add;
+		Quest.Now = () => DateTime.Now;
+	}
+
+	void StartGame()
+	{
+		EngineHost.Reset();
+		EngineHost.Output -= m_Lines.Add;
+		EngineHost.Output += m_Lines.Add;
+		Application.persistentDataPath = m_Dir;
+		SceneBuilder.BuildScene0();
+		Wait(4f);
+	}
+
+	static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.1f) EngineHost.Frame(0.1f);
+		for (int i = 0; i < 100 && !Frankfort.Threading.Loom.IsIdle; i++) EngineHost.Frame(0.1f);
+	}
+
+	int Count(string text) { return m_Lines.Count(l => l.Contains(text)); }
+
+	static T Get<T>() where T : Quest { return WIQuestHandler.Instance.GetQuest<T>(); }
+
+	static string Text(Component row, string child)
+	{
+		return row.GetComponentsInChildren<UILabel>().First(l => l.name == child).text;
+	}
+
+	static QuestTableItem Row(string title)
+	{
+		return Object.FindObjectsOfType<QuestTableItem>().FirstOrDefault(r => r.CellItem != null && Text(r, "TitleLabel") == title);
+	}
+
+	[Fact]
+	public void QuestListShowsTheVisibleQuestsAndATapRunsAnAvailableOne()
+	{
+		ACEDialogManager.Instance.GetDialog<CoinsDialog>().Show(0);
+		Wait(1f);
+		Assert.NotNull(Row("Watch a video"));
+		Assert.Null(Row("Daily question"));
+		QuestTableItem row = Row("Connect Facebook");
+		Assert.Equal("Connect with Facebook once for 50 coins.", Text(row, "DescriptionLabel"));
+		Assert.Equal("+50¶", Text(row, "CostLabel"));
+		Assert.Equal("icon_quest_facebook", row.GetComponentsInChildren<UISprite>().First(s => s.name == "IconSprite").spriteName);
+		Assert.True(row.Button.enabled);
+
+		row.gameObject.SendMessage("OnClick");
+		Wait(0.5f);
+
+		Assert.Equal(1, Count("[GA] General:Button:Item:Quest:ConnectFacebookQuest"));
+		Assert.True(FB.IsLoggedIn);
+		row = Row("Connect Facebook");
+		Assert.False(row.Button.enabled);
+		Assert.Equal(0.8f, row.Widget.alpha);
+	}
+
+	[Fact]
+	public void TheFirstAnswerOfADayPaysTheDailyRewardAndTheStreakSurvivesARestart()
+	{
+		Get<DailyQuestionQuest>().Click();
+		m_Day = m_Day.AddDays(1);
+		int before = WIInventory.Balance;
+		Object.FindObjectOfType<MainScreen>().OnYesClicked();
+
+		Assert.Equal(2, Count("Completed:DailyQuestionQuest"));
+		Assert.True(WIInventory.Balance >= before + 20);
+		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
+
+		EngineHost.Quit();
+		StartGame();
+		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
+	}
+
+	[Fact]
+	public void LaterAnswersOfTheSameDayPayNothing()
+	{
+		DailyQuestionQuest daily = Get<DailyQuestionQuest>();
+		daily.Click();
+		int balance = WIInventory.Balance;
+		daily.Click();
+		Assert.Equal(balance, WIInventory.Balance);
+		Assert.Equal(1, Count("Completed:DailyQuestionQuest"));
+		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
+	}
+
+	[Fact]
+	public void AMissedDayStartsTheStreakAgainAtOne()
+	{
+		DailyQuestionQuest daily = Get<DailyQuestionQuest>();
+		daily.Click();
+		m_Day = m_Day.AddDays(1);
+		daily.Click();
+		Assert.Equal(2, daily.CurrentDailyConsecutiveCount);
+		m_Day = m_Day.AddDays(2);
+		Assert.Equal(0, daily.CurrentDailyConsecutiveCount);
+		daily.Click();
+		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
+	}
+
+	[Fact]
+	public void TheAdButtonShowsAVideoAndAWatchedVideoPays()
+	{
+		MainScreen main = Object.FindObjectOfType<MainScreen>();
+		Assert.True(((GameObject)typeof(MainScreen).GetField("m_AdButtonGO", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).activeSelf);
+		int balance = WIInventory.Balance;
+
+		main.OnShowAdClicked();
+
+		Assert.Equal(balance + 5, WIInventory.Balance);
+		Assert.Equal(1, Count("Completed:WatchVideoQuest"));
+	}
+
+	[Fact]
+	public void SharingUploadsTheScreenshotWithTheTypedMessageAndPaysOnceADay()
+	{
+		MainScreen main = Object.FindObjectOfType<MainScreen>();
+		InputDialog dialog = ACEDialogManager.Instance.GetDialog<InputDialog>();
+		int balance = WIInventory.Balance;
+		main.OnShareClicked();
+		dialog.GetComponentInChildren<UIInput>().value = "what a question";
+		dialog.Dismiss(1);
+
+		Assert.Equal(1, Count("[FB] UploadPhoto 640x1136 what a question"));
+		Assert.Equal(1, Count("[GA] Social:Share:Yes:Facebook 15"));
+		Assert.Equal(balance + 15, WIInventory.Balance);
+
+		main.OnShareClicked();
+		dialog.Dismiss(0);
+		Assert.Equal(1, Count("[FB] UploadPhoto"));
+		Assert.Equal(1, Count("[GA] Social:Share:No:Facebook 0"));
+	}
+
+	[Fact]
+	public void ConnectingFacebookPaysOnceAndMakesTheQuestUnavailable()
+	{
+		ConnectFacebookQuest connect = Get<ConnectFacebookQuest>();
+		int balance = WIInventory.Balance;
+		Object.FindObjectOfType<MyQuestionsTab>().OnConnectFBClicked();
+
+		Assert.True(WIFacebookHandler.Instance.IsLoggedIn);
+		Assert.False(connect.IsAvailable);
+		Assert.Equal(balance + 50, WIInventory.Balance);
+		Assert.Equal(1, Count("[GA] Social:Connect:Facebook 50"));
+
+		bool ran = false;
+		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => ran = ok);
+		Assert.True(ran);
+		Assert.Equal(1, Count("[FB] Login"));
+	}
+
+	[Fact]
+	public void AnUnavailableQuestPaysNothing()
+	{
+		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => { });
+		int balance = WIInventory.Balance;
+		Get<ConnectFacebookQuest>().Click();
+		Assert.Equal(balance, WIInventory.Balance);
+		Assert.Equal(1, Count("Completed:ConnectFacebookQuest"));
+	}
+
+	[Fact]
+	public void InvitingReportsHowManyFriendsWereInvited()
+	{
+		int invited = -1;
+		WIFacebookHandler.Instance.InviteFriends(n => invited = n);
+		Assert.Equal(3, invited);
+	}
+
+	[Fact]
+	public void EachAdTypeShowsAndItsFinishReachesTheCallerOnce()
+	{
+		WIAdHandler.CacheAds();
+		var results = new List<string>();
+		foreach (WIAdHandler.AdType type in new[] { WIAdHandler.AdType.Video, WIAdHandler.AdType.Video, WIAdHandler.AdType.Interstitial })
+		{
+			Assert.True(WIAdHandler.IsAdAvailable(type));
+			WIAdHandler.ShowAd(type, r => results.Add(type + ":" + r.IsRewardEligible));
+		}
+		Assert.Equal(new[] { "Video:True", "Video:True", "Interstitial:False" }, results);
+		Assert.Equal(1, Count("[AppGrade] rewarded video watched"));
+		Assert.Equal(1, Count("[Chartboost] rewarded video watched"));
+	}
+
+	[Fact]
+	public void NoAdIsShownBeforeTheAdHandlerHasInitialized()
+	{
+		typeof(WIAdHandler).GetField("m_HasInitializedAdHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		EngineHost.Reset();
+		SceneBuilder.BuildScene0();
+		for (int i = 0; i < 3; i++) EngineHost.Frame(0.1f);
+		bool called = false;
+		Assert.True(AppGradeServices.IsReadyRewardedVideo());
+		Assert.False(WIAdHandler.IsAdAvailable(WIAdHandler.AdType.Video));
+		WIAdHandler.ShowAd(WIAdHandler.AdType.Video, r => called = true);
+		Assert.False(called);
+
+		Wait(1f);
+		Assert.True(WIAdHandler.IsAdAvailable(WIAdHandler.AdType.Video));
+	}
+
+	[Fact]
+	public void AFinishedAdsCallbackIsNotCalledAgainByTheNextAd()
+	{
+		WIAdHandler.CacheAds();
+		int calls = 0;
+		WIAdHandler.ShowAd(WIAdHandler.AdType.Video, r => calls++);
+		WIAdHandler.ShowAd(WIAdHandler.AdType.Interstitial, null);
+		Assert.Equal(1, calls);
+		Assert.Equal(1, Count("[Chartboost] interstitial shown"));
+	}
+}

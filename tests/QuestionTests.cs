@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[Collection("Engine")]
+public class QuestionTests : IDisposable
+{
+	const string Classic = "se.ace.whatif.mode_classic", Crazy = "se.ace.whatif.mode_crazy";
+	readonly List<string> m_Output = new List<string>();
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "questions-" + Guid.NewGuid().ToString("N"));
+	MainScreen m_Main;
+
+	public QuestionTests()
+	{
+		EngineHost.Reset();
+		Directory.CreateDirectory(m_Dir);
+		Application.persistentDataPath = m_Dir;
+		UserHandler.CurrentUser = new User();
+		EngineHost.Output += m_Output.Add;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Output -= m_Output.Add;
+		EngineHost.Reset();
+	}
+
+	static T Field<T>(object target, string name)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(target);
+		}
+		throw new MissingFieldException(name);
+	}
+
+	static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.1f) EngineHost.Frame(0.1f);
+	}
+
+	void Start()
+	{
+		SceneBuilder.BuildScene0();
+		Run(4f);
+		m_Main = Object.FindObjectOfType<MainScreen>();
+	}
+
+	string Gift { get { return Field<UILabel>(m_Main, "m_GiftLabel").text; } }
+
+	void Answer(bool yes)
+	{
+		if (yes) m_Main.OnYesClicked(); else m_Main.OnNoClicked();
+		Run(0.5f);
+	}
+
+	void Next()
+	{
+		Field<ACEUIPlayAnimation>(m_Main, "m_NextQuestionAnimation").PlayAnimation();
+		Run(0.5f);
+	}
+
+	static Question ServerQuestion(string modeId, string id)
+	{
+		Question found = null;
+		Server.getQuestions(modeId, (success, questions) => found = questions.Find((q) => q.Id == id));
+		return found;
+	}
+
+	static BuyableMode Mode(string id)
+	{
+		return LocalDB.Instance.Modes.Find((mode) => mode.Id == id);
+	}
+
+	[Fact]
+	public void StartShowsTheFirstQuestionOfTheFreeModeAfterTheDelay()
+	{
+		SceneBuilder.BuildScene0();
+		Run(1f);
+		m_Main = Object.FindObjectOfType<MainScreen>();
+		Assert.False(ACEApp.UICamera.enabled);
+		Run(3f);
+		Assert.True(ACEApp.UICamera.enabled);
+		Assert.False(Field<GameObject>(m_Main, "m_SplashscreenGO").activeSelf);
+		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
+		Assert.Equal("you could fly", Gift);
+		Assert.Equal("only backwards", Field<UILabel>(m_Main, "m_CurseLabel").text);
+	}
+
+	[Fact]
+	public void OfflineStartAsksToFixTheInternetAndRetries()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Start();
+		ConfirmationDialog dialog = Object.FindObjectOfType<ConfirmationDialog>();
+		Assert.NotNull(dialog);
+		Assert.NotEqual("you could fly", Gift);
+		dialog.Dismiss(1);
+		Run(1f);
+		Assert.NotNull(Object.FindObjectOfType<ConfirmationDialog>());
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Object.FindObjectOfType<ConfirmationDialog>().Dismiss(1);
+		Run(4f);
+		Assert.Null(Object.FindObjectOfType<ConfirmationDialog>());
+		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
+		Assert.Equal("you could fly", Gift);
+	}
+
+	[Fact]
+	public void AnsweringShowsTheGroupPercentagesPaysAndCounts()
+	{
+		Start();
+		int balance = WIInventory.Balance;
+		Question shown = ServerQuestion(Classic, "c1");
+		Answer(true);
+		Assert.Equal("Yes!", Field<UILabel>(m_Main, "m_StatsAnswerLabel").text);
+		Assert.Equal(shown.YesPercentageGroup + "% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
+		Assert.Equal(shown.NoPercentageGroup + "% said No", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
+		Assert.Equal(balance + 1 + WIQuestHandler.Instance.DailyQuestionQuest.RewardAmount, WIInventory.Balance);
+		Assert.Equal(1, WIQuestHandler.Instance.DailyQuestionQuest.CurrentDailyConsecutiveCount);
+		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
+		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesMajorityCount);
+		Assert.Contains("[GA] Game:Answer:Total:" + GameSettings.Instance.GameMode.Name, m_Output);
+		Assert.Contains("[GA] Game:Answer:Yes:" + GameSettings.Instance.GameMode.Name, m_Output);
+	}
+
+	[Fact]
+	public void NextSubmitsTheAnswerWithTheVoteAndShowsTheNextQuestion()
+	{
+		Start();
+		int groupYes = ServerQuestion(Classic, "c1").YesCountGroup;
+		Answer(true);
+		UIToggle up = Field<UIToggle>(m_Main, "m_UpvoteToggle");
+		up.value = true;
+		Next();
+		Assert.Equal(groupYes + 1, ServerQuestion(Classic, "c1").YesCountGroup);
+		Assert.Contains("[GA] Game:Vote:Total:" + GameSettings.Instance.GameMode.Name, m_Output);
+		Assert.Contains("[GA] Game:Vote:Up:" + GameSettings.Instance.GameMode.Name, m_Output);
+		Assert.False(up.value);
+		Assert.Equal("you never had to sleep", Gift);
+	}
+
+	[Fact]
+	public void VoteEncodingSendsDownAndNone()
+	{
+		Start();
+		Answer(false);
+		Field<UIToggle>(m_Main, "m_DownvoteToggle").value = true;
+		Next();
+		Assert.Contains("[GA] Game:Vote:Down:" + GameSettings.Instance.GameMode.Name, m_Output);
+		Answer(false);
+		Next();
+		Assert.Contains("[GA] Game:Vote:None:" + GameSettings.Instance.GameMode.Name, m_Output);
+	}
+
+	[Fact]
+	public void ChoosingAnotherModeChangesTheQuestionsThatFollow()
+	{
+		Start();
+		Answer(true);
+		GameSettings.Instance.GameMode = Mode(Crazy);
+		Next();
+		Assert.Equal("you could talk to cats", Gift);
+	}
+
+	[Fact]
+	public void ModeFilterServesOnlyQuestionsOfTheModeAndSpecialOnes()
+	{
+		Start();
+		GameSettings.Instance.GameMode = Mode(Crazy);
+		for (int i = 0; i < 30; i++)
+		{
+			Question question = null;
+			LocalDB.Instance.GetNextQuestion((q) => question = q);
+			Assert.True(question is SpecialQuestion || question.ModeIds.Contains(Crazy), question.Id);
+		}
+	}
+
+	[Fact]
+	public void SpecialQuestionRateAppOpensTheStorePageAndPays()
+	{
+		Start();
+		Answer(true);
+		Next();
+		Answer(true);
+		Next();
+		Assert.Equal("you got 20 coins", Gift);
+		int balance = WIInventory.Balance;
+		Answer(true);
+		Assert.Contains("[OpenURL] market://details?id=com.example.whatif", m_Output);
+		Assert.Equal(balance + 20, WIInventory.Balance);
+	}
+
+	[Fact]
+	public void SpecialQuestionsKeepTheirStateAcrossFetchesAndCompletedOnesAreSkipped()
+	{
+		Start();
+		List<Question> first = new List<Question>();
+		for (int i = 0; i < 17; i++) LocalDB.Instance.GetNextQuestion((q) => first.Add(q));
+		SpecialQuestion rate = (SpecialQuestion)first.Find((q) => q.Type == Question.QuestionType.RateApp);
+		SpecialQuestion video = (SpecialQuestion)first.Find((q) => q.Type == Question.QuestionType.AdVideo);
+		rate.HasAnsweredYes = true;
+		List<Question> second = new List<Question>();
+		for (int i = 0; i < 16; i++) LocalDB.Instance.GetNextQuestion((q) => second.Add(q));
+		Assert.Contains(second, (q) => q.Id == "c3");
+		Assert.DoesNotContain(rate, second);
+		Assert.Same(video, second.Find((q) => q.Type == Question.QuestionType.AdVideo));
+	}
+
+	[Fact]
+	public void PercentagesOfAQuestionWithNoAnswersAreZero()
+	{
+		Start();
+		for (int i = 0; i < 3; i++) { Answer(true); Next(); }
+		Assert.Equal("you were never late", Gift);
+		Answer(false);
+		Assert.Equal("0% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
+		Assert.Equal("0% said Yes", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
+	}
+
+	[Fact]
+	public void TheUnansweredQuestionIsSavedOnPauseAndShownAfterARestart()
+	{
+		Start();
+		Answer(true);
+		Next();
+		Answer(true);
+		Next();
+		EngineHost.Pause(true);
+		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in ") && line.EndsWith("What if you got 20 coins"));
+		EngineHost.Pause(false);
+		Assert.Contains("[Pushwoosh] local notifications cleared", m_Output);
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		EngineHost.Reset();
+		Start();
+		Assert.Equal("you got 20 coins", Gift);
+		Assert.IsType<SpecialQuestion>(Field<Question>(m_Main, "m_CurrentQuestion"));
+	}
+
+	[Fact]
+	public void ReachingAThresholdShowsTheAchievementAndDismissalPays()
+	{
+		Start();
+		List<int> thresholds = LocalDB.Instance.MiscSettings.AchievementThresholds;
+		for (int i = 1; i < thresholds[0]; i++) { Answer(true); Next(); }
+		Assert.Null(Object.FindObjectOfType<AchievementDialog>());
+		Answer(false);
+		AchievementDialog dialog = Object.FindObjectOfType<AchievementDialog>();
+		Assert.Equal("Level 1!", Field<UILabel>(dialog, "m_TitleLabel").text);
+		Assert.Equal("+" + LocalDB.Instance.MiscSettings.AchievementRewards[0] + "¶", Field<UILabel>(dialog, "m_RewardLabel").text);
+		int balance = WIInventory.Balance;
+		dialog.Dismiss(0);
+		Run(1f);
+		Assert.Equal(balance + LocalDB.Instance.MiscSettings.AchievementRewards[0], WIInventory.Balance);
+	}
+}
