@@ -70,33 +70,38 @@ public static class Program
 
 	static void Say(string text) { EngineHost.Print("[Host] " + text); }
 
-	/// `tap <Type or object path>[#n].<Method> [args]`: the n-th active match (from 1) gets the call, as its button would.
+	/// `tap <Target>[#n].<Method> [args]`: the n-th active match (from 1) gets the call, as its button would; an object path
+	/// target calls every component of that object that has the method (as NGUI's OnClick message does).
 	static void Tap(string spec, string[] args)
 	{
 		string method;
-		Component target = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
-		if (target == null || Refused(target, spec)) return;
-		MethodInfo m = FindMethod(target.GetType(), method, args.Length);
-		ParameterInfo[] ps = m.GetParameters();
-		object[] values = new object[ps.Length];
-		for (int i = 0; i < ps.Length; i++)
+		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
+		if (targets == null || Refused(targets[0], spec)) return;
+		foreach (Component target in targets)
 		{
-			Type pt = ps[i].ParameterType;
-			if (i >= args.Length) values[i] = ps[i].DefaultValue;
-			else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
-			else if (pt == typeof(string)) values[i] = args[i];
-			else values[i] = Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture);
+			MethodInfo m = FindMethod(target.GetType(), method, args.Length);
+			ParameterInfo[] ps = m.GetParameters();
+			object[] values = new object[ps.Length];
+			for (int i = 0; i < ps.Length; i++)
+			{
+				Type pt = ps[i].ParameterType;
+				if (i >= args.Length) values[i] = ps[i].DefaultValue;
+				else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
+				else if (pt == typeof(string)) values[i] = args[i];
+				else values[i] = Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture);
+			}
+			try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null); }
+			catch (Exception e) { Debug.LogException(e); }
 		}
-		try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null); }
-		catch (Exception e) { Debug.LogException(e); }
 	}
 
-	/// `type <Type or object path>[#n].<field> <text>`: types into the UIInput held by that field.
+	/// `type <Target>[#n].<field> <text>`: types into the UIInput held by that field.
 	static void TypeText(string spec, string text)
 	{
 		string field;
-		Component target = Target(spec, out field, (c, name) => FindField(c.GetType(), name) != null);
-		if (target == null || Refused(target, spec)) return;
+		List<Component> targets = Target(spec, out field, (c, name) => FindField(c.GetType(), name) != null);
+		if (targets == null || Refused(targets[0], spec)) return;
+		Component target = targets[0];
 		UIInput input = FindField(target.GetType(), field).GetValue(target) as UIInput;
 		if (input == null) Say(spec + " is not a UIInput");
 		else input.value = text;
@@ -109,23 +114,22 @@ public static class Program
 			if (label.isVisible && label.text.Length > 0) EngineHost.Print("  " + PathOf(label.transform) + ": " + label.text.Replace("\n", "\\n"));
 	}
 
-	static Component Target(string spec, out string member, Func<Component, string, bool> has)
+	static List<Component> Target(string spec, out string member, Func<Component, string, bool> has)
 	{
 		int dot = spec.LastIndexOf('.');
 		string m = member = dot < 0 ? "" : spec.Substring(dot + 1);
-		Func<Component, bool> hasMember = c => has(c, m);
 		string name = dot < 0 ? spec : spec.Substring(0, dot);
 		int n = 1, hash = name.LastIndexOf('#');
 		if (hash >= 0) { n = int.Parse(name.Substring(hash + 1), CultureInfo.InvariantCulture); name = name.Substring(0, hash); }
 		Type type = typeof(MainScreen).Assembly.GetTypes().FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t));
-		List<Component> found = new List<Component>();
-		if (type != null) found.AddRange(Object.FindObjectsOfType(type).Cast<Component>().Where(hasMember));
+		List<List<Component>> found = new List<List<Component>>();
+		if (type != null) found.AddRange(Object.FindObjectsOfType(type).Cast<Component>().Where(c => has(c, m)).Select(c => new List<Component> { c }));
 		else
 			foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
 			{
 				string path = PathOf(go.transform);
-				Component c = (path == name || path.EndsWith("/" + name)) ? go.GetComponents<Component>().FirstOrDefault(hasMember) : null;
-				if (c != null) found.Add(c);
+				List<Component> all = go.GetComponents<Component>().Where(c => has(c, m)).ToList();
+				if ((path == name || path.EndsWith("/" + name)) && all.Count > 0) found.Add(all);
 			}
 		if (found.Count >= n && n > 0) return found[n - 1];
 		Say("no active " + name + (n > 1 ? " #" + n : "") + " with " + member + " (" + found.Count + " found)");

@@ -84,8 +84,8 @@ public static class SceneBuilder
 		Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList));
 		GameObject write = Go("WritePage", overview.transform, true, typeof(SubmitQuestionTab));
 		GameObject mine = Go("MyQuestionsPage", overview.transform, true, typeof(MyQuestionsTab));
-		Set(mine.GetComponent<MyQuestionsTab>(), "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>());
-		Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
+		Set(mine.GetComponent<MyQuestionsTab>(), "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>(true));
+		QuestionTable questions = Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
 		Set(overview.GetComponent<OverviewScreen>(), "m_Tabs", TabBar(overview, new[] { shop, write, mine }, mine, new[] { "", "", "OnTabSelected" }, "Shop", "Write", "My questions"));
 
 		// the dialogs: their own root and camera, so they stay tappable while the main camera is off
@@ -112,6 +112,8 @@ public static class SceneBuilder
 		Set(coins.GetComponent<CoinsDialog>(), "m_Tabs", TabBar(coins, new[] { earn, store }, coins, new[] { "", "OnStoreTabSelected" }, "Free coins", "Store"));
 
 		foreach (GameObject root in roots) Fill(root);
+		// the static text of the question row prefab
+		Get<UILabel>(Get<QuestionTableItem>(questions, "m_CellObject"), "m_NotApprovedLabel").text = "Not approved";
 	}
 
 	// ---- building blocks ----
@@ -130,19 +132,22 @@ public static class SceneBuilder
 		root.layer = layer;
 		GameObject cam = Go("Camera", root.transform, true, typeof(Camera), typeof(UICamera));
 		cam.GetComponent<Camera>().cullingMask = 1 << layer;
-		cam.GetComponent<Camera>().orthographic = true;
 		return root;
 	}
 
-	static void Set(object target, string field, object value)
+	static FieldInfo FieldOf(object target, string field)
 	{
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
 			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
+			if (f != null) return f;
 		}
 		throw new MissingFieldException(target.GetType().Name, field);
 	}
+
+	static void Set(object target, string field, object value) { FieldOf(target, field).SetValue(target, value); }
+
+	static T Get<T>(object target, string field) { return (T)FieldOf(target, field).GetValue(target); }
 
 	static UIToggle Toggle(GameObject parent, string name, int group)
 	{

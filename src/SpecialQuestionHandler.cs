@@ -31,7 +31,12 @@ public class SpecialQuestionHandler : ACEMonoSingleton<SpecialQuestionHandler>
 
 	public void onAdInterstitial(SpecialQuestion question, bool answer)
 	{
-		if (answer) WIAdHandler.ShowAd(WIAdHandler.AdType.Interstitial, null);
+		if (answer)
+		{
+			// An interstitial shows only once cached; the coins dialog is the only other place that caches.
+			WIAdHandler.CacheAds();
+			WIAdHandler.ShowAd(WIAdHandler.AdType.Interstitial, null);
+		}
 		Pay(question, answer);
 	}
 

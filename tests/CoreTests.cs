@@ -31,7 +31,11 @@ public class CoreTests : IDisposable
 		EngineHost.Output += m_Lines.Add;
 	}
 
-	public void Dispose() { EngineHost.Output -= m_Lines.Add; }
+	public void Dispose()
+	{
+		EngineHost.Output -= m_Lines.Add;
+		if (Directory.Exists(m_Dir)) Directory.Delete(m_Dir, true);
+	}
 
 	static string SourcePath([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
 	static void Restart() { EngineHost.Quit(); EngineHost.Reset(); }
@@ -190,8 +194,10 @@ public class CoreTests : IDisposable
 	}
 
 	[Fact]
-	public void EveryKeySrcAsksForIsInTheStrings()
+	public void EveryKeySrcAsksForIsInTheStringsOnce()
 	{
+		using (StreamReader strings = new StreamReader(typeof(ACELanguage).Assembly.GetManifestResourceStream("strings.en.json")))
+			Newtonsoft.Json.Linq.JObject.Parse(strings.ReadToEnd(), new Newtonsoft.Json.Linq.JsonLoadSettings { DuplicatePropertyNameHandling = Newtonsoft.Json.Linq.DuplicatePropertyNameHandling.Error });
 		string dir = Path.GetDirectoryName(Path.GetDirectoryName(SourcePath()));
 		foreach (string file in Directory.GetFiles(Path.Combine(dir, "src"), "*.cs", SearchOption.AllDirectories))
 			foreach (Match m in Regex.Matches(File.ReadAllText(file), "GetString\\(\"([^\"]+)\"\\s*[,)]"))

@@ -51,6 +51,11 @@ public class QuestTests : IDisposable
 		return row.GetComponentsInChildren<UILabel>().First(l => l.name == child).text;
 	}
 
+	static GameObject Named(string name)
+	{
+		return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
+	}
+
 	static QuestTableItem Row(string title)
 	{
 		return Object.FindObjectsOfType<QuestTableItem>().FirstOrDefault(r => r.CellItem != null && Text(r, "TitleLabel") == title);
@@ -140,6 +145,7 @@ public class QuestTests : IDisposable
 	{
 		MainScreen main = Object.FindObjectOfType<MainScreen>();
 		InputDialog dialog = ACEDialogManager.Instance.GetDialog<InputDialog>();
+		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => { });
 		int balance = WIInventory.Balance;
 		main.OnShareClicked();
 		dialog.GetComponentInChildren<UIInput>().value = "what a question";
@@ -159,10 +165,15 @@ public class QuestTests : IDisposable
 	public void ConnectingFacebookPaysOnceAndMakesTheQuestUnavailable()
 	{
 		ConnectFacebookQuest connect = Get<ConnectFacebookQuest>();
+		Named("ToOverview").SendMessage("OnClick");
+		Wait(1f);
+		Named("Tab2").SendMessage("OnClick");
+		Assert.NotNull(Named("ConnectToFBButton"));
 		int balance = WIInventory.Balance;
 		Object.FindObjectOfType<MyQuestionsTab>().OnConnectFBClicked();
 
 		Assert.True(WIFacebookHandler.Instance.IsLoggedIn);
+		Assert.Null(Named("ConnectToFBButton"));
 		Assert.False(connect.IsAvailable);
 		Assert.Equal(balance + 50, WIInventory.Balance);
 		Assert.Equal(1, Count("[GA] Social:Connect:Facebook 50"));
@@ -192,18 +203,19 @@ public class QuestTests : IDisposable
 	}
 
 	[Fact]
-	public void EachAdTypeShowsAndItsFinishReachesTheCallerOnce()
+	public void EachAdProviderShowsItsAdAndItsFinishReachesTheCallerOnce()
 	{
 		WIAdHandler.CacheAds();
-		var results = new List<string>();
-		foreach (WIAdHandler.AdType type in new[] { WIAdHandler.AdType.Video, WIAdHandler.AdType.Video, WIAdHandler.AdType.Interstitial })
-		{
+		foreach (WIAdHandler.AdType type in Enum.GetValues(typeof(WIAdHandler.AdType)))
 			Assert.True(WIAdHandler.IsAdAvailable(type));
-			WIAdHandler.ShowAd(type, r => results.Add(type + ":" + r.IsRewardEligible));
-		}
-		Assert.Equal(new[] { "Video:True", "Video:True", "Interstitial:False" }, results);
+		var results = new List<string>();
+		WIAdHandler.ShowAd(WIAdHandler.AdType.Video, r => results.Add("video " + r.IsRewardEligible));
+		foreach (WIAdHandler.AdProvider provider in new[] { WIAdHandler.AdProvider.ChartboostVideo, WIAdHandler.AdProvider.AdColony,
+			WIAdHandler.AdProvider.Vungle, WIAdHandler.AdProvider.ChartboostInterstitial, WIAdHandler.AdProvider.SupersonicOfferwall })
+			WIAdHandler.showAd(provider, r => results.Add(provider + " " + r.IsRewardEligible + (r.RewardAmount > 0 ? " " + r.RewardAmount : "")));
+
+		Assert.Equal(new[] { "video True", "ChartboostVideo True", "AdColony True", "Vungle True", "ChartboostInterstitial False", "SupersonicOfferwall True 10" }, results);
 		Assert.Equal(1, Count("[AppGrade] rewarded video watched"));
-		Assert.Equal(1, Count("[Chartboost] rewarded video watched"));
 	}
 
 	[Fact]

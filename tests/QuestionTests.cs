@@ -146,6 +146,24 @@ public class QuestionTests : IDisposable
 	}
 
 	[Fact]
+	public void WithNoQuestionReadyThePlaceholderShowsAndAnsweringRetries()
+	{
+		Start();
+		Answer(true);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		GameSettings.Instance.GameMode = Mode(Crazy);
+		Next();
+		Assert.Equal("What if there was no question...", Gift);
+		int answers = UserHandler.CurrentUser.Stats.YesCount;
+		Answer(true);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Answer(true);
+		Assert.Equal(answers, UserHandler.CurrentUser.Stats.YesCount);
+		Next();
+		Assert.Equal("you could talk to cats", Gift);
+	}
+
+	[Fact]
 	public void VoteEncodingSendsDownAndNone()
 	{
 		Start();
@@ -182,7 +200,7 @@ public class QuestionTests : IDisposable
 	}
 
 	[Fact]
-	public void SpecialQuestionRateAppOpensTheStorePageAndPays()
+	public void SpecialQuestionRateAppOpensTheStorePagePaysAndShowsZeroPercentages()
 	{
 		Start();
 		Answer(true);
@@ -194,6 +212,9 @@ public class QuestionTests : IDisposable
 		Answer(true);
 		Assert.Contains("[OpenURL] market://details?id=com.example.whatif", m_Output);
 		Assert.Equal(balance + 20, WIInventory.Balance);
+		// Nobody has answered it yet: the percentages are 0, not NaN.
+		Assert.Equal("0% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
+		Assert.Equal("0% said No", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
 	}
 
 	[Fact]
@@ -210,17 +231,6 @@ public class QuestionTests : IDisposable
 		Assert.Contains(second, (q) => q.Id == "c3");
 		Assert.DoesNotContain(rate, second);
 		Assert.Same(video, second.Find((q) => q.Type == Question.QuestionType.AdVideo));
-	}
-
-	[Fact]
-	public void PercentagesOfAQuestionWithNoAnswersAreZero()
-	{
-		Start();
-		for (int i = 0; i < 3; i++) { Answer(true); Next(); }
-		Assert.Equal("you were never late", Gift);
-		Answer(false);
-		Assert.Equal("0% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
-		Assert.Equal("0% said Yes", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
 	}
 
 	[Fact]

@@ -45,6 +45,5 @@ public class ConnectFacebookQuest : Quest
 	public override void OnLoad(string filename)
 	{
 		ACEStorage.GetAndSetValue("m_HasConnected", this, ref m_HasConnected);
-		IsAvailable = !m_HasConnected;
 	}
 }

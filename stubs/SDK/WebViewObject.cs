@@ -16,11 +16,16 @@ public class WebViewObject : MonoBehaviour
 		SdkSession.Print("[WebView] load " + url);
 	}
 
-	public void SetVisibility(bool visible) { Visible = visible; }
+	public void SetVisibility(bool visible)
+	{
+		if (Visible == visible) return;
+		Visible = visible;
+		SdkSession.Print(visible ? "[WebView] shown" : "[WebView] hidden");
+	}
 
 	public void Close()
 	{
-		Visible = false;
+		SetVisibility(false);
 		if (OnClosed != null) OnClosed();
 	}
 }

@@ -12,9 +12,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get; set; } = Path.Combine(Environment.CurrentDirectory, "save");
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static int loadedLevel { get; internal set; }
 		public static void OpenURL(string url) { EngineHost.Print("[OpenURL] " + url); }
 		public static AsyncOperation LoadLevelAsync(int index) { return EngineHost.LoadLevel(index); }
 	}
@@ -23,17 +21,12 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
-		public static float dpi { get { return 326f; } }
 	}
 
 	public static class Time
 	{
 		public static float time { get { return (float)EngineHost.s_Time; } }
-		public static float unscaledTime { get { return (float)EngineHost.s_RealTime; } }
-		public static float realtimeSinceStartup { get { return (float)EngineHost.s_RealTime; } }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -46,16 +39,11 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Print("[Error] " + Text(message)); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void LogException(Exception exception)
 		{
 			string[] trace = (exception.StackTrace ?? "").Split('\n');
 			LogError(exception.GetType().Name + ": " + exception.Message + " |" + string.Join(" |", trace, 0, Math.Min(12, trace.Length)).Replace("\r", ""));
 		}
-		public static bool isDebugBuild { get { return true; } }
 	}
 
 	public static class SystemInfo
@@ -74,7 +62,5 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return null; }
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
-		public static T Load<T>(string path) where T : Object { return null; }
 	}
 }

@@ -1,7 +1,5 @@
 // Stands in for Unity's media and scene components: AudioSource, AudioClip, Camera, Collider,
 // BoxCollider, ParticleEmitter, Texture2D. Nothing is rendered or heard; they keep their state.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -18,8 +16,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		[SerializeField] AudioClip m_Clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, mute;
 		bool m_Playing;
 		float m_Offset;
 		double m_StartedAt;
@@ -49,27 +47,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public int cullingMask = -1;
-		public float depth, orthographicSize = 1f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public bool orthographic;
-		public Color backgroundColor = Color.black;
-		public static Camera main { get { foreach (Camera c in allCameras) if (c.tag == "MainCamera") return c; return null; } }
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> l = new List<Camera>();
-				foreach (Object o in EngineHost.FindAll(typeof(Camera))) if (((Camera)o).enabled) l.Add((Camera)o);
-				return l.ToArray();
-			}
-		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 	}
 
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -81,11 +64,9 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public int particleCount { get; private set; }
-		public void ClearParticles() { particleCount = 0; }
+		public void ClearParticles() { }
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture : Object
 	{
@@ -98,9 +79,5 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void Apply() { }
-		public Color GetPixel(int x, int y) { return Color.clear; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutine types (YieldInstruction, Coroutine, WaitForSeconds, AsyncOperation...).
+// Stands in for Unity's coroutine types (YieldInstruction, Coroutine, WaitForSeconds, AsyncOperation).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -9,9 +9,8 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour Owner;
-		internal IEnumerator Started;
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
-		internal bool Done, EndOfFrame;
+		internal bool Done;
 		internal int MinFrame;
 		internal double ResumeAt;
 		internal AsyncOperation WaitOp;
@@ -24,20 +23,9 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 }

@@ -1,5 +1,5 @@
 // Stands in for the Unity player loop (Unity engine): object registry, lifecycle messages, frames,
-// coroutines, invokes, deferred destroys, scene loads and Instantiate's deep copy.
+// coroutines, deferred destroys, scene loads and Instantiate's deep copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,18 +15,15 @@ namespace UnityEngine
 		public static event Action Resetting;
 		public static Func<int, bool> SceneLoader;
 
-		class Inv { public MonoBehaviour B; public string Name; public double At; public float Repeat; }
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_Routines = new List<Coroutine>();
-		static readonly List<Inv> s_Invokes = new List<Inv>();
 		static readonly List<KeyValuePair<Object, double>> s_Doomed = new List<KeyValuePair<Object, double>>();
 		static readonly List<KeyValuePair<int, AsyncOperation>> s_Loads = new List<KeyValuePair<int, AsyncOperation>>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<Type, List<FieldInfo>> s_Fields = new Dictionary<Type, List<FieldInfo>>();
 		static readonly object s_Lock = new object();
-		internal static double s_Time, s_RealTime;
-		static bool s_InFrame;
+		internal static double s_Time;
 		static int s_Deferring;
 		const double Eps = 1e-5;
 
@@ -40,40 +37,33 @@ namespace UnityEngine
 		{
 			Resetting?.Invoke();
 			foreach (GameObject go in s_Objects) { go.m_Destroyed = true; foreach (Component c in go.m_Components) c.m_Destroyed = true; }
-			s_Objects.Clear(); s_Behaviours.Clear(); s_Routines.Clear(); s_Invokes.Clear(); s_Doomed.Clear(); s_Loads.Clear();
-			s_Time = s_RealTime = 0; s_InFrame = false; s_Deferring = 0;
-			Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1f;
+			s_Objects.Clear(); s_Behaviours.Clear(); s_Routines.Clear(); s_Doomed.Clear(); s_Loads.Clear();
+			s_Time = 0; s_Deferring = 0;
+			Time.frameCount = 0; Time.deltaTime = 0;
 			Screen.width = 640; Screen.height = 1136;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			Application.targetFrameRate = -1; Application.loadedLevel = 0;
+			Application.targetFrameRate = -1;
 		}
 
 		public static void Frame(float deltaTime)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime; Time.deltaTime = deltaTime * Time.timeScale;
-			s_Time += Time.deltaTime; s_RealTime += deltaTime;
-			s_InFrame = true;
-			try
-			{
-				FrameStarted?.Invoke();
-				RunLoads();
-				foreach (MonoBehaviour b in s_Behaviours.ToArray())
-					if (b.m_Live && !b.m_Started && !b.m_Destroyed)
-					{
-						b.m_Started = true;
-						IEnumerator e = Call(b, "Start") as IEnumerator;
-						if (e != null) b.StartCoroutine(e);
-					}
-				foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "Update");
-				RunInvokes();
-				RunRoutines(false);
-				foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "LateUpdate");
-				RunRoutines(true);
-				foreach (KeyValuePair<Object, double> d in s_Doomed.ToArray())
-					if (d.Value <= s_Time + Eps) { s_Doomed.Remove(d); DestroyNow(d.Key); }
-			}
-			finally { s_InFrame = false; }
+			Time.deltaTime = deltaTime;
+			s_Time += deltaTime;
+			FrameStarted?.Invoke();
+			RunLoads();
+			foreach (MonoBehaviour b in s_Behaviours.ToArray())
+				if (b.m_Live && !b.m_Started && !b.m_Destroyed)
+				{
+					b.m_Started = true;
+					IEnumerator e = Call(b, "Start") as IEnumerator;
+					if (e != null) b.StartCoroutine(e);
+				}
+			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "Update");
+			RunRoutines();
+			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "LateUpdate");
+			foreach (KeyValuePair<Object, double> d in s_Doomed.ToArray())
+				if (d.Value <= s_Time + Eps) { s_Doomed.Remove(d); DestroyNow(d.Key); }
 		}
 
 		public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
@@ -99,8 +89,7 @@ namespace UnityEngine
 		internal static Component Attach(GameObject go, Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && !t.IsAssignableFrom(type) && go.GetComponent(t) == null) Attach(go, t);
+				if (!r.m_Type0.IsAssignableFrom(type) && go.GetComponent(r.m_Type0) == null) Attach(go, r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
@@ -159,7 +148,6 @@ namespace UnityEngine
 			{
 				if (b.m_Live) { b.m_Live = false; Call(b, "OnDisable"); }
 				StopRoutines(b, r => true);
-				CancelInvoke(b, null);
 				if (b.m_Awoken) Call(b, "OnDestroy");
 				s_Behaviours.Remove(b);
 			}
@@ -190,7 +178,6 @@ namespace UnityEngine
 				s_Loads.Remove(l);
 				foreach (GameObject go in s_Objects.ToArray())
 					if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_DontDestroy) DestroyNow(go);
-				Application.loadedLevel = l.Key;
 				bool ok = false;
 				BuildScene(() => ok = SceneLoader != null && SceneLoader(l.Key));
 				if (!ok) Debug.LogError("Level '" + l.Key + "' couldn't be loaded.");
@@ -237,7 +224,7 @@ namespace UnityEngine
 			return n;
 		}
 
-		// ---- coroutines and invokes ----
+		// ---- coroutines ----
 		internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator e)
 		{
 			if (!b.gameObject.activeInHierarchy)
@@ -245,7 +232,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!", b);
 				return null;
 			}
-			Coroutine c = new Coroutine { Owner = b, Started = e };
+			Coroutine c = new Coroutine { Owner = b };
 			c.Stack.Push(e);
 			s_Routines.Add(c);
 			Step(c);
@@ -265,8 +252,7 @@ namespace UnityEngine
 				object y = e.Current;
 				IEnumerator nested = y as IEnumerator;
 				if (nested != null) { c.Stack.Push(nested); continue; }
-				c.EndOfFrame = y is WaitForEndOfFrame;
-				c.MinFrame = Time.frameCount + (c.EndOfFrame && s_InFrame ? 0 : 1);
+				c.MinFrame = Time.frameCount + 1;
 				c.WaitOp = y as AsyncOperation;
 				c.WaitFor = y as Coroutine;
 				WaitForSeconds w = y as WaitForSeconds;
@@ -274,13 +260,13 @@ namespace UnityEngine
 				return;
 			}
 		}
-		static void RunRoutines(bool endOfFrame)
+		static void RunRoutines()
 		{
 			foreach (Coroutine c in s_Routines.ToArray())
 			{
 				if (c.Done) continue;
 				if (c.Owner.m_Destroyed || !c.Owner.gameObject.activeInHierarchy) { c.Done = true; continue; }
-				if (c.EndOfFrame != endOfFrame || Time.frameCount < c.MinFrame || c.ResumeAt > s_Time + Eps) continue;
+				if (Time.frameCount < c.MinFrame || c.ResumeAt > s_Time + Eps) continue;
 				if ((c.WaitOp != null && !c.WaitOp.isDone) || (c.WaitFor != null && !c.WaitFor.Done)) continue;
 				Step(c);
 			}
@@ -290,25 +276,8 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in s_Routines) if (ReferenceEquals(c.Owner, b) && which(c)) c.Done = true;
 		}
-		internal static void AddInvoke(MonoBehaviour b, string name, float time, float repeat)
-		{
-			s_Invokes.Add(new Inv { B = b, Name = name, At = s_Time + time, Repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string name) { s_Invokes.RemoveAll(i => ReferenceEquals(i.B, b) && (name == null || i.Name == name)); }
-		internal static bool IsInvoking(MonoBehaviour b, string name) { return s_Invokes.Exists(i => ReferenceEquals(i.B, b) && i.Name == name); }
-		static void RunInvokes()
-		{
-			foreach (Inv i in s_Invokes.ToArray())
-			{
-				if (i.B.m_Destroyed) { s_Invokes.Remove(i); continue; }
-				if (i.At > s_Time + Eps) continue;
-				if (i.Repeat < 0) s_Invokes.Remove(i); else i.At += Math.Max(i.Repeat, 1e-3);
-				Call(i.B, i.Name);
-			}
-		}
-
 		// ---- Instantiate ----
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src == null) return original.Copy();
@@ -316,8 +285,7 @@ namespace UnityEngine
 			GameObject root = CopyTree(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
-			if (parent != null) root.transform.SetParent(parent, false);
-			else Sync(root);
+			Sync(root);
 			return map[original];
 		}
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
@@ -325,7 +293,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name);
 			go.m_ActiveSelf = src.m_ActiveSelf;
 			go.layer = src.layer;
-			go.tag = src.tag;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (Component c in src.m_Components)

@@ -10,25 +10,20 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true, m_DontDestroy;
 		Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			m_Name = name;
 			m_Transform = new Transform();
 			m_Transform.m_GameObject = this;
 			m_Components.Add(m_Transform);
 			EngineHost.Register(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
-		public bool CompareTag(string t) { return tag == t; }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { return m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value) return;
@@ -51,18 +46,9 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); Collect(l, false, false); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { return m_Components.FindAll(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { T[] a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { foreach (Component c in GetComponentsInChildren<Component>()) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(l, true, includeInactive); return l.ToArray(); }
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent)
-				if (t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
-		}
 		void Collect<T>(List<T> list, bool children, bool inactive)
 		{
 			if (children && !inactive && !activeInHierarchy) return;
@@ -78,27 +64,17 @@ namespace UnityEngine
 			if (EngineHost.Send(this, methodName, value) == 0 && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			int n = 0;
-			foreach (Transform t in GetComponentsInChildren<Transform>()) n += EngineHost.Send(t.gameObject, methodName, parameter);
-			if (n == 0 && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!", this);
-		}
 
+		/// The first active object with that name, or at that path ("a/b").
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject go in EngineHost.FindAll(typeof(GameObject)))
-				if (go.transform.parent == null && (go.name == name || name.StartsWith(go.name + "/")))
-				{
-					Transform t = go.name == name ? go.transform : go.transform.Find(name.Substring(go.name.Length + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-			foreach (GameObject go in EngineHost.FindAll(typeof(GameObject))) if (go.name == name) return go;
+			foreach (Object o in EngineHost.FindAll(typeof(GameObject)))
+			{
+				string path = o.name;
+				for (Transform t = ((GameObject)o).transform.parent; t != null && path.Length < name.Length; t = t.parent) path = t.name + "/" + path;
+				if (path == name) return (GameObject)o;
+			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { foreach (GameObject go in EngineHost.FindAll(typeof(GameObject))) if (go.tag == tag) return go; return null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 }

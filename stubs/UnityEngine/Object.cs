@@ -17,7 +17,6 @@ namespace UnityEngine
 			set { Component c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else m_Name = value; }
 		}
 		internal Object Copy() { Object o = (Object)MemberwiseClone(); o.m_Id = ++s_NextId; return o; }
-		public int GetInstanceID() { return m_Id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return m_Id; }
@@ -40,10 +39,8 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.m_DontDestroy = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent); }
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original); }
+		public static Object Instantiate(Object original) { return EngineHost.Clone(original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { foreach (Object o in EngineHost.FindAll(type)) return o; return null; }

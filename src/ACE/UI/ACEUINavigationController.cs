@@ -65,7 +65,8 @@ public class ACEUINavigationController : ACEMonoBehaviour
 	IEnumerator FinishTransition(ACEUIScreen from, ACEUIScreen target, ACETransitionParameter param)
 	{
 		yield return new WaitForSeconds(TransitionDuration);
-		if (from)
+		// a quick transition back may have made the old screen current again
+		if (from && from != ACEUIScreen.CurrentScreen)
 		{
 			from.gameObject.SetActive(false);
 			from.SendDidDisappear(param);

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[Collection("Engine")]
+public class ShopTests : IDisposable
+{
+	const string Classic = "se.ace.whatif.mode_classic", Crazy = "se.ace.whatif.mode_crazy", Superhero = "se.ace.whatif.mode_superhero";
+	readonly List<string> m_Output = new List<string>();
+	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
+
+	public ShopTests()
+	{
+		Directory.CreateDirectory(m_Dir);
+		EngineHost.Output += m_Output.Add;
+		Start();
+	}
+
+	public void Dispose()
+	{
+		StoreBilling.Pays = false;
+		EngineHost.Output -= m_Output.Add;
+		EngineHost.Reset();
+		Directory.Delete(m_Dir, true);
+	}
+
+	void Start()
+	{
+		EngineHost.Reset();
+		Application.persistentDataPath = m_Dir;
+		UserHandler.CurrentUser = new User();
+		SceneBuilder.BuildScene0();
+		Program.Run(4f);
+	}
+
+	void Restart()
+	{
+		EngineHost.Pause(true);
+		EngineHost.Quit();
+		Start();
+	}
+
+	static void Tap(string spec) { Program.Execute("tap " + spec); Program.Run(0.5f); }
+
+	static T Field<T>(object target, string field)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(target);
+		}
+		throw new MissingFieldException(field);
+	}
+
+	static string Text(object target, string field) { return Field<UILabel>(target, field).text; }
+
+	static T Dialog<T>() where T : ACEUIDialog { return ACEDialogManager.Instance.GetDialog<T>(); }
+	static BuyableMode Mode(string id) { return LocalDB.Instance.Modes.Find((mode) => mode.Id == id); }
+	static GameObject Loading { get { return Field<UIWidget>(Object.FindObjectOfType<CoinPacksTable>(), "m_LoadingWidget").gameObject; } }
+
+	static void OpenShop()
+	{
+		Tap("Main/ToOverview.OnClick");
+		Tap("Overview/Tabs/Tab0.OnClick");
+	}
+
+	[Fact]
+	public void StoreStartListsTheCatalogueAndReportsTheBalance()
+	{
+		Assert.Equal(new[] { true, false, false }, LocalDB.Instance.Modes.ConvertAll((mode) => mode.IsPurchased));
+		Assert.Equal(3, LocalDB.Instance.Colors.Count);
+		Assert.True(LocalDB.Instance.Colors[0].IsPurchased);
+		Assert.Equal(5, LocalDB.Instance.CoinPacks.Count);
+		Assert.Equal(50, LocalDB.Instance.BuyableWriteQuestion.SalePrice);
+		Assert.Equal(0, UserHandler.CurrentUser.Coins);
+		OpenShop();
+		Assert.Equal(3, Object.FindObjectsOfType<GameModeItem>().Length);
+		Assert.NotEmpty(Object.FindObjectsOfType<ColorTableItem>());
+	}
+
+	[Fact]
+	public void FirstRunChoosesTheFreeModeBeforeTheFirstAnswer()
+	{
+		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
+	}
+
+	[Fact]
+	public void BuyingAModeDebitsUnlocksAndSelectsIt()
+	{
+		WIInventory.GiveCurrency(300);
+		OpenShop();
+		Tap("GameModeItem#2.OnClick");
+		Assert.Equal("Crazy", Text(Dialog<BuyItemDialog>(), "m_TitleLabel"));
+		Tap("BuyItemDialog.Dismiss 1");
+		Assert.Equal(50, WIInventory.Balance);
+		Assert.True(Mode(Crazy).IsPurchased);
+		Assert.Equal(Crazy, GameSettings.Instance.GameMode.Id);
+		Assert.Contains(m_Output, (line) => line.Contains("[GA]") && line.Contains("Yes") && line.Contains("crazy"));
+		Tap("GameModeItem#1.OnClick");
+		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
+		Tap("GameModeItem#1.OnInfoClicked");
+		Assert.Equal(Mode(Classic).Description, Text(Dialog<MessageDialogFull>(), "m_DescriptionLabel"));
+	}
+
+	[Fact]
+	public void BuyingAColourSetsTheTheme()
+	{
+		WIInventory.GiveCurrency(100);
+		OpenShop();
+		Tap("ColorTableItem#2.OnClick");
+		Tap("BuyItemDialog.Dismiss 1");
+		Assert.Equal(0, WIInventory.Balance);
+		Assert.Equal("se.ace.whatif.color_mint", GameSettings.Instance.GameColor.Id);
+		Assert.Equal(LocalDB.Instance.Colors[1].BGColor, GameSettings.Instance.ThemeColor);
+	}
+
+	[Fact]
+	public void TooFewCoinsDebitsAndUnlocksNothing()
+	{
+		WIInventory.GiveCurrency(249);
+		OpenShop();
+		Tap("GameModeItem#2.OnClick");
+		Tap("BuyItemDialog.Dismiss 1");
+		Assert.Equal(249, WIInventory.Balance);
+		Assert.False(Mode(Crazy).IsPurchased);
+		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
+	}
+
+	[Fact]
+	public void AnItemOnSaleCostsItsSalePrice()
+	{
+		WIInventory.GiveCurrency(200);
+		bool bought = false;
+		WIInventory.Buy(Mode(Superhero), (success) => bought = success);
+		Assert.True(bought);
+		Assert.Equal(50, WIInventory.Balance);
+	}
+
+	[Fact]
+	public void WritingAQuestionCostsItsPrice()
+	{
+		WIInventory.GiveCurrency(80);
+		int reward = WIQuestHandler.Instance.GetQuest<ConnectFacebookQuest>().RewardAmount;
+		OpenShop();
+		Tap("Overview/Tabs/Tab1.OnClick");
+		Program.Execute("type SubmitQuestionTab.m_GiftInput fly");
+		Program.Execute("type SubmitQuestionTab.m_CurseInput only backwards");
+		Tap("SubmitQuestionTab.OnSubmitQuestionClicked");
+		Tap("BuyItemDialog.Dismiss 1");
+		Assert.Equal(80 + reward - 50, WIInventory.Balance);
+		Assert.Contains(m_Output, (line) => line.StartsWith("[GA] Shop:Buy:Yes:WriteQuestion"));
+	}
+
+	[Fact]
+	public void AnUnpaidCoinPackGivesNothingAndHidesTheLoading()
+	{
+		OpenShop();
+		Tap("OverviewScreen.OnCoinsClickedPlus");
+		Assert.Equal("$0.99", LocalDB.Instance.CoinPacks[0].PriceAsString);
+		Tap("CoinPackTableItem#1.OnClick");
+		Assert.True(Loading.activeSelf);
+		Program.Run(1f);
+		Assert.False(Loading.activeSelf);
+		Assert.Equal(0, WIInventory.Balance);
+	}
+
+	[Fact]
+	public void APaidCoinPackAddsItsAmount()
+	{
+		StoreBilling.Pays = true;
+		OpenShop();
+		Tap("OverviewScreen.OnCoinsClickedPlus");
+		Tap("CoinPackTableItem#2.OnClick");
+		Program.Run(1f);
+		Assert.Equal(300, WIInventory.Balance);
+	}
+
+	[Fact]
+	public void TheCoinsDialogOpensOnTheAskedTabShowsTheStreakAndCachesAds()
+	{
+		Tap("MainScreen.OnYesClicked");
+		OpenShop();
+		m_Output.Clear();
+		Tap("OverviewScreen.OnCoinsClickedBig");
+		Assert.NotNull(Object.FindObjectOfType<QuestsTable>());
+		Assert.Null(Object.FindObjectOfType<CoinPacksTable>());
+		int streak = WIQuestHandler.Instance.DailyQuestionQuest.CurrentDailyConsecutiveCount;
+		Assert.Equal(1, streak);
+		var days = Field<List<GameObject>>(Dialog<CoinsDialog>(), "m_DayStreakObjects");
+		Assert.Equal(new[] { 1f, 0.6f }, new[] { days[0].GetComponent<UIWidget>().alpha, days[1].GetComponent<UIWidget>().alpha });
+		Assert.Contains(m_Output, (line) => line.Contains("didCache"));
+	}
+
+	[Fact]
+	public void TheSpecialOfferSellsTwoModesAndCoins()
+	{
+		LocalDB.Instance.SpecialOffer.Show();
+		Program.Run(0.5f);
+		var dialog = Dialog<ModeOfferDialog>();
+		Assert.Equal("500¶", Text(dialog, "m_TotalValueLabel"));
+		Assert.Equal("$2.99", Text(dialog, "m_PriceLabel"));
+		Tap("ModeOfferDialog.Dismiss 1");
+		Program.Run(1f);
+		Assert.Equal(0, WIInventory.Balance);
+		StoreBilling.Pays = true;
+		LocalDB.Instance.SpecialOffer.Show();
+		Tap("ModeOfferDialog.Dismiss 1");
+		Program.Run(1f);
+		Assert.Equal(100, WIInventory.Balance);
+		Assert.True(Mode(Crazy).IsPurchased && Mode(Superhero).IsPurchased);
+	}
+
+	[Fact]
+	public void StoreLinksOpenTheStoreAndInfoDialogs()
+	{
+		OpenShop();
+		Tap("KidsMode.OnClicked");
+		Assert.Contains("[OpenURL] market://details?id=com.example.whatif.kids", m_Output);
+		Tap("OtherGamesList.OnThisOrThatInfoClicked");
+		Assert.Equal("This or That", Text(Dialog<MessageDialogFull>(), "m_TitleLabel"));
+		Tap("MessageDialogFull.Dismiss 0");
+		Tap("ShopTab.OnGameModeInfoClicked");
+		Assert.Equal("Game modes", Text(Dialog<MessageDialogFull>(), "m_TitleLabel"));
+	}
+
+	[Fact]
+	public void TheInventorySurvivesARestart()
+	{
+		WIInventory.GiveCurrency(300);
+		WIInventory.Buy(Mode(Crazy), (success) => { });
+		Restart();
+		Assert.Equal(50, WIInventory.Balance);
+		Assert.True(Mode(Crazy).IsPurchased);
+		Assert.False(Mode(Superhero).IsPurchased);
+		Assert.Equal(50, UserHandler.CurrentUser.Coins);
+	}
+
+	[Fact]
+	public void AnUnchangedStoreVersionKeepsTheCachedCatalogue()
+	{
+		Mode(Crazy).Title = "Cached";
+		Restart();
+		Assert.Equal("Cached", Mode(Crazy).Title);
+		Assert.Equal(100, LocalDB.Instance.MiscSettings.SpecialOfferCoinAmount);
+	}
+}
