@@ -1,6 +1,5 @@
 // The start: builds the game's two scenes in code, the way the Unity editor's scene files would hold them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -8,7 +7,7 @@ using ACE.Navigation;
 
 public static class SceneBuilder
 {
-	public const int MainLayer = 8, DialogLayer = 9;
+	const int MainLayer = 8, DialogLayer = 9;
 	static readonly Type[] s_Widgets = { typeof(UILabel), typeof(UISprite), typeof(UIWidget), typeof(UIToggle), typeof(UIInput), typeof(UIButton), typeof(GameObject), typeof(ParticleEmitter) };
 
 	/// Scene 0: LoadMainScene, which loads scene 1.
@@ -78,8 +77,12 @@ public static class SceneBuilder
 
 		// overview tabs: shop, write a question, my questions
 		GameObject shop = Go("ShopPage", overview.transform, true, typeof(ShopTab));
-		Table<GameModeTable, GameModeItem>(shop, "GameModeTable");
-		Table<ColorTable, ColorTableItem>(shop, "ColorTable");
+		// the shop's tables keep one mode and one colour selected
+		foreach (Component table in new Component[] { Table<GameModeTable, GameModeItem>(shop, "GameModeTable"), Table<ColorTable, ColorTableItem>(shop, "ColorTable", 150) })
+		{
+			Set(table, "m_Selection", ACEUITableSelectionMode.Single);
+			Set(table, "m_SelectionRequired", true);
+		}
 		Go("KidsMode", shop.transform, true, typeof(KidsMode));
 		Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList));
 		GameObject write = Go("WritePage", overview.transform, true, typeof(SubmitQuestionTab));
@@ -108,11 +111,20 @@ public static class SceneBuilder
 		Set(coins.GetComponent<CoinsDialog>(), "m_DayStreakObjects", streak);
 		GameObject store = Go("StorePage", coins.transform, true);
 		CoinPacksTable packs = Table<CoinPacksTable, CoinPackTableItem>(store, "CoinPacksTable");
-		Set(packs, "m_LoadingWidget", Go("LoadingWidget", store.transform, false, typeof(UIWidget)).GetComponent<UIWidget>());
+		GameObject loading = Go("LoadingWidget", store.transform, false, typeof(UIWidget));
+		Go("Label", loading.transform, true, typeof(UILabel)).GetComponent<UILabel>().text = "Loading...";
+		Set(packs, "m_LoadingWidget", loading.GetComponent<UIWidget>());
 		Set(coins.GetComponent<CoinsDialog>(), "m_Tabs", TabBar(coins, new[] { earn, store }, coins, new[] { "", "OnStoreTabSelected" }, "Free coins", "Store"));
 
 		foreach (GameObject root in roots) Fill(root);
-		// the static text of the question row prefab
+		// what sits inside what in the row prefabs
+		foreach (GameObject root in roots)
+		{
+			foreach (BuyableItem item in root.GetComponentsInChildren<BuyableItem>(true)) Nest(item, "m_SaleObject", "m_SaleLabel");
+			foreach (QuestionTableItem item in root.GetComponentsInChildren<QuestionTableItem>(true)) Nest(item, "m_PercentageLabelsParent", "m_PercentageLabel", "m_PercentageValueLabel");
+		}
+		// the static texts of the splash and of the question row prefab
+		Go("Title", Get<GameObject>(mainScreen, "m_SplashscreenGO").transform, true, typeof(UILabel)).GetComponent<UILabel>().text = "What if...?";
 		Get<UILabel>(Get<QuestionTableItem>(questions, "m_CellObject"), "m_NotApprovedLabel").text = "Not approved";
 	}
 
@@ -149,6 +161,11 @@ public static class SceneBuilder
 
 	static T Get<T>(object target, string field) { return (T)FieldOf(target, field).GetValue(target); }
 
+	static void Nest(object target, string parentField, params string[] childFields)
+	{
+		foreach (string field in childFields) Get<Component>(target, field).transform.SetParent(Get<GameObject>(target, parentField).transform, false);
+	}
+
 	static UIToggle Toggle(GameObject parent, string name, int group)
 	{
 		UIToggle toggle = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIToggle)).GetComponent<UIToggle>();
@@ -170,8 +187,8 @@ public static class SceneBuilder
 		return t;
 	}
 
-	/// A table with its cell template (the prefab: an inactive cell with widget, button and collider).
-	static TTable Table<TTable, TCell>(GameObject parent, string name) where TTable : Component where TCell : Component
+	/// A table with its cell template (the prefab: an inactive cell with widget, button and collider); the colour table is one row.
+	static TTable Table<TTable, TCell>(GameObject parent, string name, int cellWidth = 600) where TTable : Component where TCell : Component
 	{
 		GameObject go = Go(name, parent.transform, true, typeof(TTable));
 		UIPanel panel = go.GetComponent<UIPanel>();
@@ -180,7 +197,7 @@ public static class SceneBuilder
 		panel.height = 800;
 		panel.clipOffset = new Vector2(300, -400);
 		GameObject cell = Go("Cell", go.transform, false, typeof(UIWidget), typeof(UIButton), typeof(BoxCollider), typeof(TCell));
-		cell.GetComponent<UIWidget>().width = 600;
+		cell.GetComponent<UIWidget>().width = cellWidth;
 		cell.GetComponent<UIWidget>().height = 120;
 		TTable table = go.GetComponent<TTable>();
 		Set(table, "m_CellObject", cell.GetComponent<TCell>());

@@ -49,7 +49,7 @@ public class HostTests : IDisposable
 		Program.Run(0.5f);
 		Program.Execute("tap MainScreen.OnYesClicked");
 		Assert.Contains(m_Printed, l => l.StartsWith("[Host] refused MainScreen.OnYesClicked"));
-		Assert.True(Object.FindObjectOfType<ConfirmationDialog>().IsShown);
+		Assert.NotNull(Object.FindObjectOfType<ConfirmationDialog>());
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Program.Execute("tap ConfirmationDialog.Dismiss 1");

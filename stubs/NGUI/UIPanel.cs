@@ -76,6 +76,7 @@ public class UICamera : MonoBehaviour
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 
 	/// <summary>A new session (EngineHost.Reset) starts without the old session's handlers.</summary>
+#pragma warning disable CA2255 // subscribing once per process is the point
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void HookReset()
 	{

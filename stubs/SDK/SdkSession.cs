@@ -9,6 +9,7 @@ internal static class SdkSession
 {
 	static Queue<Action> s_NextFrame = new Queue<Action>();
 
+#pragma warning disable CA2255 // subscribing once per process is the point
 	[ModuleInitializer]
 	internal static void Hook()
 	{

@@ -42,7 +42,7 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			string[] trace = (exception.StackTrace ?? "").Split('\n');
-			LogError(exception.GetType().Name + ": " + exception.Message + " |" + string.Join(" |", trace, 0, Math.Min(12, trace.Length)).Replace("\r", ""));
+			LogError(exception.GetType().Name + ": " + exception.Message + " |" + string.Join(" |", trace, 0, Math.Min(3, trace.Length)).Replace("\r", ""));
 		}
 	}
 

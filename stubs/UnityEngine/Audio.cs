@@ -37,8 +37,7 @@ namespace UnityEngine
 			get { return m_Playing ? Elapsed : m_Offset; }
 			set { m_Offset = value; m_StartedAt = EngineHost.s_Time; }
 		}
-		public void Play() { if (!isPlaying) m_Offset = m_Playing ? 0 : m_Offset; m_Playing = true; m_StartedAt = EngineHost.s_Time; }
-		public void Pause() { m_Offset = time; m_Playing = false; }
+		public void Play() { m_Offset = m_Playing ? 0 : m_Offset; m_Playing = true; m_StartedAt = EngineHost.s_Time; }
 		public void Stop() { m_Playing = false; m_Offset = 0; }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
@@ -66,7 +65,6 @@ namespace UnityEngine
 		public bool emit = true;
 		public void ClearParticles() { }
 	}
-
 
 	public class Texture : Object
 	{

@@ -36,7 +36,6 @@ namespace UnityEngine
 		internal bool m_Awoken, m_Live, m_Started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine); }
-
 	}
 
 	public class Transform : Component, IEnumerable

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Object (Unity engine): names, Unity's null rules, Destroy, Instantiate, Find.
+// Stands in for UnityEngine.Object (Unity engine): names, Unity's null rules, Destroy, Instantiate, FindObjectOfType.
 using System;
 using System.Collections.Generic;
 

@@ -38,7 +38,7 @@ public class ACEUINavigationController : ACEMonoBehaviour
 			return;
 		}
 
-		ACETransitionParameter param = new ACETransitionParameter(bundle, direction, from, target);
+		ACETransitionParameter param = new ACETransitionParameter(bundle);
 		if (param.Bundle.ContainsKey(BundleKeys.ClearStack))
 		{
 			m_History.Clear();

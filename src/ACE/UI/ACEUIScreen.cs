@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ACE.Navigation;
 
 /// <summary>
 /// The callbacks a screen's components get when the navigation controller shows or hides it.
@@ -14,21 +13,15 @@ public interface IACEScreen
 }
 
 /// <summary>
-/// What a transition carries to the screens: its bundle, direction and the two screens.
+/// What a transition carries to the screens: its bundle.
 /// </summary>
 public class ACETransitionParameter
 {
 	public ACEBundle Bundle { get; private set; }
-	public NavigationDirection Direction { get; private set; }
-	public ACEUIScreen FromScreen { get; private set; }
-	public ACEUIScreen ToScreen { get; private set; }
 
-	public ACETransitionParameter(ACEBundle bundle, NavigationDirection direction, ACEUIScreen from, ACEUIScreen to)
+	public ACETransitionParameter(ACEBundle bundle)
 	{
 		Bundle = bundle ?? new ACEBundle();
-		Direction = direction;
-		FromScreen = from;
-		ToScreen = to;
 	}
 
 	/// <summary>

@@ -19,8 +19,6 @@ public class ACEUITabBar : ACEMonoBehaviour
 	[SerializeField]
 	string[] m_Messages = new string[0];
 
-	public int SelectedIndex { get; private set; }
-
 	protected override void OnAwake()
 	{
 		base.OnAwake();
@@ -43,7 +41,6 @@ public class ACEUITabBar : ACEMonoBehaviour
 
 	void Show(int index)
 	{
-		SelectedIndex = index;
 		for (int i = 0; i < m_Items.Length; i++)
 		{
 			if (i == index)
