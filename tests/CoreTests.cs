@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using ACE.Extensions.PushwooshHelper;
 using ACE.Extensions.Unity;
@@ -11,7 +10,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class CoreTests : IDisposable
+public class CoreTests : SceneTest
 {
 	class Keeper : IStorable
 	{
@@ -21,39 +20,25 @@ public class CoreTests : IDisposable
 		public void OnLoad(string filename) { ACEStorage.GetAndSetValue("q", this, ref Question); }
 	}
 
-	readonly List<string> m_Lines = new List<string>();
-	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N"));
-
-	public CoreTests()
-	{
-		EngineHost.Reset();
-		Application.persistentDataPath = m_Dir;
-		EngineHost.Output += m_Lines.Add;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Output -= m_Lines.Add;
-		if (Directory.Exists(m_Dir)) Directory.Delete(m_Dir, true);
-	}
-
 	static string SourcePath([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
-	static void Restart() { EngineHost.Quit(); EngineHost.Reset(); }
-	static void Frames(int n) { for (int i = 0; i < n; i++) EngineHost.Frame(0.1f); }
-	static void SetField(object target, string name, object value) { target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value); }
-	void WriteCommon(string text) { Directory.CreateDirectory(m_Dir); File.WriteAllText(Path.Combine(m_Dir, ACEStorage.CommonStorageFilename), text); }
+	void WriteCommon(string text) { File.WriteAllText(Path.Combine(m_Dir, ACEStorage.CommonStorageFilename), text); }
 
 	[Fact]
 	public void SettingsSurviveARestart()
 	{
 		GameSettings.Instance.GameColor = new BuyableColor { Id = "orange", Color = "ff9408" };
 		GameSettings.Instance.GameMode = new BuyableMode { Id = "crazy", Title = "Crazy" };
+		ACEAudio.MusicVolume = 0.8f;
+		ACEAudio.EffectVolume = 0.3f;
 		Restart();
 		Assert.Equal("orange", GameSettings.Instance.GameColor.Id);
 		Color theme = GameSettings.Instance.ThemeColor;
 		Assert.Equal(1f, theme.r, 2); Assert.Equal(0.58f, theme.g, 2); Assert.Equal(0.03f, theme.b, 2);
 		Assert.Equal("crazy", GameSettings.Instance.GameMode.Id);
 		Assert.Equal("Crazy", GameSettings.Instance.ModeTitle);
+		Assert.Equal(0.8f, ACEAudio.MusicVolume);
+		Assert.Equal(0.3f, ACEAudio.EffectVolume);
+		Assert.Equal(0.4f, ACEAudio.MusicSource.volume, 3);
 	}
 
 	[Fact]
@@ -84,7 +69,7 @@ public class CoreTests : IDisposable
 	{
 		WriteCommon("{ not json");
 		Assert.Null(new Keeper().Question);
-		Assert.Contains(m_Lines, l => l.StartsWith("[Error] ACEStorage: nothing loaded"));
+		Assert.Contains(m_Output, l => l.StartsWith("[Error] ACEStorage: nothing loaded"));
 	}
 
 	[Fact]
@@ -93,18 +78,7 @@ public class CoreTests : IDisposable
 		WriteCommon("{\"ACEAudio.MusicVolume\": \"loud\", \"ACEAudio.EffectVolume\": 0.25}");
 		Assert.Equal(0.25f, ACEAudio.EffectVolume);
 		Assert.Equal(1f, ACEAudio.MusicVolume);
-		Assert.Contains(m_Lines, l => l.StartsWith("[Error] ACEStorage: can't read 'MusicVolume'"));
-	}
-
-	[Fact]
-	public void VolumesSurviveARestart()
-	{
-		ACEAudio.MusicVolume = 0.8f;
-		ACEAudio.EffectVolume = 0.3f;
-		Restart();
-		Assert.Equal(0.8f, ACEAudio.MusicVolume);
-		Assert.Equal(0.3f, ACEAudio.EffectVolume);
-		Assert.Equal(0.4f, ACEAudio.MusicSource.volume, 3);
+		Assert.Contains(m_Output, l => l.StartsWith("[Error] ACEStorage: can't read 'MusicVolume'"));
 	}
 
 	[Fact]
@@ -113,17 +87,17 @@ public class CoreTests : IDisposable
 		AudioClip a = AudioClip.Create("a", 44100 * 60, 1, 44100, false), b = AudioClip.Create("b", 44100 * 60, 1, 44100, false);
 		ACEAudio.PlayMusic(a);
 		ACEAudio.FadeInMusic(b, 1f);
-		Frames(6);
+		Run(0.6f);
 		Assert.Same(b, ACEAudio.MusicSource.clip);
-		Frames(6);
+		Run(0.6f);
 		Assert.Equal(0.5f, ACEAudio.MusicSource.volume, 3);
 		ACEAudio.FadeMusicOut(1f);
-		Frames(11);
+		Run(1.1f);
 		Assert.False(ACEAudio.IsMusicPlaying);
 		Assert.Equal(0f, ACEAudio.MusicSource.volume, 3);
 		bool done = false;
 		ACEAudio.FadeMusic(0.7f, 0.5f, () => done = true);
-		Frames(6);
+		Run(0.6f);
 		Assert.True(done);
 		Assert.Equal(0.7f, ACEAudio.MusicSource.volume, 3);
 	}
@@ -143,7 +117,7 @@ public class CoreTests : IDisposable
 		Assert.Same(app, ACEApp.Instance);
 		Assert.Equal(568, root.manualHeight);
 		Assert.Equal(60, Application.targetFrameRate);
-		Frames(21);
+		Run(2.1f);
 		Assert.Equal(30, Application.targetFrameRate);
 		Assert.Equal("10", fps.text);
 		List<string> events = new List<string>();
@@ -190,7 +164,7 @@ public class CoreTests : IDisposable
 		Assert.Equal("Level 3!", ACELocalizedString.GetString("dialog.achievement.title", 3));
 		Assert.Equal("en", ACELocalizationManager.Instance.CurrentLanguage.LanguageCode);
 		Assert.Equal("no.such.key", ACELocalizedString.GetString("no.such.key"));
-		Assert.Contains("[Warning] Missing string: no.such.key", m_Lines);
+		Assert.Contains("[Warning] Missing string: no.such.key", m_Output);
 	}
 
 	[Fact]
@@ -219,7 +193,7 @@ public class CoreTests : IDisposable
 		button.SendMessage("OnClick");
 		Assert.Equal(new[] { "[GA] Shop:Buy:Yes:Color:Orange 150", "[GA] Game:Answer:No:Crazy", "[GA] Game:Vote:Up:Crazy",
 			"[GA] Dialog:SubmitQuestion:Total:case_2 50", "[GA] Social:Share:Yes:Facebook 5", "[GA] Social:Invite:Facebook 3",
-			"[GA] General:Button:Share" }, m_Lines.FindAll(l => l.StartsWith("[GA]")));
+			"[GA] General:Button:Share" }, m_Output.FindAll(l => l.StartsWith("[GA]")));
 	}
 
 	[Fact]
@@ -227,9 +201,9 @@ public class CoreTests : IDisposable
 	{
 		int runs = 0;
 		ACETools.RunAfterDelay(() => runs++, 1f);
-		Frames(9);
+		Run(0.9f);
 		Assert.Equal(0, runs);
-		Frames(3);
+		Run(0.3f);
 		Assert.Equal(1, runs);
 		Texture2D shot = null;
 		ACETools.PrintScreen(t => shot = t);
@@ -260,6 +234,6 @@ public class CoreTests : IDisposable
 	public void APushwooshNotificationIsScheduledInSeconds()
 	{
 		Pushwoosh.Instance.DoScheduleLocalNotification("hello", DateTime.Now.AddSeconds(90.5));
-		Assert.Contains("[Pushwoosh] local notification in 90 s: hello", m_Lines);
+		Assert.Contains("[Pushwoosh] local notification in 90 s: hello", m_Output);
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class EngineTests
+public class EngineTests : SceneTest
 {
 	public static List<string> Log = new List<string>();
 
@@ -45,7 +44,7 @@ public class EngineTests
 		public int Runtime { get { return m_Runtime; } set { m_Runtime = value; } }
 	}
 
-	public EngineTests() { EngineHost.Reset(); Log.Clear(); }
+	public EngineTests() { Log.Clear(); }
 
 	[Fact]
 	public void LifecycleRunsAwakeEnableStartUpdateInUnityOrder()
@@ -90,22 +89,15 @@ public class EngineTests
 	[Fact]
 	public void SendMessageReachesPrivateMostDerivedMethodsAndReportsMissingReceivers()
 	{
-		List<string> printed = new List<string>();
-		Action<string> record = printed.Add;
-		EngineHost.Output += record;
-		try
-		{
-			GameObject go = new GameObject("receiver");
-			go.AddComponent<Receiver>();
-			go.SendMessage("Ping");
-			go.SendMessage("Take", 3);
-			go.SendMessage("Nobody", SendMessageOptions.DontRequireReceiver);
-			Assert.Empty(printed);
-			go.SendMessage("Nobody");
-		}
-		finally { EngineHost.Output -= record; }
+		GameObject go = new GameObject("receiver");
+		go.AddComponent<Receiver>();
+		go.SendMessage("Ping");
+		go.SendMessage("Take", 3);
+		go.SendMessage("Nobody", SendMessageOptions.DontRequireReceiver);
+		Assert.Empty(m_Output);
+		go.SendMessage("Nobody");
 		Assert.Equal(new[] { "derived", "took 3" }, Log);
-		Assert.Equal(new[] { "[Error] SendMessage Nobody has no receiver!" }, printed);
+		Assert.Equal(new[] { "[Error] SendMessage Nobody has no receiver!" }, m_Output);
 	}
 
 	[Fact]

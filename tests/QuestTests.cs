@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -8,45 +7,27 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class QuestTests : IDisposable
+public class QuestTests : SceneTest
 {
-	readonly List<string> m_Lines = new List<string>();
-	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
 	DateTime m_Day = new DateTime(2026, 3, 2, 12, 0, 0);
 
 	public QuestTests()
 	{
 		Quest.Now = () => m_Day;
-		StartGame();
+		Start();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		EngineHost.Output -= m_Lines.Add;
 		Quest.Now = () => DateTime.Now;
+		base.Dispose();
 	}
 
-	void StartGame()
-	{
-		EngineHost.Reset();
-		EngineHost.Output -= m_Lines.Add;
-		EngineHost.Output += m_Lines.Add;
-		Application.persistentDataPath = m_Dir;
-		SceneBuilder.BuildScene0();
-		Wait(4f);
-	}
-
-	static void Wait(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.1f) EngineHost.Frame(0.1f);
-		for (int i = 0; i < 100 && !Frankfort.Threading.Loom.IsIdle; i++) EngineHost.Frame(0.1f);
-	}
-
-	int Count(string text) { return m_Lines.Count(l => l.Contains(text)); }
+	int Count(string text) { return m_Output.Count(l => l.Contains(text)); }
 
 	static T Get<T>() where T : Quest { return WIQuestHandler.Instance.GetQuest<T>(); }
 
-	static string Text(Component row, string child)
+	static string Child(Component row, string child)
 	{
 		return row.GetComponentsInChildren<UILabel>().First(l => l.name == child).text;
 	}
@@ -58,24 +39,24 @@ public class QuestTests : IDisposable
 
 	static QuestTableItem Row(string title)
 	{
-		return Object.FindObjectsOfType<QuestTableItem>().FirstOrDefault(r => r.CellItem != null && Text(r, "TitleLabel") == title);
+		return Object.FindObjectsOfType<QuestTableItem>().FirstOrDefault(r => r.CellItem != null && Child(r, "TitleLabel") == title);
 	}
 
 	[Fact]
 	public void QuestListShowsTheVisibleQuestsAndATapRunsAnAvailableOne()
 	{
 		ACEDialogManager.Instance.GetDialog<CoinsDialog>().Show(0);
-		Wait(1f);
+		Run(1f);
 		Assert.NotNull(Row("Watch a video"));
 		Assert.Null(Row("Daily question"));
 		QuestTableItem row = Row("Connect Facebook");
-		Assert.Equal("Connect with Facebook once for 50 coins.", Text(row, "DescriptionLabel"));
-		Assert.Equal("+50¶", Text(row, "CostLabel"));
+		Assert.Equal("Connect with Facebook once for 50 coins.", Child(row, "DescriptionLabel"));
+		Assert.Equal("+50¶", Child(row, "CostLabel"));
 		Assert.Equal("icon_quest_facebook", row.GetComponentsInChildren<UISprite>().First(s => s.name == "IconSprite").spriteName);
 		Assert.True(row.Button.enabled);
 
 		row.gameObject.SendMessage("OnClick");
-		Wait(0.5f);
+		Run(0.5f);
 
 		Assert.Equal(1, Count("[GA] General:Button:Item:Quest:ConnectFacebookQuest"));
 		Assert.True(FB.IsLoggedIn);
@@ -90,14 +71,14 @@ public class QuestTests : IDisposable
 		Get<DailyQuestionQuest>().Click();
 		m_Day = m_Day.AddDays(1);
 		int before = WIInventory.Balance;
-		Object.FindObjectOfType<MainScreen>().OnYesClicked();
+		Main.OnYesClicked();
 
 		Assert.Equal(2, Count("Completed:DailyQuestionQuest"));
 		Assert.True(WIInventory.Balance >= before + 20);
 		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
 
-		EngineHost.Quit();
-		StartGame();
+		Restart();
+		Start();
 		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
 	}
 
@@ -130,8 +111,8 @@ public class QuestTests : IDisposable
 	[Fact]
 	public void TheAdButtonShowsAVideoAndAWatchedVideoPays()
 	{
-		MainScreen main = Object.FindObjectOfType<MainScreen>();
-		Assert.True(((GameObject)typeof(MainScreen).GetField("m_AdButtonGO", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).activeSelf);
+		MainScreen main = Main;
+		Assert.True(Field<GameObject>(main, "m_AdButtonGO").activeSelf);
 		int balance = WIInventory.Balance;
 
 		main.OnShowAdClicked();
@@ -143,7 +124,7 @@ public class QuestTests : IDisposable
 	[Fact]
 	public void SharingUploadsTheScreenshotWithTheTypedMessageAndPaysOnceADay()
 	{
-		MainScreen main = Object.FindObjectOfType<MainScreen>();
+		MainScreen main = Main;
 		InputDialog dialog = ACEDialogManager.Instance.GetDialog<InputDialog>();
 		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => { });
 		int balance = WIInventory.Balance;
@@ -166,13 +147,14 @@ public class QuestTests : IDisposable
 	{
 		ConnectFacebookQuest connect = Get<ConnectFacebookQuest>();
 		Named("ToOverview").SendMessage("OnClick");
-		Wait(1f);
+		Run(1f);
 		Named("Tab2").SendMessage("OnClick");
 		Assert.NotNull(Named("ConnectToFBButton"));
 		int balance = WIInventory.Balance;
 		Object.FindObjectOfType<MyQuestionsTab>().OnConnectFBClicked();
 
 		Assert.True(WIFacebookHandler.Instance.IsLoggedIn);
+		Assert.True(UserHandler.CurrentUser.HasConnectedAccount);
 		Assert.Null(Named("ConnectToFBButton"));
 		Assert.False(connect.IsAvailable);
 		Assert.Equal(balance + 50, WIInventory.Balance);
@@ -231,7 +213,7 @@ public class QuestTests : IDisposable
 		WIAdHandler.ShowAd(WIAdHandler.AdType.Video, r => called = true);
 		Assert.False(called);
 
-		Wait(1f);
+		Run(1f);
 		Assert.True(WIAdHandler.IsAdAvailable(WIAdHandler.AdType.Video));
 	}
 

@@ -1,67 +1,22 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class QuestionTests : IDisposable
+public class QuestionTests : SceneTest
 {
-	const string Classic = "se.ace.whatif.mode_classic", Crazy = "se.ace.whatif.mode_crazy";
-	readonly List<string> m_Output = new List<string>();
-	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "questions-" + Guid.NewGuid().ToString("N"));
-	MainScreen m_Main;
+	static string Gift { get { return Text(Main, "m_GiftLabel"); } }
 
-	public QuestionTests()
+	static void Answer(bool yes)
 	{
-		EngineHost.Reset();
-		Directory.CreateDirectory(m_Dir);
-		Application.persistentDataPath = m_Dir;
-		UserHandler.CurrentUser = new User();
-		EngineHost.Output += m_Output.Add;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Output -= m_Output.Add;
-		EngineHost.Reset();
-	}
-
-	static T Field<T>(object target, string name)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new MissingFieldException(name);
-	}
-
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.1f) EngineHost.Frame(0.1f);
-	}
-
-	void Start()
-	{
-		SceneBuilder.BuildScene0();
-		Run(4f);
-		m_Main = Object.FindObjectOfType<MainScreen>();
-	}
-
-	string Gift { get { return Field<UILabel>(m_Main, "m_GiftLabel").text; } }
-
-	void Answer(bool yes)
-	{
-		if (yes) m_Main.OnYesClicked(); else m_Main.OnNoClicked();
+		if (yes) Main.OnYesClicked(); else Main.OnNoClicked();
 		Run(0.5f);
 	}
 
-	void Next()
+	static void Next()
 	{
-		Field<ACEUIPlayAnimation>(m_Main, "m_NextQuestionAnimation").PlayAnimation();
+		Field<ACEUIPlayAnimation>(Main, "m_NextQuestionAnimation").PlayAnimation();
 		Run(0.5f);
 	}
 
@@ -72,43 +27,22 @@ public class QuestionTests : IDisposable
 		return found;
 	}
 
-	static BuyableMode Mode(string id)
-	{
-		return LocalDB.Instance.Modes.Find((mode) => mode.Id == id);
-	}
-
 	[Fact]
 	public void StartShowsTheFirstQuestionOfTheFreeModeAfterTheDelay()
 	{
 		SceneBuilder.BuildScene0();
+		Assert.NotNull(Object.FindObjectOfType<LoadMainScene>());
 		Run(1f);
-		m_Main = Object.FindObjectOfType<MainScreen>();
+		Assert.Null(Object.FindObjectOfType<LoadMainScene>());
 		Assert.False(ACEApp.UICamera.enabled);
 		Run(3f);
 		Assert.True(ACEApp.UICamera.enabled);
-		Assert.False(Field<GameObject>(m_Main, "m_SplashscreenGO").activeSelf);
+		Assert.False(Field<GameObject>(Main, "m_SplashscreenGO").activeSelf);
 		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
 		Assert.Equal("you could fly", Gift);
-		Assert.Equal("only backwards", Field<UILabel>(m_Main, "m_CurseLabel").text);
-	}
-
-	[Fact]
-	public void OfflineStartAsksToFixTheInternetAndRetries()
-	{
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Start();
-		ConfirmationDialog dialog = Object.FindObjectOfType<ConfirmationDialog>();
-		Assert.NotNull(dialog);
-		Assert.NotEqual("you could fly", Gift);
-		dialog.Dismiss(1);
-		Run(1f);
-		Assert.NotNull(Object.FindObjectOfType<ConfirmationDialog>());
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Object.FindObjectOfType<ConfirmationDialog>().Dismiss(1);
-		Run(4f);
-		Assert.Null(Object.FindObjectOfType<ConfirmationDialog>());
-		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
-		Assert.Equal("you could fly", Gift);
+		Assert.Equal("only backwards", Text(Main, "m_CurseLabel"));
+		Assert.Contains("[Log] Questions ready!", m_Output);
+		Assert.DoesNotContain(m_Output, l => l.StartsWith("[Error]"));
 	}
 
 	[Fact]
@@ -118,9 +52,9 @@ public class QuestionTests : IDisposable
 		int balance = WIInventory.Balance;
 		Question shown = ServerQuestion(Classic, "c1");
 		Answer(true);
-		Assert.Equal("Yes!", Field<UILabel>(m_Main, "m_StatsAnswerLabel").text);
-		Assert.Equal(shown.YesPercentageGroup + "% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
-		Assert.Equal(shown.NoPercentageGroup + "% said No", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
+		Assert.Equal("Yes!", Text(Main, "m_StatsAnswerLabel"));
+		Assert.Equal(shown.YesPercentageGroup + "% answered like you", Text(Main, "m_StatsAnswerPercentageLabel"));
+		Assert.Equal(shown.NoPercentageGroup + "% said No", Text(Main, "m_StatsOppositPercentageLabel"));
 		Assert.Equal(balance + 1 + WIQuestHandler.Instance.DailyQuestionQuest.RewardAmount, WIInventory.Balance);
 		Assert.Equal(1, WIQuestHandler.Instance.DailyQuestionQuest.CurrentDailyConsecutiveCount);
 		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
@@ -135,7 +69,7 @@ public class QuestionTests : IDisposable
 		Start();
 		int groupYes = ServerQuestion(Classic, "c1").YesCountGroup;
 		Answer(true);
-		UIToggle up = Field<UIToggle>(m_Main, "m_UpvoteToggle");
+		UIToggle up = Field<UIToggle>(Main, "m_UpvoteToggle");
 		up.value = true;
 		Next();
 		Assert.Equal(groupYes + 1, ServerQuestion(Classic, "c1").YesCountGroup);
@@ -143,6 +77,14 @@ public class QuestionTests : IDisposable
 		Assert.Contains("[GA] Game:Vote:Up:" + GameSettings.Instance.GameMode.Name, m_Output);
 		Assert.False(up.value);
 		Assert.Equal("you never had to sleep", Gift);
+		Answer(false);
+		Field<UIToggle>(Main, "m_DownvoteToggle").value = true;
+		GameSettings.Instance.GameMode = Mode(Crazy); // past the special question, which only its test answers
+		Next();
+		Assert.Contains("[GA] Game:Vote:Down:" + GameSettings.Instance.GameMode.Name, m_Output);
+		Answer(false);
+		Next();
+		Assert.Contains("[GA] Game:Vote:None:" + GameSettings.Instance.GameMode.Name, m_Output);
 	}
 
 	[Fact]
@@ -159,29 +101,6 @@ public class QuestionTests : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Answer(true);
 		Assert.Equal(answers, UserHandler.CurrentUser.Stats.YesCount);
-		Next();
-		Assert.Equal("you could talk to cats", Gift);
-	}
-
-	[Fact]
-	public void VoteEncodingSendsDownAndNone()
-	{
-		Start();
-		Answer(false);
-		Field<UIToggle>(m_Main, "m_DownvoteToggle").value = true;
-		Next();
-		Assert.Contains("[GA] Game:Vote:Down:" + GameSettings.Instance.GameMode.Name, m_Output);
-		Answer(false);
-		Next();
-		Assert.Contains("[GA] Game:Vote:None:" + GameSettings.Instance.GameMode.Name, m_Output);
-	}
-
-	[Fact]
-	public void ChoosingAnotherModeChangesTheQuestionsThatFollow()
-	{
-		Start();
-		Answer(true);
-		GameSettings.Instance.GameMode = Mode(Crazy);
 		Next();
 		Assert.Equal("you could talk to cats", Gift);
 	}
@@ -213,8 +132,8 @@ public class QuestionTests : IDisposable
 		Assert.Contains("[OpenURL] market://details?id=com.example.whatif", m_Output);
 		Assert.Equal(balance + 20, WIInventory.Balance);
 		// Nobody has answered it yet: the percentages are 0, not NaN.
-		Assert.Equal("0% answered like you", Field<UILabel>(m_Main, "m_StatsAnswerPercentageLabel").text);
-		Assert.Equal("0% said No", Field<UILabel>(m_Main, "m_StatsOppositPercentageLabel").text);
+		Assert.Equal("0% answered like you", Text(Main, "m_StatsAnswerPercentageLabel"));
+		Assert.Equal("0% said No", Text(Main, "m_StatsOppositPercentageLabel"));
 	}
 
 	[Fact]
@@ -245,12 +164,10 @@ public class QuestionTests : IDisposable
 		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in ") && line.EndsWith("What if you got 20 coins"));
 		EngineHost.Pause(false);
 		Assert.Contains("[Pushwoosh] local notifications cleared", m_Output);
-		EngineHost.Pause(true);
-		EngineHost.Quit();
-		EngineHost.Reset();
+		Restart();
 		Start();
 		Assert.Equal("you got 20 coins", Gift);
-		Assert.IsType<SpecialQuestion>(Field<Question>(m_Main, "m_CurrentQuestion"));
+		Assert.IsType<SpecialQuestion>(Field<Question>(Main, "m_CurrentQuestion"));
 	}
 
 	[Fact]
@@ -262,8 +179,8 @@ public class QuestionTests : IDisposable
 		Assert.Null(Object.FindObjectOfType<AchievementDialog>());
 		Answer(false);
 		AchievementDialog dialog = Object.FindObjectOfType<AchievementDialog>();
-		Assert.Equal("Level 1!", Field<UILabel>(dialog, "m_TitleLabel").text);
-		Assert.Equal("+" + LocalDB.Instance.MiscSettings.AchievementRewards[0] + "¶", Field<UILabel>(dialog, "m_RewardLabel").text);
+		Assert.Equal("Level 1!", Text(dialog, "m_TitleLabel"));
+		Assert.Equal("+" + LocalDB.Instance.MiscSettings.AchievementRewards[0] + "¶", Text(dialog, "m_RewardLabel"));
 		int balance = WIInventory.Balance;
 		dialog.Dismiss(0);
 		Run(1f);

@@ -1,66 +1,23 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class ShopTests : IDisposable
+public class ShopTests : SceneTest
 {
-	const string Classic = "se.ace.whatif.mode_classic", Crazy = "se.ace.whatif.mode_crazy", Superhero = "se.ace.whatif.mode_superhero";
-	readonly List<string> m_Output = new List<string>();
-	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N"));
+	public ShopTests() { Start(); }
 
-	public ShopTests()
-	{
-		Directory.CreateDirectory(m_Dir);
-		EngineHost.Output += m_Output.Add;
-		Start();
-	}
-
-	public void Dispose()
+	public override void Dispose()
 	{
 		StoreBilling.Pays = false;
-		EngineHost.Output -= m_Output.Add;
-		EngineHost.Reset();
-		Directory.Delete(m_Dir, true);
-	}
-
-	void Start()
-	{
-		EngineHost.Reset();
-		Application.persistentDataPath = m_Dir;
-		UserHandler.CurrentUser = new User();
-		SceneBuilder.BuildScene0();
-		Program.Run(4f);
-	}
-
-	void Restart()
-	{
-		EngineHost.Pause(true);
-		EngineHost.Quit();
-		Start();
+		base.Dispose();
 	}
 
 	static void Tap(string spec) { Program.Execute("tap " + spec); Program.Run(0.5f); }
 
-	static T Field<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new MissingFieldException(field);
-	}
-
-	static string Text(object target, string field) { return Field<UILabel>(target, field).text; }
-
 	static T Dialog<T>() where T : ACEUIDialog { return ACEDialogManager.Instance.GetDialog<T>(); }
-	static BuyableMode Mode(string id) { return LocalDB.Instance.Modes.Find((mode) => mode.Id == id); }
 	static GameObject Loading { get { return Field<UIWidget>(Object.FindObjectOfType<CoinPacksTable>(), "m_LoadingWidget").gameObject; } }
 
 	static void OpenShop()
@@ -81,12 +38,6 @@ public class ShopTests : IDisposable
 		OpenShop();
 		Assert.Equal(3, Object.FindObjectsOfType<GameModeItem>().Length);
 		Assert.NotEmpty(Object.FindObjectsOfType<ColorTableItem>());
-	}
-
-	[Fact]
-	public void FirstRunChoosesTheFreeModeBeforeTheFirstAnswer()
-	{
-		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
 	}
 
 	[Fact]
@@ -139,21 +90,6 @@ public class ShopTests : IDisposable
 		WIInventory.Buy(Mode(Superhero), (success) => bought = success);
 		Assert.True(bought);
 		Assert.Equal(50, WIInventory.Balance);
-	}
-
-	[Fact]
-	public void WritingAQuestionCostsItsPrice()
-	{
-		WIInventory.GiveCurrency(80);
-		int reward = WIQuestHandler.Instance.GetQuest<ConnectFacebookQuest>().RewardAmount;
-		OpenShop();
-		Tap("Overview/Tabs/Tab1.OnClick");
-		Program.Execute("type SubmitQuestionTab.m_GiftInput fly");
-		Program.Execute("type SubmitQuestionTab.m_CurseInput only backwards");
-		Tap("SubmitQuestionTab.OnSubmitQuestionClicked");
-		Tap("BuyItemDialog.Dismiss 1");
-		Assert.Equal(80 + reward - 50, WIInventory.Balance);
-		Assert.Contains(m_Output, (line) => line.StartsWith("[GA] Shop:Buy:Yes:WriteQuestion"));
 	}
 
 	[Fact]
@@ -234,6 +170,7 @@ public class ShopTests : IDisposable
 		WIInventory.GiveCurrency(300);
 		WIInventory.Buy(Mode(Crazy), (success) => { });
 		Restart();
+		Start();
 		Assert.Equal(50, WIInventory.Balance);
 		Assert.True(Mode(Crazy).IsPurchased);
 		Assert.False(Mode(Superhero).IsPurchased);
@@ -245,6 +182,7 @@ public class ShopTests : IDisposable
 	{
 		Mode(Crazy).Title = "Cached";
 		Restart();
+		Start();
 		Assert.Equal("Cached", Mode(Crazy).Title);
 		Assert.Equal(100, LocalDB.Instance.MiscSettings.SpecialOfferCoinAmount);
 	}

@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ACE.Navigation;
-using Frankfort.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -59,20 +56,8 @@ public class UITestRecorder : MonoBehaviour, IACEScreen
 }
 
 [Collection("Engine")]
-public class UITests
+public class UITests : SceneTest
 {
-	public UITests() { EngineHost.Reset(); }
-
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new ArgumentException(field);
-	}
-
 	static T Add<T>(GameObject parent, string name) where T : Component
 	{
 		GameObject go = new GameObject(name);
@@ -100,12 +85,11 @@ public class UITests
 		go.AddComponent<UIScrollView>();
 		UITestTable table = go.AddComponent<UITestTable>();
 		for (int i = 0; i < 10; i++) table.Items.Add("item" + i);
-		Set(table, "m_CellObject", template.GetComponent<UITestCell>());
-		Set(table, "m_Selection", mode);
-		Set(table, "m_SelectionRequired", required);
+		SetField(table, "m_CellObject", template.GetComponent<UITestCell>());
+		SetField(table, "m_Selection", mode);
+		SetField(table, "m_SelectionRequired", required);
 		go.SetActive(true);
-		EngineHost.Frame(0.1f);
-		for (int i = 0; i < 10 && !Loom.IsIdle; i++) EngineHost.Frame(0.1f);
+		Run(0.1f);
 		return table;
 	}
 
@@ -161,8 +145,8 @@ public class UITests
 		go.SetActive(false);
 		UITestDialog dialog = go.AddComponent<UITestDialog>();
 		UILabel title = Add<UILabel>(go, "Title"), description = Add<UILabel>(go, "Description");
-		Set(dialog, "m_TitleLabel", title);
-		Set(dialog, "m_DescriptionLabel", description);
+		SetField(dialog, "m_TitleLabel", title);
+		SetField(dialog, "m_DescriptionLabel", description);
 
 		Assert.Same(dialog, manager.GetDialog<MessageDialogLight>());
 		dialog.Show("Hello", "World", (d, button) => dialog.Log.Add("callback " + button + " " + d.gameObject.activeSelf));
@@ -186,7 +170,7 @@ public class UITests
 		GameObject go = new GameObject("To" + target.name);
 		go.SetActive(false);
 		ACEUINavigationTransition transition = go.AddComponent<ACEUINavigationTransition>();
-		Set(transition, "m_TargetScreen", target);
+		SetField(transition, "m_TargetScreen", target);
 		go.SetActive(true);
 		return transition;
 	}
@@ -233,8 +217,8 @@ public class UITests
 		go.SetActive(false);
 		UIWidget card = go.AddComponent<UIWidget>();
 		ACEUIPlayAnimation animation = go.AddComponent<ACEUIPlayAnimation>();
-		Set(animation, "m_Receiver", receiver.gameObject);
-		Set(animation, "m_Message", "OnWillShowNextQuestion");
+		SetField(animation, "m_Receiver", receiver.gameObject);
+		SetField(animation, "m_Message", "OnWillShowNextQuestion");
 		go.SetActive(true);
 
 		animation.PlayAnimation();
@@ -242,7 +226,7 @@ public class UITests
 		EngineHost.Frame(0.1f);
 		Assert.Empty(receiver.Log);
 		Assert.True(card.alpha < 1f);
-		for (int i = 0; i < 5; i++) EngineHost.Frame(0.1f);
+		Run(0.5f);
 		Assert.Equal(new[] { "OnWillShowNextQuestion" }, receiver.Log);
 		Assert.Equal(1f, card.alpha);
 	}
@@ -256,10 +240,10 @@ public class UITests
 		GameObject[] pages = { new GameObject("Page0"), new GameObject("Page1") };
 		UITestRecorder receiver = Add<UITestRecorder>(null, "Receiver");
 		ACEUITabBar tabBar = bar.AddComponent<ACEUITabBar>();
-		Set(tabBar, "m_Items", items);
-		Set(tabBar, "m_Pages", pages);
-		Set(tabBar, "m_Receiver", receiver.gameObject);
-		Set(tabBar, "m_Messages", new[] { "", "OnTabSelected" });
+		SetField(tabBar, "m_Items", items);
+		SetField(tabBar, "m_Pages", pages);
+		SetField(tabBar, "m_Receiver", receiver.gameObject);
+		SetField(tabBar, "m_Messages", new[] { "", "OnTabSelected" });
 		bar.SetActive(true);
 		Assert.True(pages[0].activeSelf);
 		Assert.False(pages[1].activeSelf);

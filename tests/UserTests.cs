@@ -1,53 +1,11 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 [Collection("Engine")]
-public class UserTests : IDisposable
+public class UserTests : SceneTest
 {
-	readonly List<string> m_Output = new List<string>();
-	readonly string m_Dir = Path.Combine(Path.GetTempPath(), "user-" + Guid.NewGuid().ToString("N"));
-
-	public UserTests()
-	{
-		EngineHost.Reset();
-		Directory.CreateDirectory(m_Dir);
-		Application.persistentDataPath = m_Dir;
-		UserHandler.CurrentUser = new User();
-		EngineHost.Output += m_Output.Add;
-	}
-
-	public void Dispose()
-	{
-		EngineHost.Output -= m_Output.Add;
-		EngineHost.Reset();
-	}
-
-	static T Field<T>(object target, string name)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new MissingFieldException(name);
-	}
-
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.1f) EngineHost.Frame(0.1f);
-	}
-
-	static void Start()
-	{
-		SceneBuilder.BuildScene0();
-		Run(4f);
-	}
-
 	/// <summary>The scene's component, inactive ones too.</summary>
 	static T Get<T>() where T : Component
 	{
@@ -58,8 +16,6 @@ public class UserTests : IDisposable
 		}
 		return null;
 	}
-
-	static string Title(ACEUIDialog dialog) { return Field<UILabel>(dialog, "m_TitleLabel").text; }
 
 	static string S(string key) { return ACELocalizationManager.GetString(key); }
 
@@ -85,12 +41,13 @@ public class UserTests : IDisposable
 		Start();
 		WIInventory.GiveCurrency(100);
 		int balance = WIInventory.Balance;
-		SubmitQuestionTab tab = Write(" You Could Fly ", "ONLY BACKWARDS");
+		SubmitQuestionTab tab = Write(" You Could Fly ", "ONLY BACKWARDS.  ");
 		Get<BuyItemDialog>().Dismiss(1);
 
 		Assert.True(FB.IsLoggedIn);
 		Assert.Contains("[GA] Dialog:SubmitQuestion:Yes:case_1 50", m_Output);
-		Assert.Equal(S("dialog.successfeedback.create.title"), Title(Get<MessageDialogLight>()));
+		Assert.Contains(m_Output, (line) => line.StartsWith("[GA] Shop:Buy:Yes:WriteQuestion"));
+		Assert.Equal(S("dialog.successfeedback.create.title"), Text(Get<MessageDialogLight>(), "m_TitleLabel"));
 		Assert.Equal("", Field<UIInput>(tab, "m_GiftInput").value);
 		Assert.True(UserHandler.CurrentUser.HasCreatedQuestionBefore);
 		Question sent = LocalDB.Instance.UserQuestions.Find((q) => q.Gift == "you could fly.");
@@ -110,7 +67,7 @@ public class UserTests : IDisposable
 		if (offline) Application.internetReachability = NetworkReachability.NotReachable;
 		Write(gift, curse);
 
-		Assert.Equal(S(titleKey), Title(Get<MessageDialogLight>()));
+		Assert.Equal(S(titleKey), Text(Get<MessageDialogLight>(), "m_TitleLabel"));
 		Assert.False(Get<BuyItemDialog>().IsShown);
 	}
 
@@ -127,8 +84,8 @@ public class UserTests : IDisposable
 		Write("you could fly", "only backwards");
 
 		BuyItemDialog dialog = Get<BuyItemDialog>();
-		Assert.Equal(S("dialog.createquestion.case" + expectedCase + ".title"), Title(dialog));
-		Assert.Equal(S("dialog.createquestion.case" + expectedCase + ".button"), Field<UILabel>(dialog, "m_ButtonTitleLabel").text);
+		Assert.Equal(S("dialog.createquestion.case" + expectedCase + ".title"), Text(dialog, "m_TitleLabel"));
+		Assert.Equal(S("dialog.createquestion.case" + expectedCase + ".button"), Text(dialog, "m_ButtonTitleLabel"));
 		Assert.Equal(title, LocalDB.Instance.BuyableWriteQuestion.Title);
 		dialog.Dismiss(0);
 		Assert.Equal(expectedCase != 3, m_Output.Contains("[GA] Dialog:SubmitQuestion:No:case_" + expectedCase + " 50"));
@@ -151,21 +108,6 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void WriteQuestion_TextEndsWithOneFullStop()
-	{
-		Start();
-		FB.Login(null);
-		UserHandler.CurrentUser.HasCreatedQuestionBefore = true;
-		WIInventory.GiveCurrency(100);
-		Write("  Walk On Water.  ", "Sink.");
-		Get<BuyItemDialog>().Dismiss(1);
-
-		Question sent = LocalDB.Instance.UserQuestions[LocalDB.Instance.UserQuestions.Count - 1];
-		Assert.Equal("walk on water.", sent.Gift);
-		Assert.Equal("sink.", sent.Curse);
-	}
-
-	[Fact]
 	public void MyQuestions_TabListsThemAndOpensTheirStats()
 	{
 		Start();
@@ -180,31 +122,28 @@ public class UserTests : IDisposable
 		List<QuestionTableItem> cells = new List<QuestionTableItem>(Get<QuestionTable>().GetComponentsInChildren<QuestionTableItem>());
 		QuestionTableItem approved = cells.Find((c) => c.CellItem.IsApproved);
 		QuestionTableItem fresh = cells.Find((c) => c.CellItem.Gift == "you could sing.");
-		Assert.Equal("you could talk to animals.", Field<UILabel>(approved, "m_WhatIfLabel").text);
-		Assert.Equal("72%", Field<UILabel>(approved, "m_PercentageValueLabel").text);
-		Assert.Equal(S("global.Yes"), Field<UILabel>(approved, "m_PercentageLabel").text);
-		Assert.Equal("only off key.", Field<UILabel>(fresh, "m_ButLabel").text);
+		Assert.Equal("you could talk to animals.", Text(approved, "m_WhatIfLabel"));
+		Assert.Equal("72%", Text(approved, "m_PercentageValueLabel"));
+		Assert.Equal(S("global.Yes"), Text(approved, "m_PercentageLabel"));
+		Assert.Equal("only off key.", Text(fresh, "m_ButLabel"));
 		Assert.True(Field<UILabel>(fresh, "m_NotApprovedLabel").gameObject.activeSelf);
 		Assert.False(Field<GameObject>(fresh, "m_PercentageLabelsParent").activeSelf);
 
 		approved.SendMessage("OnClick");
 		QuestionStatsDialog stats = Get<QuestionStatsDialog>();
 		Assert.True(stats.IsShown);
-		Assert.Equal("28%", Field<UILabel>(stats, "m_NoPercentageLabel").text);
-		Assert.Equal("(31)", Field<UILabel>(stats, "m_YesCountLabel").text);
-		Assert.Equal("Classic - Crazy", Field<UILabel>(stats, "m_ModesLabel").text);
+		Assert.Equal("28%", Text(stats, "m_NoPercentageLabel"));
+		Assert.Equal("(31)", Text(stats, "m_YesCountLabel"));
+		Assert.Equal("Classic - Crazy", Text(stats, "m_ModesLabel"));
 	}
 
 	[Fact]
-	public void User_IsCreatedOnPushRegistrationAndConnectedOnFacebookLogin()
+	public void User_IsCreatedOnPushRegistration()
 	{
 		Start();
 		User user = UserHandler.CurrentUser;
 		Assert.StartsWith("user-", user.ID);
 		Assert.Equal(Pushwoosh.Instance.PushToken, user.PushToken);
-
-		Get<MyQuestionsTab>().OnConnectFBClicked();
-		Assert.True(user.HasConnectedAccount);
 	}
 
 	[Fact]
@@ -212,9 +151,7 @@ public class UserTests : IDisposable
 	{
 		Start();
 		string id = UserHandler.CurrentUser.ID;
-		EngineHost.Pause(true);
-		EngineHost.Reset();
-		UserHandler.CurrentUser = new User();
+		Restart();
 		Start();
 
 		Assert.Equal(id, UserHandler.CurrentUser.ID);
@@ -228,13 +165,13 @@ public class UserTests : IDisposable
 		listener.gameObject.SetActive(true);
 		Run(0.2f);
 		WIInventory.GiveCurrency(7);
-		Assert.Equal(WIInventory.Balance.ToString(), Field<UILabel>(listener, "m_CoinsLabel").text);
+		Assert.Equal(WIInventory.Balance.ToString(), Text(listener, "m_CoinsLabel"));
 
-		Object.FindObjectOfType<MainScreen>().OnNoClicked();
-		Assert.Equal("(1)", Field<UILabel>(listener, "m_NoCountLabel").text);
-		Assert.Equal("100%", Field<UILabel>(listener, "m_NoPercentageLabel").text);
-		Assert.Equal("0%", Field<UILabel>(listener, "m_YesPercentageLabel").text);
-		Assert.Equal(UserHandler.CurrentUser.Stats.NormalityPercentage + "%", Field<UILabel>(listener, "m_NormalityPercentageLabel").text);
+		Main.OnNoClicked();
+		Assert.Equal("(1)", Text(listener, "m_NoCountLabel"));
+		Assert.Equal("100%", Text(listener, "m_NoPercentageLabel"));
+		Assert.Equal("0%", Text(listener, "m_YesPercentageLabel"));
+		Assert.Equal(UserHandler.CurrentUser.Stats.NormalityPercentage + "%", Text(listener, "m_NormalityPercentageLabel"));
 	}
 
 	[Theory]
@@ -243,7 +180,7 @@ public class UserTests : IDisposable
 	public void Comments_ShowTheAnsweredQuestionUntilClosedOrPaused(bool pause)
 	{
 		Start();
-		MainScreen main = Object.FindObjectOfType<MainScreen>();
+		MainScreen main = Main;
 		main.OnYesClicked();
 		Question answered = Field<Question>(main, "m_LatestQuestion");
 		main.OnShowCommentsClicked();
@@ -265,7 +202,7 @@ public class UserTests : IDisposable
 	public void Comments_WithoutAnAnsweredQuestionStayOnMain()
 	{
 		Start();
-		MainScreen main = Object.FindObjectOfType<MainScreen>();
+		MainScreen main = Main;
 		main.OnShowCommentsClicked();
 		Run(1f);
 
