@@ -77,8 +77,6 @@ public static class NGUITools
 		BoxCollider box = go.GetComponent<BoxCollider>();
 		UIWidget w = go.GetComponent<UIWidget>();
 		if (box == null || w == null) return;
-		Vector2 po = w.pivotOffset;
-		box.center = new Vector3((0.5f - po.x) * w.width, (0.5f - po.y) * w.height, 0f);
 		box.size = new Vector3(w.width, w.height, 0f);
 	}
 
@@ -92,11 +90,6 @@ public static class NGUITools
 		}
 		return null;
 	}
-
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null) go.SetActive(state);
-	}
 }
 
 [Serializable]
@@ -105,9 +98,6 @@ public class PropertyReference
 	public Component target;
 	/// <summary>Field or property name on the target.</summary>
 	public string name;
-
-	public PropertyReference() { }
-	public PropertyReference(Component target, string name) { this.target = target; this.name = name; }
 
 	public bool isValid { get { return target != null && !string.IsNullOrEmpty(name); } }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
 {
-	public enum Clipping { None = 0, TextureMask = 1, SoftClip = 3, ConstrainButDontClip = 4 }
+	public enum Clipping { None = 0, SoftClip = 3 }
 }
 
 public class UIPanel : UIRect
@@ -73,8 +73,6 @@ public class UICamera : MonoBehaviour
 	public static OnScreenResize onScreenResize;
 	static int s_Width = -1, s_Height = -1;
 
-	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
-
 	/// <summary>A new session (EngineHost.Reset) starts without the old session's handlers.</summary>
 #pragma warning disable CA2255 // subscribing once per process is the point
 	[System.Runtime.CompilerServices.ModuleInitializer]
@@ -89,13 +87,6 @@ public class UICamera : MonoBehaviour
 		bool first = s_Width < 0;
 		s_Width = Screen.width; s_Height = Screen.height;
 		if (!first && onScreenResize != null) onScreenResize();
-	}
-
-	/// <summary>The UICamera whose camera draws the given layer.</summary>
-	public static UICamera FindCameraForLayer(int layer)
-	{
-		Camera cam = NGUITools.FindCameraForLayer(layer);
-		return cam != null ? cam.GetComponent<UICamera>() : null;
 	}
 }
 
@@ -114,9 +105,4 @@ public class UIScrollView : MonoBehaviour
 public class UIDragScrollView : MonoBehaviour
 {
 	public UIScrollView scrollView;
-
-	void Start()
-	{
-		if (scrollView == null) scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-	}
 }

@@ -4,11 +4,11 @@ using UnityEngine;
 
 /// <summary>What changed on a rect (ACE addition used with UIPanel.onRectChanged).</summary>
 [Flags]
-public enum ChangeType { None = 0, Position = 1, Size = 2 }
+public enum ChangeType { Size = 2 }
 
 public abstract class UIRect : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { TopLeft, Center = 4 }
 
 	public GameObject cachedGameObject { get { return gameObject; } }
 	public Transform cachedTransform { get { return transform; } }
@@ -76,8 +76,6 @@ public class UIWidget : UIRect
 
 	/// <summary>Visible when enabled, active and not fully transparent (alphas of the rects above included).</summary>
 	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
-
-	public virtual void MarkAsChanged() { }
 
 	protected override void GetLocalRect(out float x0, out float y0, out float x1, out float y1)
 	{

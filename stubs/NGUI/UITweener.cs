@@ -8,26 +8,21 @@ public class EventDelegate
 	public delegate void Callback();
 
 	Callback m_Callback;
-	public bool oneShot;
 
 	public EventDelegate(Callback call) { m_Callback = call; }
-
-	public bool isValid { get { return m_Callback != null; } }
 
 	public void Execute()
 	{
 		if (m_Callback != null) m_Callback();
 	}
 
-	/// <summary>Runs every delegate of the list; one-shot ones are removed first.</summary>
+	/// <summary>Runs every delegate of the list.</summary>
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
 		foreach (EventDelegate del in list.ToArray())
 		{
-			if (del == null) continue;
-			if (del.oneShot) list.Remove(del);
-			del.Execute();
+			if (del != null) del.Execute();
 		}
 	}
 
@@ -35,48 +30,21 @@ public class EventDelegate
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
 	{
 		list.Clear();
-		return Add(list, callback);
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
-	{
-		EventDelegate del = new EventDelegate(callback) { oneShot = oneShot };
+		EventDelegate del = new EventDelegate(callback);
 		list.Add(del);
 		return del;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate del)
-	{
-		if (!list.Contains(del)) list.Add(del);
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate del)
-	{
-		return list.Remove(del);
 	}
 }
 
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	public float delay;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	float m_Factor;
-	float m_DelayLeft;
-
-	/// <summary>Progress from 0 to 1.</summary>
-	public float tweenFactor { get { return m_Factor; } set { m_Factor = Mathf.Clamp01(value); } }
 
 	void Update()
 	{
-		float dt = Time.deltaTime;
-		if (m_DelayLeft > 0f)
-		{
-			m_DelayLeft -= dt;
-			if (m_DelayLeft > 0f) return;
-			dt = -m_DelayLeft;
-		}
-		m_Factor = duration > 0f ? Mathf.Clamp01(m_Factor + dt / duration) : 1f;
+		m_Factor = duration > 0f ? Mathf.Clamp01(m_Factor + Time.deltaTime / duration) : 1f;
 		OnUpdate(m_Factor);
 		if (m_Factor < 1f) return;
 		enabled = false;
@@ -90,13 +58,12 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor);
 
 	/// <summary>Gets or adds the tween on the object and restarts it.</summary>
-	public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
 		comp.duration = duration;
 		comp.m_Factor = 0f;
-		comp.delay = comp.m_DelayLeft = delay;
 		comp.onFinished.Clear();
 		comp.enabled = true;
 		return comp;

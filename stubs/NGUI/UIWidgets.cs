@@ -17,7 +17,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+	public enum Type { Simple, Sliced }
 
 	[SerializeField] UIAtlas m_Atlas;
 	[SerializeField] string m_SpriteName;
@@ -35,12 +35,6 @@ public class UIButton : MonoBehaviour
 	public Color disabledColor = Color.grey;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	[SerializeField] Color m_DefaultColor = Color.white;
-
-	public Color defaultColor
-	{
-		get { return m_DefaultColor; }
-		set { m_DefaultColor = value; if (isEnabled) SetColor(value); }
-	}
 
 	/// <summary>Enabled with an enabled collider (or no collider); setting it switches the collider, else the component.</summary>
 	public bool isEnabled

@@ -32,9 +32,9 @@ public class AdColony : MonoBehaviour
 		return s_Ready.Contains(zone_id ?? (s_Zones.Length > 0 ? s_Zones[0] : ""));
 	}
 
-	public static bool ShowVideoAd(string zone_id = null)
+	public static bool ShowVideoAd()
 	{
-		if (!IsVideoAvailable(zone_id)) return false;
+		if (!IsVideoAvailable()) return false;
 		SdkSession.Print("[AdColony] video watched");
 		if (OnVideoFinished != null) OnVideoFinished(true);
 		return true;

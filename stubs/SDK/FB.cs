@@ -24,12 +24,6 @@ public sealed class FB : MonoBehaviour
 		if (onDone != null) onDone(IsLoggedIn);
 	}
 
-	public static void Logout()
-	{
-		IsLoggedIn = false;
-		SdkSession.Print("[FB] Logout");
-	}
-
 	public static void UploadPhoto(Texture2D picture, string message, Action<bool> onDone)
 	{
 		bool ok = IsLoggedIn && SdkSession.Online && picture != null;

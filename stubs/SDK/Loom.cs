@@ -12,13 +12,6 @@ namespace Frankfort.Threading
 
 	public class Loom : MonoBehaviour
 	{
-		class Work
-		{
-			public ThreadDispatchDelegate Call;
-			public bool Wait, SafeMode, Done;
-			public int Session;
-		}
-
 		class Waiter
 		{
 			public int Frame;
@@ -26,7 +19,7 @@ namespace Frankfort.Threading
 		}
 
 		static readonly object s_Lock = new object();
-		static Queue<Work> s_Queue = new Queue<Work>();
+		static Queue<ThreadDispatchDelegate> s_Queue = new Queue<ThreadDispatchDelegate>();
 		static List<Waiter> s_Waiters = new List<Waiter>();
 		/// <summary>Worker threads alive / running (not blocked in Loom).</summary>
 		static int s_Threads, s_Busy;
@@ -68,27 +61,10 @@ namespace Frankfort.Threading
 			return thread;
 		}
 
-		/// <summary>On the main thread the call runs at once; from a worker it is queued for the next frame start, and
-		/// waitForExecution blocks the worker until it ran.</summary>
+		/// <summary>Called from a worker: the call is queued for the next frame start.</summary>
 		public static object DispatchToMainThread(ThreadDispatchDelegate dispatchCall, bool waitForExecution = false, bool safeMode = true)
 		{
-			if (t_Session == 0)
-			{
-				dispatchCall();
-				return null;
-			}
-			lock (s_Lock)
-			{
-				if (Abandoned) return null;
-				Work work = new Work { Call = dispatchCall, Wait = waitForExecution, SafeMode = safeMode, Session = t_Session };
-				s_Queue.Enqueue(work);
-				if (waitForExecution)
-				{
-					s_Busy--;
-					Monitor.PulseAll(s_Lock);
-					while (!work.Done && !Abandoned) Monitor.Wait(s_Lock);
-				}
-			}
+			lock (s_Lock) if (!Abandoned) s_Queue.Enqueue(dispatchCall);
 			return null;
 		}
 
@@ -97,7 +73,7 @@ namespace Frankfort.Threading
 		{
 			lock (s_Lock)
 			{
-				if (t_Session == 0 || Abandoned) return;
+				if (Abandoned) return;
 				Waiter waiter = new Waiter { Frame = s_Frame + waitFrameCount };
 				s_Waiters.Add(waiter);
 				s_Busy--;
@@ -129,27 +105,15 @@ namespace Frankfort.Threading
 			}
 			while (true)
 			{
-				Work work;
+				ThreadDispatchDelegate call;
 				lock (s_Lock)
 				{
 					WaitUntilQuiet();
 					if (s_Queue.Count == 0) return;
-					work = s_Queue.Dequeue();
+					call = s_Queue.Dequeue();
 				}
-				try { work.Call(); }
-				catch (Exception e) when (work.SafeMode) { Debug.LogError("Loom dispatch failed: " + e); }
-				finally
-				{
-					if (work.Wait)
-					{
-						lock (s_Lock)
-						{
-							work.Done = true;
-							if (work.Session == s_Session) s_Busy++;
-							Monitor.PulseAll(s_Lock);
-						}
-					}
-				}
+				try { call(); }
+				catch (Exception e) { Debug.LogError("Loom dispatch failed: " + e); }
 			}
 		}
 

@@ -49,22 +49,15 @@ public class Supersonic
 		s_Agent = null;
 		s_OfferwallReady = false;
 		s_TotalCredits = 0;
-		SupersonicConfig.Reset();
 		SupersonicEvents.Reset();
 	}
 }
 
 public class SupersonicConfig
 {
-	static SupersonicConfig s_Instance;
+	public static readonly SupersonicConfig Instance = new SupersonicConfig();
 
-	public static SupersonicConfig Instance { get { return s_Instance ?? (s_Instance = new SupersonicConfig()); } }
-
-	public bool ClientSideCallbacks { get; private set; }
-
-	public void setClientSideCallbacks(bool status) { ClientSideCallbacks = status; }
-
-	internal static void Reset() { s_Instance = null; }
+	public void setClientSideCallbacks(bool status) { }
 }
 
 public class SupersonicEvents : MonoBehaviour

@@ -10,19 +10,15 @@ namespace Soomla.Store
 {
 	public interface IStoreAssets
 	{
-		int GetVersion();
 		VirtualCurrency[] GetCurrencies();
 		VirtualGood[] GetGoods();
 		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 	}
 
 	public static class StoreEvents
 	{
 		public static Action OnSoomlaStoreInitialized = delegate { };
 		public static Action<VirtualCurrency, int, int> OnCurrencyBalanceChanged = delegate { };
-		public static Action<VirtualGood, int, int> OnGoodBalanceChanged = delegate { };
-		public static Action<PurchasableVirtualItem, string> OnItemPurchased = delegate { };
 		public static Action<PurchasableVirtualItem> OnMarketPurchaseStarted = delegate { };
 		public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase = delegate { };
 		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled = delegate { };
@@ -32,13 +28,10 @@ namespace Soomla.Store
 
 	public static class SoomlaStore
 	{
-		public static bool Initialized { get; private set; }
-
 		public static bool Initialize(IStoreAssets storeAssets)
 		{
 			StoreStorage.Load();
 			StoreInfo.SetStoreAssets(storeAssets);
-			Initialized = true;
 			StoreEvents.OnSoomlaStoreInitialized();
 			return true;
 		}
@@ -136,14 +129,12 @@ namespace Soomla.Store
 		public static int GetItemBalance(string itemId) { return StoreInfo.GetItemByItemId(itemId).GetBalance(); }
 		public static void GiveItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Give(amount); }
 		public static void TakeItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Take(amount); }
-		public static void BuyItem(string itemId) { BuyItem(itemId, string.Empty); }
-
-		public static void BuyItem(string itemId, string payload)
+		public static void BuyItem(string itemId)
 		{
 			var item = StoreInfo.GetItemByItemId(itemId) as PurchasableVirtualItem;
 			if (item == null)
 				throw new VirtualItemNotFoundException("ItemId", itemId);
-			item.Buy(payload);
+			item.Buy(string.Empty);
 		}
 	}
 
@@ -173,8 +164,6 @@ namespace Soomla.Store
 			File.WriteAllText(s_Path, JsonConvert.SerializeObject(s_Balances));
 			if (item is VirtualCurrency)
 				StoreEvents.OnCurrencyBalanceChanged((VirtualCurrency)item, balance, amount);
-			else if (item is VirtualGood)
-				StoreEvents.OnGoodBalanceChanged((VirtualGood)item, balance, amount);
 			return balance;
 		}
 	}

@@ -8,14 +8,10 @@ namespace Soomla.Store
 {
 	public abstract class VirtualItem
 	{
-		public string Name;
-		public string Description;
 		public string ItemId { get; private set; }
 
 		protected VirtualItem(string name, string description, string itemId)
 		{
-			Name = name;
-			Description = description;
 			ItemId = itemId;
 		}
 
@@ -88,14 +84,7 @@ namespace Soomla.Store
 
 	public class VirtualCategory
 	{
-		public string Name;
-		public List<string> GoodItemIds;
-
-		public VirtualCategory(string name, List<string> goodItemIds)
-		{
-			Name = name;
-			GoodItemIds = goodItemIds;
-		}
+		public VirtualCategory(string name, List<string> goodItemIds) { }
 	}
 
 	public abstract class PurchaseType
@@ -108,7 +97,7 @@ namespace Soomla.Store
 	{
 		public MarketItem MarketItem;
 
-		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
+		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId); }
 
 		public override void Buy(string payload) { SoomlaStore.BuyMarketItem(MarketItem.ProductId, payload); }
 	}
@@ -131,22 +120,15 @@ namespace Soomla.Store
 				throw new InsufficientFundsException(TargetItemId);
 			target.Take(Amount);
 			AssociatedItem.Give(1);
-			StoreEvents.OnItemPurchased(AssociatedItem, payload);
 		}
 	}
 
 	public class MarketItem
 	{
 		public string ProductId;
-		public double Price;
 		public string MarketPriceAndCurrency;
-		public string MarketTitle;
 
-		public MarketItem(string productId, double price)
-		{
-			ProductId = productId;
-			Price = price;
-		}
+		public MarketItem(string productId) { ProductId = productId; }
 	}
 
 	public class InsufficientFundsException : Exception

@@ -17,7 +17,7 @@ namespace UnityEngine
 	{
 		[SerializeField] AudioClip m_Clip;
 		public float volume = 1f;
-		public bool loop, mute;
+		public bool loop;
 		bool m_Playing;
 		float m_Offset;
 		double m_StartedAt;
@@ -39,8 +39,7 @@ namespace UnityEngine
 		}
 		public void Play() { m_Offset = m_Playing ? 0 : m_Offset; m_Playing = true; m_StartedAt = EngineHost.s_Time; }
 		public void Stop() { m_Playing = false; m_Offset = 0; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class Camera : Behaviour
@@ -56,7 +55,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 size = Vector3.one, center;
+		public Vector3 size = Vector3.one;
 	}
 
 	/// Legacy particles: nothing is drawn; keeps whether it emits.
@@ -66,16 +65,12 @@ namespace UnityEngine
 		public void ClearParticles() { }
 	}
 
-	public class Texture : Object
+	/// A blank texture of the given size (a screenshot of a screen that is never drawn).
+	public class Texture2D : Object
 	{
-		[SerializeField] internal int m_Width, m_Height;
+		[SerializeField] int m_Width, m_Height;
+		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 		public int width { get { return m_Width; } }
 		public int height { get { return m_Height; } }
-	}
-
-	/// A blank texture of the given size (a screenshot of a screen that is never drawn).
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 	}
 }

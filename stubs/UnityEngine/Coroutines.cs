@@ -1,29 +1,25 @@
-// Stands in for Unity's coroutine types (YieldInstruction, Coroutine, WaitForSeconds, AsyncOperation).
+// Stands in for Unity's coroutine types (Coroutine, WaitForSeconds, AsyncOperation).
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour Owner;
-		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
+		internal IEnumerator Routine;
 		internal bool Done;
 		internal int MinFrame;
 		internal double ResumeAt;
 		internal AsyncOperation WaitOp;
-		internal Coroutine WaitFor;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float Seconds;
 		public WaitForSeconds(float seconds) { Seconds = seconds; }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		public bool isDone { get; internal set; }
 	}

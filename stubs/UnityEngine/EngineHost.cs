@@ -113,7 +113,7 @@ namespace UnityEngine
 				{
 					b.m_Live = false;
 					Call(b, "OnDisable");
-					if (!go.activeInHierarchy) StopRoutines(b, r => true);
+					if (!go.activeInHierarchy) StopRoutines(b);
 				}
 			}
 			foreach (Transform t in go.transform.m_Children.ToArray()) Sync(t.gameObject);
@@ -147,7 +147,7 @@ namespace UnityEngine
 			if (b != null && !b.m_Destroyed)
 			{
 				if (b.m_Live) { b.m_Live = false; Call(b, "OnDisable"); }
-				StopRoutines(b, r => true);
+				StopRoutines(b);
 				if (b.m_Awoken) Call(b, "OnDestroy");
 				s_Behaviours.Remove(b);
 			}
@@ -232,33 +232,23 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!", b);
 				return null;
 			}
-			Coroutine c = new Coroutine { Owner = b };
-			c.Stack.Push(e);
+			Coroutine c = new Coroutine { Owner = b, Routine = e };
 			s_Routines.Add(c);
 			Step(c);
 			return c;
 		}
 		static void Step(Coroutine c)
 		{
-			while (!c.Done)
-			{
-				if (c.Stack.Count == 0) { c.Done = true; break; }
-				IEnumerator e = c.Stack.Peek();
-				bool moved;
-				try { moved = e.MoveNext(); }
-				catch (Exception ex) { Debug.LogException(ex); c.Done = true; break; }
-				if (c.Done) break;
-				if (!moved) { c.Stack.Pop(); continue; }
-				object y = e.Current;
-				IEnumerator nested = y as IEnumerator;
-				if (nested != null) { c.Stack.Push(nested); continue; }
-				c.MinFrame = Time.frameCount + 1;
-				c.WaitOp = y as AsyncOperation;
-				c.WaitFor = y as Coroutine;
-				WaitForSeconds w = y as WaitForSeconds;
-				c.ResumeAt = w != null ? s_Time + w.Seconds : 0;
-				return;
-			}
+			bool moved;
+			try { moved = c.Routine.MoveNext(); }
+			catch (Exception ex) { Debug.LogException(ex); c.Done = true; return; }
+			if (c.Done) return;
+			if (!moved) { c.Done = true; return; }
+			object y = c.Routine.Current;
+			c.MinFrame = Time.frameCount + 1;
+			c.WaitOp = y as AsyncOperation;
+			WaitForSeconds w = y as WaitForSeconds;
+			c.ResumeAt = w != null ? s_Time + w.Seconds : 0;
 		}
 		static void RunRoutines()
 		{
@@ -267,26 +257,25 @@ namespace UnityEngine
 				if (c.Done) continue;
 				if (c.Owner.m_Destroyed || !c.Owner.gameObject.activeInHierarchy) { c.Done = true; continue; }
 				if (Time.frameCount < c.MinFrame || c.ResumeAt > s_Time + Eps) continue;
-				if ((c.WaitOp != null && !c.WaitOp.isDone) || (c.WaitFor != null && !c.WaitFor.Done)) continue;
+				if (c.WaitOp != null && !c.WaitOp.isDone) continue;
 				Step(c);
 			}
 			s_Routines.RemoveAll(c => c.Done);
 		}
-		internal static void StopRoutines(MonoBehaviour b, Predicate<Coroutine> which)
+		internal static void StopRoutines(MonoBehaviour b)
 		{
-			foreach (Coroutine c in s_Routines) if (ReferenceEquals(c.Owner, b) && which(c)) c.Done = true;
+			foreach (Coroutine c in s_Routines) if (ReferenceEquals(c.Owner, b)) c.Done = true;
 		}
 		// ---- Instantiate ----
 		internal static Object Clone(Object original)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null) return original.Copy();
+			GameObject src = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CopyTree(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
 			Sync(root);
-			return map[original];
+			return root;
 		}
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{

@@ -64,17 +64,5 @@ namespace UnityEngine
 			if (EngineHost.Send(this, methodName, value) == 0 && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
 		}
-
-		/// The first active object with that name, or at that path ("a/b").
-		public static GameObject Find(string name)
-		{
-			foreach (Object o in EngineHost.FindAll(typeof(GameObject)))
-			{
-				string path = o.name;
-				for (Transform t = ((GameObject)o).transform.parent; t != null && path.Length < name.Length; t = t.parent) path = t.name + "/" + path;
-				if (path == name) return (GameObject)o;
-			}
-			return null;
-		}
 	}
 }

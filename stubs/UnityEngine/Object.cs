@@ -6,20 +6,14 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_NextId;
 		internal bool m_Destroyed;
 		internal string m_Name;
-		int m_Id = ++s_NextId;
 
 		public string name
 		{
 			get { Component c = this as Component; return c != null && (object)c.gameObject != null ? c.gameObject.name : m_Name; }
 			set { Component c = this as Component; if (c != null && (object)c.gameObject != null) c.gameObject.name = value; else m_Name = value; }
 		}
-		internal Object Copy() { Object o = (Object)MemberwiseClone(); o.m_Id = ++s_NextId; return o; }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public override bool Equals(object other) { return ReferenceEquals(this, other); }
-		public override int GetHashCode() { return m_Id; }
 
 		public static implicit operator bool(Object exists) { return !ReferenceEquals(exists, null) && !exists.m_Destroyed; }
 		public static bool operator ==(Object x, Object y)
@@ -40,7 +34,6 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original); }
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { foreach (Object o in EngineHost.FindAll(type)) return o; return null; }

@@ -20,9 +20,4 @@ public struct ACEIndexPath
 		this.column = column;
 		index = (row < 0 || column < 0) ? -1 : row * numberOfColumns + column;
 	}
-
-	public override string ToString()
-	{
-		return string.Format("[{0},{1}]", row, column);
-	}
 }

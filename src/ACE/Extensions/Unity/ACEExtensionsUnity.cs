@@ -80,7 +80,6 @@ namespace ACE.Extensions.Unity
 			child.layer = parent.layer;
 			if (!resetTransform) return;
 			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
 			t.localScale = Vector3.one;
 		}
 	}
