@@ -16,7 +16,7 @@ public static class Program
 
 	public static void Main(string[] args)
 	{
-		Application.persistentDataPath = Environment.GetEnvironmentVariable("WHATIF_DATA") ?? Path.Combine(Environment.CurrentDirectory, "save");
+		Application.persistentDataPath = Environment.GetEnvironmentVariable("WHATIF_DATA") ?? Application.persistentDataPath;
 		Directory.CreateDirectory(Application.persistentDataPath);
 		EngineHost.Reset();
 		SceneBuilder.BuildScene0();
@@ -157,7 +157,7 @@ public static class Program
 		return null;
 	}
 
-	static FieldInfo FindField(Type type, string name)
+	public static FieldInfo FindField(Type type, string name)
 	{
 		for (Type t = type; t != null; t = t.BaseType)
 		{

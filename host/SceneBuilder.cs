@@ -8,35 +8,25 @@ using ACE.Navigation;
 public static class SceneBuilder
 {
 	const int MainLayer = 8, DialogLayer = 9;
-	static readonly Type[] s_Widgets = { typeof(UILabel), typeof(UISprite), typeof(UIWidget), typeof(UIToggle), typeof(UIInput), typeof(UIButton), typeof(GameObject), typeof(ParticleEmitter) };
+	static readonly Type[] s_Widgets = { typeof(UILabel), typeof(UISprite), typeof(UIWidget), typeof(UIInput), typeof(UIButton), typeof(GameObject) };
 
 	/// Scene 0: LoadMainScene, which loads scene 1.
 	public static void BuildScene0()
 	{
-		EngineHost.SceneLoader = index => index == 0 ? Build(BuildScene0Objects) : index == 1 && Build(BuildScene1Objects);
-		EngineHost.BuildScene(BuildScene0Objects);
+		EngineHost.SceneLoader = index => { if (index == 1) BuildScene1(); return index == 1; };
+		EngineHost.BuildScene(() => Go("LoadMainScene", null, true, typeof(LoadMainScene)));
 	}
 
 	/// Scene 1: the main scene.
 	public static void BuildScene1()
 	{
-		EngineHost.BuildScene(BuildScene1Objects);
+		EngineHost.BuildScene(BuildMainScene);
 	}
 
-	static bool Build(Action build) { build(); return true; }
-
-	static void BuildScene0Objects()
+	static void BuildMainScene()
 	{
-		Go("LoadMainScene", null, true, typeof(LoadMainScene));
-	}
-
-	static void BuildScene1Objects()
-	{
-		List<GameObject> roots = new List<GameObject>();
-
 		// singletons
 		GameObject singletons = Go("Singletons", null, true);
-		roots.Add(singletons);
 		foreach (Type t in new[] { typeof(ACELocalizationManager), typeof(GameSettings), typeof(ACEAudio), typeof(UserHandler), typeof(LocalDB),
 			typeof(WIInventory), typeof(WIAdHandler), typeof(WIFacebookHandler), typeof(SpecialQuestionHandler), typeof(CommentWebView), typeof(Pushwoosh) })
 			Go(t.Name, singletons.transform, true, t);
@@ -46,7 +36,6 @@ public static class SceneBuilder
 
 		// the main UI: root, camera, app, screens
 		GameObject uiRoot = Root("UI Root", MainLayer);
-		roots.Add(uiRoot);
 		GameObject app = Go("ACEApp", uiRoot.transform, true, typeof(UIPanel), typeof(ACEApp));
 		GameObject screens = Go("Screens", app.transform, true, typeof(UIWidget));
 		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
@@ -63,8 +52,8 @@ public static class SceneBuilder
 		Set(mainScreen, "m_NextQuestionAnimation", card.GetComponent<ACEUIPlayAnimation>());
 		Set(mainScreen, "m_GiftLabel", Go("GiftLabel", card.transform, true, typeof(UILabel)).GetComponent<UILabel>());
 		Set(mainScreen, "m_CurseLabel", Go("CurseLabel", card.transform, true, typeof(UILabel)).GetComponent<UILabel>());
-		Set(mainScreen, "m_UpvoteToggle", Toggle(main, "Upvote", 1));
-		Set(mainScreen, "m_DownvoteToggle", Toggle(main, "Downvote", 1));
+		Set(mainScreen, "m_UpvoteToggle", Toggle(main, "Upvote"));
+		Set(mainScreen, "m_DownvoteToggle", Toggle(main, "Downvote"));
 		Set(mainScreen, "m_TransitionToComments", Transition(main, "ToComments", comments, NavigationDirection.Backward));
 		Set(mainScreen, "m_TransitionToOverview", Transition(main, "ToOverview", overview, NavigationDirection.Forward));
 		Button(main, "YesButton", "Yes");
@@ -93,7 +82,6 @@ public static class SceneBuilder
 
 		// the dialogs: their own root and camera, so they stay tappable while the main camera is off
 		GameObject dialogRoot = Root("Dialog Root", DialogLayer);
-		roots.Add(dialogRoot);
 		GameObject manager = Go("ACEDialogManager", dialogRoot.transform, true, typeof(ACEDialogManager));
 		foreach (Type t in new[] { typeof(ConfirmationDialog), typeof(InputDialog), typeof(MessageDialogFull), typeof(MessageDialogLight),
 			typeof(QuestionStatsDialog), typeof(AchievementDialog), typeof(BuyItemDialog), typeof(ModeOfferDialog) })
@@ -116,10 +104,10 @@ public static class SceneBuilder
 		Set(packs, "m_LoadingWidget", loading.GetComponent<UIWidget>());
 		Set(coins.GetComponent<CoinsDialog>(), "m_Tabs", TabBar(coins, new[] { earn, store }, coins, new[] { "", "OnStoreTabSelected" }, "Free coins", "Store"));
 
-		foreach (GameObject root in roots) Fill(root);
-		// what sits inside what in the row prefabs
-		foreach (GameObject root in roots)
+		foreach (GameObject root in new[] { singletons, uiRoot, dialogRoot })
 		{
+			Fill(root);
+			// what sits inside what in the row prefabs
 			foreach (BuyableItem item in root.GetComponentsInChildren<BuyableItem>(true)) Nest(item, "m_SaleObject", "m_SaleLabel");
 			foreach (QuestionTableItem item in root.GetComponentsInChildren<QuestionTableItem>(true)) Nest(item, "m_PercentageLabelsParent", "m_PercentageLabel", "m_PercentageValueLabel");
 		}
@@ -147,29 +135,20 @@ public static class SceneBuilder
 		return root;
 	}
 
-	static FieldInfo FieldOf(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
+	static void Set(object target, string field, object value) { Program.FindField(target.GetType(), field).SetValue(target, value); }
 
-	static void Set(object target, string field, object value) { FieldOf(target, field).SetValue(target, value); }
-
-	static T Get<T>(object target, string field) { return (T)FieldOf(target, field).GetValue(target); }
+	static T Get<T>(object target, string field) { return (T)Program.FindField(target.GetType(), field).GetValue(target); }
 
 	static void Nest(object target, string parentField, params string[] childFields)
 	{
 		foreach (string field in childFields) Get<Component>(target, field).transform.SetParent(Get<GameObject>(target, parentField).transform, false);
 	}
 
-	static UIToggle Toggle(GameObject parent, string name, int group)
+	/// A vote toggle; the two share group 1, so one clears the other.
+	static UIToggle Toggle(GameObject parent, string name)
 	{
 		UIToggle toggle = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIToggle)).GetComponent<UIToggle>();
-		toggle.group = group;
+		toggle.group = 1;
 		return toggle;
 	}
 
@@ -214,7 +193,6 @@ public static class SceneBuilder
 		{
 			GameObject tab = Go("Tab" + i, bar.transform, true, typeof(UIWidget), typeof(BoxCollider), typeof(ACEUITabItem));
 			items[i] = tab.GetComponent<ACEUITabItem>();
-			items[i].TabIndex = i;
 			UILabel label = Go("TabLabel", tab.transform, true, typeof(UILabel)).GetComponent<UILabel>();
 			label.text = titles[i];
 			Set(items[i], "m_TabLabel", label);
@@ -229,7 +207,7 @@ public static class SceneBuilder
 	}
 
 	/// What the prefabs hold: every null serialized widget/GameObject field of the game's components gets a child named after
-	/// the field; null serialized lists, arrays and strings become empty as Unity's serializer leaves them.
+	/// the field (an emitter array gets one emitter).
 	static void Fill(GameObject root)
 	{
 		Queue<Component> todo = new Queue<Component>(root.GetComponentsInChildren<ACEMonoBehaviour>(true));
@@ -237,27 +215,17 @@ public static class SceneBuilder
 		{
 			Component c = todo.Dequeue();
 			if (c is ACEApp) continue;
-			for (Type t = c.GetType(); t != typeof(ACEMonoBehaviour); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			foreach (FieldInfo f in EngineHost.SerializedFields(c.GetType()))
+			{
+				if (f.GetValue(c) != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(ParticleEmitter[])) f.SetValue(c, new[] { Go(f.Name.Substring(2), c.transform, true).AddComponent<ParticleEmitter>() });
+				else if (Array.IndexOf(s_Widgets, ft) >= 0 || typeof(BuyableItem).IsAssignableFrom(ft))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
-					Type ft = f.FieldType;
-					string name = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name;
-					if (ft == typeof(string)) f.SetValue(c, "");
-					else if (Array.IndexOf(s_Widgets, ft) >= 0 || typeof(BuyableItem).IsAssignableFrom(ft))
-					{
-						GameObject child = Go(name, c.transform, true);
-						f.SetValue(c, ft == typeof(GameObject) ? (object)child : Widget(child, ft, todo));
-					}
-					else if (ft.IsArray && Array.IndexOf(s_Widgets, ft.GetElementType()) >= 0)
-					{
-						Array a = Array.CreateInstance(ft.GetElementType(), 1);
-						a.SetValue(Widget(Go(name, c.transform, true), ft.GetElementType(), todo), 0);
-						f.SetValue(c, a);
-					}
-					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					GameObject child = Go(f.Name.Substring(2), c.transform, true);
+					f.SetValue(c, ft == typeof(GameObject) ? (object)child : Widget(child, ft, todo));
 				}
+			}
 		}
 	}
 

@@ -10,33 +10,27 @@ public class CommentWebView : ACEMonoSingleton<CommentWebView>
 
 	public event Action OnWebViewDismissed;
 
-	WebViewObject WebView
+	protected override void OnAwake()
 	{
-		get
-		{
-			if (m_WebView == null)
-			{
-				m_WebView = gameObject.AddComponent<WebViewObject>();
-				m_WebView.SetVisibility(false);
-				m_WebView.OnClosed += OnClosed;
-			}
-			return m_WebView;
-		}
+		base.OnAwake();
+		m_WebView = gameObject.AddComponent<WebViewObject>();
+		m_WebView.SetVisibility(false);
+		m_WebView.OnClosed += OnClosed;
 	}
 
 	public void Load(Question question)
 	{
-		WebView.LoadURL(m_CommentsUrl + question.Id);
+		m_WebView.LoadURL(m_CommentsUrl + question.Id);
 	}
 
 	public void Show()
 	{
-		WebView.SetVisibility(true);
+		m_WebView.SetVisibility(true);
 	}
 
 	public void Hide()
 	{
-		WebView.SetVisibility(false);
+		m_WebView.SetVisibility(false);
 	}
 
 	void OnClosed()

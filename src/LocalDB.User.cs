@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /// <summary>The questions the user wrote, kept as the server last sent them.</summary>
 public partial class LocalDB
 {

@@ -92,8 +92,8 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 	}
 
 	/// <summary>
-	/// Takes the first queued question of the current mode; a queue fetched for another mode gives
-	/// way, and completed special questions are dropped.
+	/// Takes the first queued question; a queue fetched for another mode gives way, and completed
+	/// special questions are dropped.
 	/// </summary>
 	Question TakeQuestion()
 	{
@@ -104,14 +104,13 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 			Question question = m_Questions[0];
 			m_Questions.RemoveAt(0);
 			SpecialQuestion special = question as SpecialQuestion;
-			if (special != null ? !special.IsCompleted : question.ModeIds.Contains(mode.Id)) return question;
+			if (special == null || !special.IsCompleted) return question;
 		}
 		return null;
 	}
 
 	void ShowAchievement(int answerCount)
 	{
-		if (MiscSettings == null) return;
 		List<int> thresholds = MiscSettings.AchievementThresholds;
 		List<int> rewards = MiscSettings.AchievementRewards;
 		int level = thresholds.IndexOf(answerCount);

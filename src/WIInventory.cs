@@ -50,24 +50,6 @@ public class WIInventory : ACEMonoSingleton<WIInventory>, IStorable
 			OnInventoryBalanceChange(Balance, 0, null);
 	}
 
-	void OnDestroy()
-	{
-		StoreEvents.OnCurrencyBalanceChanged -= onCurrencyBalanceChanged;
-		StoreEvents.OnMarketPurchaseStarted -= onMarketPurchaseStarted;
-		StoreEvents.OnMarketPurchase -= onMarketPurchase;
-		StoreEvents.OnMarketPurchaseCancelled -= onMarketPurchaseCancelled;
-		StoreEvents.OnUnexpectedStoreError -= onUnexpectedStoreError;
-		StoreEvents.OnMarketItemsRefreshFinished -= onMarketItemsRefreshFinished;
-		m_Assets.OnStoreAssetsRefreshed -= onStoreAssetsRefreshed;
-		// The store assets' init listener and these listeners go with this inventory.
-		StoreEvents.OnSoomlaStoreInitialized = delegate { };
-		OnMarketPurchaseStarted = null;
-		OnMarketPurchaseEnded = null;
-		OnInventoryItemsChange = null;
-		OnInventoryCoinPacksChange = null;
-		OnInventoryBalanceChange = null;
-	}
-
 	/// <summary>Downloads the catalogue again (e.g. after a first start without network).</summary>
 	public static void Refresh(Action<bool> onFinished)
 	{
@@ -124,7 +106,6 @@ public class WIInventory : ACEMonoSingleton<WIInventory>, IStorable
 
 	public static void RefreshMarketItems()
 	{
-		var inventory = Instance;
 		SoomlaStore.RefreshMarketItemsDetails();
 	}
 
@@ -217,7 +198,7 @@ public class WIInventory : ACEMonoSingleton<WIInventory>, IStorable
 	public void OnLoad(string filename)
 	{
 		MiscSettings settings = null;
-		if (ACEStorage.GetAndSetValue("MiscSettings", this, ref settings) && settings != null)
+		if (ACEStorage.GetAndSetValue("MiscSettings", this, ref settings))
 			LocalDB.Instance.MiscSettings = settings;
 	}
 }

@@ -26,8 +26,7 @@ public class WIQuestHandler : ACEMonoSingleton<WIQuestHandler>
 
 	public T GetQuest<T>() where T : Quest
 	{
-		T[] quests = CachedGameObject.GetComponentsInChildren<T>();
-		return quests.Length > 0 ? quests[0] : null;
+		return GetComponentInChildren<T>();
 	}
 
 	/// <summary>Updates every quest's availability and raises the visible ones.</summary>
@@ -45,12 +44,5 @@ public class WIQuestHandler : ACEMonoSingleton<WIQuestHandler>
 	void Start()
 	{
 		Refresh();
-	}
-
-	/// <summary>The list and its listeners belong to this scene.</summary>
-	void OnDestroy()
-	{
-		s_VisibleQuests = null;
-		s_OnVisibleQuestsRefreshed = null;
 	}
 }

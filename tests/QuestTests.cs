@@ -66,7 +66,7 @@ public class QuestTests : SceneTest
 	}
 
 	[Fact]
-	public void TheFirstAnswerOfADayPaysTheDailyRewardAndTheStreakSurvivesARestart()
+	public void TheFirstAnswerOfADayPaysTheDailyRewardTheStreakSurvivesARestartAndAMissedDayStartsItAgain()
 	{
 		Get<DailyQuestionQuest>().Click();
 		m_Day = m_Day.AddDays(1);
@@ -79,7 +79,12 @@ public class QuestTests : SceneTest
 
 		Restart();
 		Start();
-		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
+		DailyQuestionQuest daily = Get<DailyQuestionQuest>();
+		Assert.Equal(2, daily.CurrentDailyConsecutiveCount);
+		m_Day = m_Day.AddDays(2);
+		Assert.Equal(0, daily.CurrentDailyConsecutiveCount);
+		daily.Click();
+		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
 	}
 
 	[Fact]
@@ -91,20 +96,6 @@ public class QuestTests : SceneTest
 		daily.Click();
 		Assert.Equal(balance, WIInventory.Balance);
 		Assert.Equal(1, Count("Completed:DailyQuestionQuest"));
-		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
-	}
-
-	[Fact]
-	public void AMissedDayStartsTheStreakAgainAtOne()
-	{
-		DailyQuestionQuest daily = Get<DailyQuestionQuest>();
-		daily.Click();
-		m_Day = m_Day.AddDays(1);
-		daily.Click();
-		Assert.Equal(2, daily.CurrentDailyConsecutiveCount);
-		m_Day = m_Day.AddDays(2);
-		Assert.Equal(0, daily.CurrentDailyConsecutiveCount);
-		daily.Click();
 		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
 	}
 
@@ -164,15 +155,10 @@ public class QuestTests : SceneTest
 		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => ran = ok);
 		Assert.True(ran);
 		Assert.Equal(1, Count("[FB] Login"));
-	}
 
-	[Fact]
-	public void AnUnavailableQuestPaysNothing()
-	{
-		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => { });
-		int balance = WIInventory.Balance;
-		Get<ConnectFacebookQuest>().Click();
-		Assert.Equal(balance, WIInventory.Balance);
+		// an unavailable quest pays nothing
+		connect.Click();
+		Assert.Equal(balance + 50, WIInventory.Balance);
 		Assert.Equal(1, Count("Completed:ConnectFacebookQuest"));
 	}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -28,18 +27,8 @@ public abstract class SceneTest : IDisposable
 		Directory.Delete(m_Dir, true);
 	}
 
-	static FieldInfo Find(object target, string name)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(name);
-	}
-
-	protected static T Field<T>(object target, string name) { return (T)Find(target, name).GetValue(target); }
-	protected static void SetField(object target, string name, object value) { Find(target, name).SetValue(target, value); }
+	protected static T Field<T>(object target, string name) { return (T)Program.FindField(target.GetType(), name).GetValue(target); }
+	protected static void SetField(object target, string name, object value) { Program.FindField(target.GetType(), name).SetValue(target, value); }
 	protected static string Text(object target, string name) { return Field<UILabel>(target, name).text; }
 	protected static MainScreen Main { get { return Object.FindObjectOfType<MainScreen>(); } }
 	protected static BuyableMode Mode(string id) { return LocalDB.Instance.Modes.Find((mode) => mode.Id == id); }

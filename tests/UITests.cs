@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ACE.Extensions.Unity;
 using ACE.Navigation;
 using UnityEngine;
 using Xunit;
@@ -58,13 +59,6 @@ public class UITestRecorder : MonoBehaviour, IACEScreen
 [Collection("Engine")]
 public class UITests : SceneTest
 {
-	static T Add<T>(GameObject parent, string name) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
-
 	/// <summary>10 items of 100 high in a 200 x 300 panel; frames until the Loom setup ran.</summary>
 	static UITestTable BuildTable(ACEUITableSelectionMode mode, bool required)
 	{
@@ -139,12 +133,12 @@ public class UITests : SceneTest
 	[Fact]
 	public void DialogRunsItsHooksInOrderThenGivesTheCallbackTheButton()
 	{
-		ACEDialogManager manager = Add<ACEDialogManager>(null, "Dialogs");
+		ACEDialogManager manager = new GameObject("Dialogs").AddComponent<ACEDialogManager>();
 		GameObject go = new GameObject("Dialog");
 		go.transform.parent = manager.transform;
 		go.SetActive(false);
 		UITestDialog dialog = go.AddComponent<UITestDialog>();
-		UILabel title = Add<UILabel>(go, "Title"), description = Add<UILabel>(go, "Description");
+		UILabel title = go.AddChild<UILabel>("Title"), description = go.AddChild<UILabel>("Description");
 		SetField(dialog, "m_TitleLabel", title);
 		SetField(dialog, "m_DescriptionLabel", description);
 
@@ -179,7 +173,7 @@ public class UITests : SceneTest
 	public void TransitionDeliversItsBundleAndTheFourCallbacks()
 	{
 		ACEUIScreen a = Screen("A", true), b = Screen("B", false);
-		Add<ACEUINavigationController>(null, "Transitions");
+		new GameObject("Transitions").AddComponent<ACEUINavigationController>();
 		ACEBundle bundle = new ACEBundle();
 		bundle.Add(typeof(string).Name, "q1");
 
@@ -199,7 +193,7 @@ public class UITests : SceneTest
 	public void ClearStackEmptiesTheHistory()
 	{
 		ACEUIScreen a = Screen("A", true), b = Screen("B", false);
-		ACEUINavigationController controller = Add<ACEUINavigationController>(null, "Transitions");
+		ACEUINavigationController controller = new GameObject("Transitions").AddComponent<ACEUINavigationController>();
 		TransitionTo(b).PerformTransition(NavigationDirection.Forward, new ACEBundle());
 		Assert.Equal(new[] { a }, controller.History);
 
@@ -212,7 +206,7 @@ public class UITests : SceneTest
 	[Fact]
 	public void PlayAnimationSendsItsMessageAfterPlaying()
 	{
-		UITestRecorder receiver = Add<UITestRecorder>(null, "Receiver");
+		UITestRecorder receiver = new GameObject("Receiver").AddComponent<UITestRecorder>();
 		GameObject go = new GameObject("Card");
 		go.SetActive(false);
 		UIWidget card = go.AddComponent<UIWidget>();
@@ -236,9 +230,9 @@ public class UITests : SceneTest
 	{
 		GameObject bar = new GameObject("Tabs");
 		bar.SetActive(false);
-		ACEUITabItem[] items = { Add<ACEUITabItem>(bar, "Tab0"), Add<ACEUITabItem>(bar, "Tab1") };
+		ACEUITabItem[] items = { bar.AddChild<ACEUITabItem>("Tab0"), bar.AddChild<ACEUITabItem>("Tab1") };
 		GameObject[] pages = { new GameObject("Page0"), new GameObject("Page1") };
-		UITestRecorder receiver = Add<UITestRecorder>(null, "Receiver");
+		UITestRecorder receiver = new GameObject("Receiver").AddComponent<UITestRecorder>();
 		ACEUITabBar tabBar = bar.AddComponent<ACEUITabBar>();
 		SetField(tabBar, "m_Items", items);
 		SetField(tabBar, "m_Pages", pages);

@@ -138,23 +138,16 @@ public class UserTests : SceneTest
 	}
 
 	[Fact]
-	public void User_IsCreatedOnPushRegistration()
+	public void User_IsCreatedOnPushRegistrationAndTheSameTokenLaterCreatesNone()
 	{
 		Start();
 		User user = UserHandler.CurrentUser;
 		Assert.StartsWith("user-", user.ID);
 		Assert.Equal(Pushwoosh.Instance.PushToken, user.PushToken);
-	}
-
-	[Fact]
-	public void User_SamePushTokenLaterCreatesNoUser()
-	{
-		Start();
-		string id = UserHandler.CurrentUser.ID;
 		Restart();
 		Start();
 
-		Assert.Equal(id, UserHandler.CurrentUser.ID);
+		Assert.Equal(user.ID, UserHandler.CurrentUser.ID);
 	}
 
 	[Fact]

@@ -28,7 +28,7 @@ public class ACELocalizationManager : ACEMonoSingleton<ACELocalizationManager>
 				s_Strings = JsonConvert.DeserializeObject<Dictionary<string, string>>(reader.ReadToEnd());
 		}
 		string text;
-		if (key == null || !s_Strings.TryGetValue(key, out text))
+		if (!s_Strings.TryGetValue(key, out text))
 		{
 			Debug.LogWarning("Missing string: " + key);
 			return key;

@@ -44,7 +44,7 @@ public class Quest : ACEMonoBehaviour, IStorable
 	protected static int Today { get { return (int)(Now().Date.Ticks / TimeSpan.TicksPerDay); } }
 
 	/// <summary>Runs the quest if it is available; an unavailable quest does nothing.</summary>
-	public virtual void Click()
+	public void Click()
 	{
 		Refresh();
 		if (IsAvailable) Run();

@@ -6,25 +6,15 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		if (parent != null)
-		{
-			go.transform.parent = parent.transform;
-			go.transform.localPosition = Vector3.zero;
-			go.transform.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
-		return go;
-	}
-
-	/// <summary>New child named after the type (without the "UI" prefix) holding a new T.</summary>
+	/// <summary>New child at the parent's origin and on its layer, named after the type (without the "UI" prefix), holding a new T.</summary>
 	public static T AddChild<T>(GameObject parent) where T : Component
 	{
-		GameObject go = AddChild(parent);
 		string name = typeof(T).Name;
-		go.name = name.StartsWith("UI") ? name.Substring(2) : name;
+		GameObject go = new GameObject(name.StartsWith("UI") ? name.Substring(2) : name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localScale = Vector3.one;
+		go.layer = parent.layer;
 		return go.AddComponent<T>();
 	}
 
@@ -116,13 +106,9 @@ public class PropertyReference
 	{
 		Type t = target.GetType();
 		PropertyInfo p = t.GetProperty(name, Flags);
-		FieldInfo f = p == null ? t.GetField(name, Flags) : null;
-		Type type = p != null ? p.PropertyType : f != null ? f.FieldType : null;
-		if (type == null) return;
-		if (value != null && !type.IsInstanceOfType(value))
-			value = type == typeof(string) ? value.ToString() : Convert.ChangeType(value, type);
+		FieldInfo f = t.GetField(name, Flags);
 		if (p != null) p.SetValue(target, value, null);
-		else f.SetValue(target, value);
+		else if (f != null) f.SetValue(target, value);
 	}
 }
 
@@ -132,11 +118,8 @@ public class PropertyBinding : MonoBehaviour
 	public PropertyReference source = new PropertyReference();
 	public PropertyReference target = new PropertyReference();
 
-	void Start() { UpdateTarget(); }
-	void Update() { UpdateTarget(); }
-
-	public void UpdateTarget()
+	void Update()
 	{
-		if (source != null && target != null && source.isValid && target.isValid) target.Set(source.Get());
+		if (source.isValid && target.isValid) target.Set(source.Get());
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for NGUI 3 (Tasharen): UIPanel (with the game's non-stock width/height setters, onRectChanged and IgnoreIfDisabled),
 // UIDrawCall.Clipping, UIRoot, UICamera, UIScrollView and UIDragScrollView. Nothing is rendered and no input is read.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
@@ -74,12 +73,7 @@ public class UICamera : MonoBehaviour
 	static int s_Width = -1, s_Height = -1;
 
 	/// <summary>A new session (EngineHost.Reset) starts without the old session's handlers.</summary>
-#pragma warning disable CA2255 // subscribing once per process is the point
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void HookReset()
-	{
-		EngineHost.Resetting += () => { genericEventHandler = null; onScreenResize = null; s_Width = s_Height = -1; };
-	}
+	internal static void Reset() { genericEventHandler = null; onScreenResize = null; s_Width = s_Height = -1; }
 
 	void Update()
 	{
@@ -92,13 +86,11 @@ public class UICamera : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
-
 	/// <summary>Scrolls: moves the panel and its clip region the other way, so the content moves under the clip.</summary>
 	public void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
-		panel.clipOffset -= (Vector2)relative;
+		GetComponent<UIPanel>().clipOffset -= (Vector2)relative;
 	}
 }
 

@@ -16,7 +16,7 @@ public abstract class UIRect : MonoBehaviour
 	public abstract float alpha { get; set; }
 
 	/// <summary>The nearest rect above this one (the one whose alpha multiplies this one's).</summary>
-	public UIRect parent { get { return transform.parent != null ? NGUITools.FindInParents<UIRect>(transform.parent.gameObject) : null; } }
+	public UIRect parent { get { return NGUITools.FindInParents<UIRect>(transform.parent); } }
 
 	public float finalAlpha
 	{

@@ -11,20 +11,7 @@ public class EventDelegate
 
 	public EventDelegate(Callback call) { m_Callback = call; }
 
-	public void Execute()
-	{
-		if (m_Callback != null) m_Callback();
-	}
-
-	/// <summary>Runs every delegate of the list.</summary>
-	public static void Execute(List<EventDelegate> list)
-	{
-		if (list == null) return;
-		foreach (EventDelegate del in list.ToArray())
-		{
-			if (del != null) del.Execute();
-		}
-	}
+	public void Execute() { m_Callback(); }
 
 	/// <summary>Replaces the list's content with the callback.</summary>
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
@@ -48,10 +35,8 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(m_Factor);
 		if (m_Factor < 1f) return;
 		enabled = false;
-		// A callback may Begin this tween again, which gives it a fresh list.
-		List<EventDelegate> finished = onFinished;
-		onFinished = new List<EventDelegate>();
-		EventDelegate.Execute(finished);
+		// A callback may Begin this tween again, which clears the list.
+		foreach (EventDelegate del in onFinished.ToArray()) del.Execute();
 	}
 
 	/// <summary>Applies the value at the given progress.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for NGUI 3 (Tasharen): labels, sprites, atlas/font assets, buttons, toggles and inputs. They keep their state; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIAtlas : MonoBehaviour { }
@@ -28,48 +27,14 @@ public class UISprite : UIWidget
 	public Type type { get { return m_Type; } set { m_Type = value; } }
 }
 
-public class UIButton : MonoBehaviour
-{
-	/// <summary>Widget whose colour shows the button state (this object when null).</summary>
-	public GameObject tweenTarget;
-	public Color disabledColor = Color.grey;
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-	[SerializeField] Color m_DefaultColor = Color.white;
-
-	/// <summary>Enabled with an enabled collider (or no collider); setting it switches the collider, else the component.</summary>
-	public bool isEnabled
-	{
-		get { return enabled && (collider == null || collider.enabled); }
-		set
-		{
-			if (isEnabled == value) return;
-			if (collider != null) collider.enabled = value;
-			else enabled = value;
-			SetColor(value ? m_DefaultColor : disabledColor);
-		}
-	}
-
-	void SetColor(Color c)
-	{
-		UIWidget w = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>();
-		if (w != null) w.color = c;
-	}
-
-	void OnClick()
-	{
-		if (isEnabled) EventDelegate.Execute(onClick);
-	}
-}
+public class UIButton : MonoBehaviour { }
 
 public class UIToggle : MonoBehaviour
 {
-	static List<UIToggle> s_List = new List<UIToggle>();
-
 	/// <summary>Toggles sharing a non-zero group: one on at a time.</summary>
 	public int group;
 	public bool startsActive;
 	public bool optionCanBeNone;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool m_Active;
 	bool m_Started;
 
@@ -84,16 +49,8 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
-	void OnEnable()
-	{
-		s_List.RemoveAll(t => t == null);
-		s_List.Add(this);
-	}
-	void OnDisable() { s_List.Remove(this); }
-
 	void Start()
 	{
-		if (m_Started) return;
 		m_Active = startsActive;
 		m_Started = true;
 	}
@@ -108,20 +65,18 @@ public class UIToggle : MonoBehaviour
 		if (m_Active == state) return;
 		if (group != 0 && state)
 		{
-			foreach (UIToggle t in s_List.ToArray())
+			foreach (UIToggle t in FindObjectsOfType<UIToggle>())
 			{
-				if (t != this && t != null && t.group == group) t.Set(false);
+				if (t != this && t.enabled && t.group == group) t.Set(false);
 			}
 		}
 		m_Active = state;
-		EventDelegate.Execute(onChange);
 	}
 }
 
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] string m_Value = "";
 	[SerializeField] string m_DefaultText;
 
@@ -135,14 +90,7 @@ public class UIInput : MonoBehaviour
 	public string value
 	{
 		get { return m_Value; }
-		set
-		{
-			value = value ?? "";
-			if (m_Value == value) return;
-			m_Value = value;
-			UpdateLabel();
-			EventDelegate.Execute(onChange);
-		}
+		set { m_Value = value ?? ""; UpdateLabel(); }
 	}
 
 	void Awake()

@@ -16,7 +16,7 @@ public class AdColony : MonoBehaviour
 
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
-		s_Zones = (string[])zone_ids.Clone();
+		s_Zones = zone_ids;
 		SdkSession.NextFrame(() =>
 		{
 			if (!SdkSession.Online) return;

@@ -6,8 +6,8 @@ using UnityEngine;
 public sealed class FB : MonoBehaviour
 {
 	public const string LocalUserId = "local-fb-user";
-	/// <summary>The local user's friends; an app request invites all of them.</summary>
-	static readonly string[] s_Friends = { "local-fb-friend-1", "local-fb-friend-2", "local-fb-friend-3" };
+	/// <summary>The local user's friend count; an app request invites all of them.</summary>
+	const int Friends = 3;
 
 	public static bool IsLoggedIn { get; private set; }
 
@@ -34,7 +34,7 @@ public sealed class FB : MonoBehaviour
 	/// <summary>Reports how many friends were invited (none when logged out or offline).</summary>
 	public static void AppRequest(string message, Action<int> onDone)
 	{
-		int count = IsLoggedIn && SdkSession.Online ? s_Friends.Length : 0;
+		int count = IsLoggedIn && SdkSession.Online ? Friends : 0;
 		if (count > 0) SdkSession.Print("[FB] AppRequest to " + count + " friends: " + message);
 		if (onDone != null) onDone(count);
 	}

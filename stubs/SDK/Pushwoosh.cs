@@ -32,12 +32,12 @@ public class Pushwoosh : MonoBehaviour
 		if (OnRegisteredForPushNotifications != null) OnRegisteredForPushNotifications(PushToken);
 	}
 
-	public virtual void ScheduleLocalNotification(string message, int seconds)
+	public void ScheduleLocalNotification(string message, int seconds)
 	{
 		SdkSession.Print("[Pushwoosh] local notification in " + seconds + " s: " + message);
 	}
 
-	public virtual void ClearLocalNotifications()
+	public void ClearLocalNotifications()
 	{
 		SdkSession.Print("[Pushwoosh] local notifications cleared");
 	}

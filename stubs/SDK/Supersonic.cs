@@ -14,11 +14,9 @@ public interface SupersonicIAgent
 public class Supersonic
 {
 	const int OfferCredits = 10;
-	static SupersonicIAgent s_Agent;
 	static bool s_OfferwallReady;
-	static int s_TotalCredits;
 
-	public static SupersonicIAgent Agent { get { return s_Agent ?? (s_Agent = new LocalAgent()); } }
+	public static SupersonicIAgent Agent { get; } = new LocalAgent();
 
 	class LocalAgent : SupersonicIAgent
 	{
@@ -37,18 +35,14 @@ public class Supersonic
 		public void showOfferwall()
 		{
 			if (!s_OfferwallReady) return;
-			s_TotalCredits += OfferCredits;
 			SdkSession.Print("[Supersonic] offer completed: " + OfferCredits + " credits");
-			SupersonicEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> {
-				{ "credits", OfferCredits.ToString() }, { "totalCredits", s_TotalCredits.ToString() } });
+			SupersonicEvents.RaiseOfferwallAdCredited(new Dictionary<string, object> { { "credits", OfferCredits.ToString() } });
 		}
 	}
 
 	internal static void Reset()
 	{
-		s_Agent = null;
 		s_OfferwallReady = false;
-		s_TotalCredits = 0;
 		SupersonicEvents.Reset();
 	}
 }

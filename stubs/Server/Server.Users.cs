@@ -2,7 +2,6 @@
 // kept in memory; seed-users.json may hold questions of earlier users ("user-1" is the first made).
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 
 public static partial class Server
 {
@@ -12,7 +11,6 @@ public static partial class Server
 	}
 
 	static int s_UserCount;
-	static readonly Dictionary<string, string> s_Accounts = new Dictionary<string, string>();
 	static List<Question> s_WrittenQuestions;
 
 	static List<Question> WrittenQuestions
@@ -26,12 +24,10 @@ public static partial class Server
 		onFinished(true, "user-" + (++s_UserCount));
 	}
 
-	/// <summary>Links the account to the current user.</summary>
-	public static void connectAccount(User.LoginType type, string accountId, Action<bool> onFinished = null)
+	/// <summary>Links the account to the current user (nothing reads the link back, so none is kept).</summary>
+	public static void connectAccount(User.LoginType type, string accountId, Action<bool> onFinished)
 	{
-		bool success = !IsOffline && !string.IsNullOrEmpty(accountId);
-		if (success) s_Accounts[type + ":" + accountId] = UserHandler.CurrentUser.ID;
-		if (onFinished != null) onFinished(success);
+		onFinished(!IsOffline && !string.IsNullOrEmpty(accountId));
 	}
 
 	public static void submitQuestion(string userId, string gift, string curse, Action<bool, Question> onFinished)
@@ -48,10 +44,5 @@ public static partial class Server
 	{
 		if (IsOffline) { onFinished(false, null); return; }
 		onFinished(true, WrittenQuestions.FindAll(q => q.CreatedBy == userId).ConvertAll(Copy));
-	}
-
-	static Question Copy(Question question)
-	{
-		return JsonConvert.DeserializeObject<Question>(JsonConvert.SerializeObject(question));
 	}
 }

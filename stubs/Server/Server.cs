@@ -9,14 +9,14 @@ using UnityEngine;
 public static partial class Server
 {
 	static List<Question> s_Questions;
-	static List<QuestionAnswerAndVote> s_Answers = new List<QuestionAnswerAndVote>();
+	static readonly List<QuestionAnswerAndVote> s_Answers = new List<QuestionAnswerAndVote>();
 
-	public static bool IsOffline
+	static bool IsOffline
 	{
 		get { return Application.internetReachability == NetworkReachability.NotReachable; }
 	}
 
-	public static T LoadSeed<T>(string resourceName)
+	static T LoadSeed<T>(string resourceName)
 	{
 		using (Stream stream = typeof(Server).Assembly.GetManifestResourceStream(resourceName))
 		using (StreamReader reader = new StreamReader(stream))
@@ -25,9 +25,7 @@ public static partial class Server
 		}
 	}
 
-	/// <summary>
-	/// Seeded questions; special ones (Type other than Normal) carry their settings and suit every mode.
-	/// </summary>
+	/// <summary>Seeded questions; special ones (Type other than Normal) carry their settings and suit every mode.</summary>
 	static List<Question> Questions
 	{
 		get
@@ -43,9 +41,7 @@ public static partial class Server
 		}
 	}
 
-	/// <summary>
-	/// The questions of a mode and the special questions, as copies the way a response would arrive.
-	/// </summary>
+	/// <summary>The questions of a mode and the special questions.</summary>
 	public static void getQuestions(string modeId, Action<bool, List<Question>> onFinished)
 	{
 		if (IsOffline)
@@ -58,15 +54,13 @@ public static partial class Server
 		{
 			if (question.Type != Question.QuestionType.Normal || question.ModeIds.Contains(modeId))
 			{
-				result.Add((Question)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(question), question.GetType()));
+				result.Add(Copy(question));
 			}
 		}
 		onFinished(true, result);
 	}
 
-	/// <summary>
-	/// Keeps the answer and its vote, and counts the answer for the question and its group.
-	/// </summary>
+	/// <summary>Keeps the answer with its vote and counts the answer for the question and its group.</summary>
 	public static void submitAnswer(QuestionAnswerAndVote answer, Action<bool> onFinished)
 	{
 		Question question = IsOffline ? null : Questions.Find((q) => q.Id == answer.QuestionId);
@@ -76,10 +70,14 @@ public static partial class Server
 			return;
 		}
 		s_Answers.Add(answer);
-		question.YesCount += answer.Answer ? 1 : 0;
-		question.NoCount += answer.Answer ? 0 : 1;
-		question.Group.YesCount += answer.Answer ? 1 : 0;
-		question.Group.NoCount += answer.Answer ? 0 : 1;
+		if (answer.Answer) { question.YesCount++; question.Group.YesCount++; }
+		else { question.NoCount++; question.Group.NoCount++; }
 		onFinished(true);
+	}
+
+	/// <summary>A copy of the question (of its own type), the way a response would arrive.</summary>
+	static Question Copy(Question question)
+	{
+		return (Question)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(question), question.GetType());
 	}
 }

@@ -24,6 +24,18 @@ namespace Soomla.Store
 		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled = delegate { };
 		public static Action<List<MarketItem>> OnMarketItemsRefreshFinished = delegate { };
 		public static Action<int> OnUnexpectedStoreError = delegate { };
+
+		/// <summary>A new app session (EngineHost.Reset) starts with no listeners.</summary>
+		internal static void Reset()
+		{
+			OnSoomlaStoreInitialized = delegate { };
+			OnCurrencyBalanceChanged = delegate { };
+			OnMarketPurchaseStarted = delegate { };
+			OnMarketPurchase = delegate { };
+			OnMarketPurchaseCancelled = delegate { };
+			OnMarketItemsRefreshFinished = delegate { };
+			OnUnexpectedStoreError = delegate { };
+		}
 	}
 
 	public static class SoomlaStore
@@ -51,16 +63,11 @@ namespace Soomla.Store
 			StoreEvents.OnMarketItemsRefreshFinished(items);
 		}
 
-		public static void BuyMarketItem(string productId, string payload)
+		internal static void BuyMarketItem(PurchaseWithMarket purchase, string payload)
 		{
-			var item = StoreInfo.GetPurchasableItemWithProductId(productId);
-			if (item == null)
-			{
-				StoreEvents.OnUnexpectedStoreError(5);
-				return;
-			}
+			var item = purchase.AssociatedItem;
 			StoreEvents.OnMarketPurchaseStarted(item);
-			StoreBilling.Purchase(productId, (paid) =>
+			StoreBilling.Purchase(purchase.MarketItem.ProductId, (paid) =>
 			{
 				if (!paid)
 				{
@@ -98,18 +105,6 @@ namespace Soomla.Store
 			return item;
 		}
 
-		public static PurchasableVirtualItem GetPurchasableItemWithProductId(string productId)
-		{
-			foreach (var item in s_Items.Values)
-			{
-				var pvi = item as PurchasableVirtualItem;
-				var market = pvi == null ? null : pvi.PurchaseType as PurchaseWithMarket;
-				if (market != null && market.MarketItem.ProductId == productId)
-					return pvi;
-			}
-			return null;
-		}
-
 		internal static List<MarketItem> MarketItems()
 		{
 			var list = new List<MarketItem>();
@@ -128,7 +123,6 @@ namespace Soomla.Store
 	{
 		public static int GetItemBalance(string itemId) { return StoreInfo.GetItemByItemId(itemId).GetBalance(); }
 		public static void GiveItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Give(amount); }
-		public static void TakeItem(string itemId, int amount) { StoreInfo.GetItemByItemId(itemId).Take(amount); }
 		public static void BuyItem(string itemId)
 		{
 			var item = StoreInfo.GetItemByItemId(itemId) as PurchasableVirtualItem;

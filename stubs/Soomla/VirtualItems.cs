@@ -15,9 +15,9 @@ namespace Soomla.Store
 			ItemId = itemId;
 		}
 
-		public virtual int GetBalance() { return StoreStorage.Get(ItemId); }
+		public int GetBalance() { return StoreStorage.Get(ItemId); }
 		public virtual int Give(int amount) { return StoreStorage.Add(this, amount); }
-		public virtual int Take(int amount) { return StoreStorage.Add(this, -Math.Min(amount, GetBalance())); }
+		public int Take(int amount) { return StoreStorage.Add(this, -amount); }
 
 		public void Save(bool saveToDB = true) { StoreInfo.Save(this, saveToDB); }
 	}
@@ -77,9 +77,7 @@ namespace Soomla.Store
 			CurrencyItemId = currencyItemId;
 		}
 
-		public override int GetBalance() { return 0; }
 		public override int Give(int amount) { StoreInventory.GiveItem(CurrencyItemId, CurrencyAmount * amount); return 0; }
-		public override int Take(int amount) { StoreInventory.TakeItem(CurrencyItemId, CurrencyAmount * amount); return 0; }
 	}
 
 	public class VirtualCategory
@@ -99,7 +97,7 @@ namespace Soomla.Store
 
 		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId); }
 
-		public override void Buy(string payload) { SoomlaStore.BuyMarketItem(MarketItem.ProductId, payload); }
+		public override void Buy(string payload) { SoomlaStore.BuyMarketItem(this, payload); }
 	}
 
 	public class PurchaseWithVirtualItem : PurchaseType

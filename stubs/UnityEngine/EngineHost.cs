@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -273,7 +272,8 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CopyTree(src, map);
 			root.name = src.name + "(Clone)";
-			foreach (KeyValuePair<Object, Object> kv in map) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
+			foreach (KeyValuePair<Object, Object> kv in map)
+				if (kv.Key is Component) foreach (FieldInfo f in SerializedFields(kv.Key.GetType())) f.SetValue(kv.Value, CopyValue(f.GetValue(kv.Key), map));
 			Sync(root);
 			return root;
 		}
@@ -285,14 +285,7 @@ namespace UnityEngine
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (Component c in src.m_Components)
-				if (!(c is Transform) && !c.m_Destroyed)
-				{
-					Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
-					copy.m_GameObject = go;
-					go.m_Components.Add(copy);
-					if (copy is MonoBehaviour) s_Behaviours.Add((MonoBehaviour)copy);
-					map[c] = copy;
-				}
+				if (!(c is Transform) && !c.m_Destroyed) map[c] = Attach(go, c.GetType());
 			foreach (Transform t in src.transform.m_Children)
 			{
 				Transform ct = CopyTree(t.gameObject, map).transform;
@@ -305,11 +298,9 @@ namespace UnityEngine
 		{
 			if (t.IsArray) return t.GetArrayRank() == 1 && Copyable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0]);
-			if (typeof(Object).IsAssignableFrom(t) || t.IsValueType || t == typeof(string)) return true;
-			return t.IsClass && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
-				&& t.IsDefined(typeof(SerializableAttribute), false);
+			return typeof(Object).IsAssignableFrom(t) || t.IsValueType || t == typeof(string);
 		}
-		static List<FieldInfo> SerializedFields(Type type)
+		public static List<FieldInfo> SerializedFields(Type type)
 		{
 			List<FieldInfo> list;
 			if (s_Fields.TryGetValue(type, out list)) return list;
@@ -320,11 +311,7 @@ namespace UnityEngine
 						list.Add(f);
 			return s_Fields[type] = list;
 		}
-		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
-		{
-			foreach (FieldInfo f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
-		}
-		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null || v is string || v.GetType().IsValueType) return v;
 			Object o = v as Object;
@@ -333,21 +320,12 @@ namespace UnityEngine
 			if (v is Array)
 			{
 				Array a = (Array)v, copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map, depth), i);
+				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
 				return copy;
 			}
-			IList list = v as IList;
-			if (list != null)
-			{
-				IList copy = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object e in list) copy.Add(CopyValue(e, map, depth));
-				return copy;
-			}
-			if (depth >= 7) return null;
-			object obj = v.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-				? Activator.CreateInstance(v.GetType(), true) : RuntimeHelpers.GetUninitializedObject(v.GetType());
-			CopyFields(v, obj, map, depth + 1);
-			return obj;
+			IList list = (IList)Activator.CreateInstance(v.GetType());
+			foreach (object e in (IList)v) list.Add(CopyValue(e, map));
+			return list;
 		}
 	}
 }

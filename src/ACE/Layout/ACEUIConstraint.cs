@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace ACE.UI.Layout
@@ -33,11 +34,10 @@ namespace ACE.UI.Layout
 		public void Apply(bool force)
 		{
 			UIRect rect = GetComponent<UIRect>();
+			if (rect == null || rect.parent == null) return;
 			Transform space = transform.parent;
-			UIRect parent = space == null ? null : NGUITools.FindInParents<UIRect>(space.gameObject);
-			if (rect == null || parent == null) return;
-			Vector3[] p = parent.GetSides(space);
-			if (!force && m_LastParentSides != null && p[0] == m_LastParentSides[0] && p[1] == m_LastParentSides[1] && p[2] == m_LastParentSides[2] && p[3] == m_LastParentSides[3]) return;
+			Vector3[] p = rect.parent.GetSides(space);
+			if (!force && m_LastParentSides != null && p.SequenceEqual(m_LastParentSides)) return;
 			m_LastParentSides = p;
 			// Sides are left, top, right, bottom (NGUI's order).
 			Vector3[] s = rect.GetSides(space);

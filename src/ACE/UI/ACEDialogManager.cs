@@ -10,12 +10,11 @@ public class ACEDialogManager : ACEMonoSingleton<ACEDialogManager>
 	/// </summary>
 	public T GetDialog<T>() where T : ACEUIDialog
 	{
-		T[] dialogs = GetComponentsInChildren<T>(true);
-		if (dialogs.Length == 0)
+		T dialog = GetComponentInChildren<T>(true);
+		if (dialog == null)
 		{
 			Debug.LogError("No dialog of type " + typeof(T).Name + " found!", this);
-			return null;
 		}
-		return dialogs[0];
+		return dialog;
 	}
 }

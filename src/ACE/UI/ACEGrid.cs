@@ -28,14 +28,7 @@ public class ACEGridCell
 	public bool IsSelected
 	{
 		get { return m_State.IsSelected; }
-		set
-		{
-			m_State.IsSelected = value;
-			if (TableCell != null)
-			{
-				TableCell.SetState(m_State);
-			}
-		}
+		set { m_State.IsSelected = value; }
 	}
 }
 

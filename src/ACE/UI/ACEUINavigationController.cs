@@ -19,7 +19,7 @@ public class ACEUINavigationController : ACEMonoBehaviour
 	public ACEUIScreen[] History { get { return m_History.ToArray(); } }
 
 	/// <summary>
-	/// The controller of the scene: the one under ACEApp's screens, or any active one.
+	/// The scene's active controller, else ACEApp's (made under its screens).
 	/// </summary>
 	public static ACEUINavigationController Current
 	{

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,7 +20,7 @@ public class ACETransitionParameter
 
 	public ACETransitionParameter(ACEBundle bundle)
 	{
-		Bundle = bundle ?? new ACEBundle();
+		Bundle = bundle;
 	}
 
 	/// <summary>
@@ -50,15 +49,7 @@ public class ACEUIScreen : ACEMonoBehaviour
 	/// </summary>
 	public static ACEUIScreen GetScreenFor(GameObject go)
 	{
-		for (Transform t = go.transform; t != null; t = t.parent)
-		{
-			ACEUIScreen screen = t.GetComponent<ACEUIScreen>();
-			if (screen != null)
-			{
-				return screen;
-			}
-		}
-		return null;
+		return NGUITools.FindInParents<ACEUIScreen>(go);
 	}
 
 	void OnEnable()
@@ -69,22 +60,8 @@ public class ACEUIScreen : ACEMonoBehaviour
 		}
 	}
 
-	internal void SendWillAppear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenWillAppear(p); }
-	internal void SendDidAppear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenDidAppear(p); }
-	internal void SendWillDisappear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenWillDisappear(p); }
-	internal void SendDidDisappear(ACETransitionParameter p) { foreach (var s in Listeners()) s.OnScreenDidDisappear(p); }
-
-	List<IACEScreen> Listeners()
-	{
-		List<IACEScreen> listeners = new List<IACEScreen>();
-		foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
-		{
-			IACEScreen listener = behaviour as IACEScreen;
-			if (listener != null)
-			{
-				listeners.Add(listener);
-			}
-		}
-		return listeners;
-	}
+	internal void SendWillAppear(ACETransitionParameter p) { foreach (var s in GetComponentsInChildren<IACEScreen>(true)) s.OnScreenWillAppear(p); }
+	internal void SendDidAppear(ACETransitionParameter p) { foreach (var s in GetComponentsInChildren<IACEScreen>(true)) s.OnScreenDidAppear(p); }
+	internal void SendWillDisappear(ACETransitionParameter p) { foreach (var s in GetComponentsInChildren<IACEScreen>(true)) s.OnScreenWillDisappear(p); }
+	internal void SendDidDisappear(ACETransitionParameter p) { foreach (var s in GetComponentsInChildren<IACEScreen>(true)) s.OnScreenDidDisappear(p); }
 }

@@ -71,7 +71,7 @@ public class ACEUITableCell : ACEMonoBehaviour
 		}
 	}
 
-	public Vector2 Size { get { return new Vector2(Widget.width, Widget.height); } }
+	public Vector2 Size { get { return Widget.localSize; } }
 
 	protected override void OnAwake()
 	{
