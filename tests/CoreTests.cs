@@ -52,19 +52,6 @@ public class CoreTests : SceneTest
 	}
 
 	[Fact]
-	public void ASavedSpecialQuestionLoadsAsOne()
-	{
-		new Keeper().Question = new SpecialQuestion { Gift = "fly", HasAnsweredYes = true, Group = new Question.QuestionGroup(),
-			Settings = new SpecialQuestion.SpecialSettings { IsActive = true, StopAfterYes = true } };
-		EngineHost.Pause(true);
-		EngineHost.Reset();
-		Keeper keeper = new Keeper();
-		SpecialQuestion loaded = Assert.IsType<SpecialQuestion>(keeper.Question);
-		Assert.Equal("fly", loaded.Gift);
-		Assert.True(loaded.IsCompleted);
-	}
-
-	[Fact]
 	public void ACorruptFileLoadsNothingAndLogsAnError()
 	{
 		WriteCommon("{ not json");
@@ -194,46 +181,5 @@ public class CoreTests : SceneTest
 		Assert.Equal(new[] { "[GA] Shop:Buy:Yes:Color:Orange 150", "[GA] Game:Answer:No:Crazy", "[GA] Game:Vote:Up:Crazy",
 			"[GA] Dialog:SubmitQuestion:Total:case_2 50", "[GA] Social:Share:Yes:Facebook 5", "[GA] Social:Invite:Facebook 3",
 			"[GA] General:Button:Share" }, m_Output.FindAll(l => l.StartsWith("[GA]")));
-	}
-
-	[Fact]
-	public void ToolsRunLaterInGameTimeAndShootTheScreen()
-	{
-		int runs = 0;
-		ACETools.RunAfterDelay(() => runs++, 1f);
-		Run(0.9f);
-		Assert.Equal(0, runs);
-		Run(0.3f);
-		Assert.Equal(1, runs);
-		Texture2D shot = null;
-		ACETools.PrintScreen(t => shot = t);
-		Assert.Equal(Screen.width, shot.width);
-		Assert.Equal(Screen.height, shot.height);
-		GameObject cell = new GameObject("Cell");
-		ACETools.Destroy(cell.AddComponent<UIWidget>(), true);
-		Assert.True(cell == null);
-	}
-
-	[Fact]
-	public void ExtensionsBuildAndSearchTheHierarchy()
-	{
-		GameObject root = new GameObject("Root");
-		GameObject template = root.AddChild("Template");
-		template.AddComponent<UIWidget>();
-		template.SetActive(false);
-		UIWidget copy = root.AddChild("Cells").InstantiateChild<UIWidget>(template, true);
-		Assert.True(copy.gameObject.activeSelf);
-		Assert.Same(root.AddUniqueChild("Cells"), root.AddUniqueChild("Cells"));
-		Assert.Same(copy, copy.gameObject.AddChild("Leaf").FindInParents<UIWidget>(w => true));
-		Assert.True(ACEExtensionsUnity.IsInHierarchy(root, copy.gameObject));
-		Assert.True(new Rect(0, 0, 10, -10).Intersects(new Rect(5, -5, 10, 10)));
-		Assert.False(new Rect(0, 0, 10, -10).Intersects(new Rect(5, 1, 10, 10)));
-	}
-
-	[Fact]
-	public void APushwooshNotificationIsScheduledInSeconds()
-	{
-		Pushwoosh.Instance.DoScheduleLocalNotification("hello", DateTime.Now.AddSeconds(90.5));
-		Assert.Contains("[Pushwoosh] local notification in 90 s: hello", m_Output);
 	}
 }

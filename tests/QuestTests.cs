@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -9,18 +11,15 @@ using Object = UnityEngine.Object;
 [Collection("Engine")]
 public class QuestTests : SceneTest
 {
-	DateTime m_Day = new DateTime(2026, 3, 2, 12, 0, 0);
+	public QuestTests() { Start(); }
 
-	public QuestTests()
+	/// <summary>Moves the daily quest's saved day back, as if that many days had passed (between Restart and Start).</summary>
+	void MoveSavedDayBack(int days)
 	{
-		Quest.Now = () => m_Day;
-		Start();
-	}
-
-	public override void Dispose()
-	{
-		Quest.Now = () => DateTime.Now;
-		base.Dispose();
+		string path = Path.Combine(m_Dir, ACEStorage.CommonStorageFilename);
+		JObject saved = JObject.Parse(File.ReadAllText(path));
+		saved["DailyQuestionQuest.m_LastDay"] = (int)saved["DailyQuestionQuest.m_LastDay"] - days;
+		File.WriteAllText(path, saved.ToString());
 	}
 
 	int Count(string text) { return m_Output.Count(l => l.Contains(text)); }
@@ -30,11 +29,6 @@ public class QuestTests : SceneTest
 	static string Child(Component row, string child)
 	{
 		return row.GetComponentsInChildren<UILabel>().First(l => l.name == child).text;
-	}
-
-	static GameObject Named(string name)
-	{
-		return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
 	}
 
 	static QuestTableItem Row(string title)
@@ -54,22 +48,36 @@ public class QuestTests : SceneTest
 		Assert.Equal("+50¶", Child(row, "CostLabel"));
 		Assert.Equal("icon_quest_facebook", row.GetComponentsInChildren<UISprite>().First(s => s.name == "IconSprite").spriteName);
 		Assert.True(row.Button.enabled);
+		int balance = WIInventory.Balance;
 
 		row.gameObject.SendMessage("OnClick");
 		Run(0.5f);
 
 		Assert.Equal(1, Count("[GA] General:Button:Item:Quest:ConnectFacebookQuest"));
 		Assert.True(FB.IsLoggedIn);
+		Assert.True(UserHandler.CurrentUser.HasConnectedAccount);
+		Assert.Equal(balance + 50, WIInventory.Balance);
+		Assert.Equal(1, Count("[GA] Social:Connect:Facebook 50"));
 		row = Row("Connect Facebook");
 		Assert.False(row.Button.enabled);
 		Assert.Equal(0.8f, row.Widget.alpha);
+
+		// logged in: no second login; the unavailable quest pays nothing
+		bool ran = false;
+		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => ran = ok);
+		Assert.True(ran);
+		Assert.Equal(1, Count("[FB] Login"));
+		Get<ConnectFacebookQuest>().Click();
+		Assert.Equal(balance + 50, WIInventory.Balance);
 	}
 
 	[Fact]
 	public void TheFirstAnswerOfADayPaysTheDailyRewardTheStreakSurvivesARestartAndAMissedDayStartsItAgain()
 	{
 		Get<DailyQuestionQuest>().Click();
-		m_Day = m_Day.AddDays(1);
+		Restart();
+		MoveSavedDayBack(1);
+		Start();
 		int before = WIInventory.Balance;
 		Main.OnYesClicked();
 
@@ -79,9 +87,11 @@ public class QuestTests : SceneTest
 
 		Restart();
 		Start();
+		Assert.Equal(2, Get<DailyQuestionQuest>().CurrentDailyConsecutiveCount);
+		Restart();
+		MoveSavedDayBack(2);
+		Start();
 		DailyQuestionQuest daily = Get<DailyQuestionQuest>();
-		Assert.Equal(2, daily.CurrentDailyConsecutiveCount);
-		m_Day = m_Day.AddDays(2);
 		Assert.Equal(0, daily.CurrentDailyConsecutiveCount);
 		daily.Click();
 		Assert.Equal(1, daily.CurrentDailyConsecutiveCount);
@@ -120,6 +130,7 @@ public class QuestTests : SceneTest
 		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => { });
 		int balance = WIInventory.Balance;
 		main.OnShareClicked();
+		Run(0.1f);
 		dialog.GetComponentInChildren<UIInput>().value = "what a question";
 		dialog.Dismiss(1);
 
@@ -128,38 +139,10 @@ public class QuestTests : SceneTest
 		Assert.Equal(balance + 15, WIInventory.Balance);
 
 		main.OnShareClicked();
+		Run(0.1f);
 		dialog.Dismiss(0);
 		Assert.Equal(1, Count("[FB] UploadPhoto"));
 		Assert.Equal(1, Count("[GA] Social:Share:No:Facebook 0"));
-	}
-
-	[Fact]
-	public void ConnectingFacebookPaysOnceAndMakesTheQuestUnavailable()
-	{
-		ConnectFacebookQuest connect = Get<ConnectFacebookQuest>();
-		Named("ToOverview").SendMessage("OnClick");
-		Run(1f);
-		Named("Tab2").SendMessage("OnClick");
-		Assert.NotNull(Named("ConnectToFBButton"));
-		int balance = WIInventory.Balance;
-		Object.FindObjectOfType<MyQuestionsTab>().OnConnectFBClicked();
-
-		Assert.True(WIFacebookHandler.Instance.IsLoggedIn);
-		Assert.True(UserHandler.CurrentUser.HasConnectedAccount);
-		Assert.Null(Named("ConnectToFBButton"));
-		Assert.False(connect.IsAvailable);
-		Assert.Equal(balance + 50, WIInventory.Balance);
-		Assert.Equal(1, Count("[GA] Social:Connect:Facebook 50"));
-
-		bool ran = false;
-		WIFacebookHandler.Instance.PerformFBRequiredAction(ok => ran = ok);
-		Assert.True(ran);
-		Assert.Equal(1, Count("[FB] Login"));
-
-		// an unavailable quest pays nothing
-		connect.Click();
-		Assert.Equal(balance + 50, WIInventory.Balance);
-		Assert.Equal(1, Count("Completed:ConnectFacebookQuest"));
 	}
 
 	[Fact]

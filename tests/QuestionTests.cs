@@ -161,7 +161,7 @@ public class QuestionTests : SceneTest
 		Answer(true);
 		Next();
 		EngineHost.Pause(true);
-		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in ") && line.EndsWith("What if you got 20 coins"));
+		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in 60479") && line.EndsWith(" s: Still thinking about it? What if you got 20 coins"));
 		EngineHost.Pause(false);
 		Assert.Contains("[Pushwoosh] local notifications cleared", m_Output);
 		Restart();

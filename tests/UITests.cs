@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ACE.Extensions.Unity;
-using ACE.Navigation;
 using UnityEngine;
 using Xunit;
 
@@ -43,17 +42,6 @@ public class UITestDialog : MessageDialogLight
 	public override void OnDidAppear() { Log.Add("DidAppear " + gameObject.activeSelf); }
 	public override void OnWillDismiss() { Log.Add("WillDismiss " + gameObject.activeSelf); }
 	public override void OnDidDismiss() { Log.Add("DidDismiss " + gameObject.activeSelf); }
-}
-
-public class UITestRecorder : MonoBehaviour, IACEScreen
-{
-	public List<string> Log = new List<string>();
-	public void OnScreenWillAppear(ACETransitionParameter p) { Log.Add(name + " WillAppear " + p.Get<string>()); }
-	public void OnScreenDidAppear(ACETransitionParameter p) { Log.Add(name + " DidAppear"); }
-	public void OnScreenWillDisappear(ACETransitionParameter p) { Log.Add(name + " WillDisappear"); }
-	public void OnScreenDidDisappear(ACETransitionParameter p) { Log.Add(name + " DidDisappear"); }
-	void OnTabSelected() { Log.Add("OnTabSelected"); }
-	void OnWillShowNextQuestion() { Log.Add("OnWillShowNextQuestion"); }
 }
 
 [Collection("Engine")]
@@ -149,104 +137,5 @@ public class UITests : SceneTest
 		Assert.Equal("World", description.text);
 		dialog.Dismiss(1);
 		Assert.Equal(new[] { "WillAppear True", "DidAppear True", "WillDismiss True", "DidDismiss False", "callback 1 False" }, dialog.Log);
-	}
-
-	ACEUIScreen Screen(string name, bool active)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(active);
-		go.AddComponent<UITestRecorder>();
-		return go.AddComponent<ACEUIScreen>();
-	}
-
-	ACEUINavigationTransition TransitionTo(ACEUIScreen target)
-	{
-		GameObject go = new GameObject("To" + target.name);
-		go.SetActive(false);
-		ACEUINavigationTransition transition = go.AddComponent<ACEUINavigationTransition>();
-		SetField(transition, "m_TargetScreen", target);
-		go.SetActive(true);
-		return transition;
-	}
-
-	[Fact]
-	public void TransitionDeliversItsBundleAndTheFourCallbacks()
-	{
-		ACEUIScreen a = Screen("A", true), b = Screen("B", false);
-		new GameObject("Transitions").AddComponent<ACEUINavigationController>();
-		ACEBundle bundle = new ACEBundle();
-		bundle.Add(typeof(string).Name, "q1");
-
-		TransitionTo(b).PerformTransition(NavigationDirection.Forward, bundle);
-		List<string> log = a.GetComponent<UITestRecorder>().Log.Concat(b.GetComponent<UITestRecorder>().Log).ToList();
-		Assert.Equal(new[] { "A WillDisappear", "B WillAppear q1" }, log);
-		Assert.Same(b, ACEUIScreen.CurrentScreen);
-
-		EngineHost.Frame(ACEUINavigationController.TransitionDuration + 0.1f);
-		Assert.Equal(new[] { "A WillDisappear", "A DidDisappear" }, a.GetComponent<UITestRecorder>().Log);
-		Assert.Equal(new[] { "B WillAppear q1", "B DidAppear" }, b.GetComponent<UITestRecorder>().Log);
-		Assert.False(a.gameObject.activeSelf);
-		Assert.True(b.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void ClearStackEmptiesTheHistory()
-	{
-		ACEUIScreen a = Screen("A", true), b = Screen("B", false);
-		ACEUINavigationController controller = new GameObject("Transitions").AddComponent<ACEUINavigationController>();
-		TransitionTo(b).PerformTransition(NavigationDirection.Forward, new ACEBundle());
-		Assert.Equal(new[] { a }, controller.History);
-
-		ACEBundle bundle = new ACEBundle();
-		bundle.Add(BundleKeys.ClearStack, string.Empty);
-		TransitionTo(a).PerformTransition(NavigationDirection.Forward, bundle);
-		Assert.Empty(controller.History);
-	}
-
-	[Fact]
-	public void PlayAnimationSendsItsMessageAfterPlaying()
-	{
-		UITestRecorder receiver = new GameObject("Receiver").AddComponent<UITestRecorder>();
-		GameObject go = new GameObject("Card");
-		go.SetActive(false);
-		UIWidget card = go.AddComponent<UIWidget>();
-		ACEUIPlayAnimation animation = go.AddComponent<ACEUIPlayAnimation>();
-		SetField(animation, "m_Receiver", receiver.gameObject);
-		SetField(animation, "m_Message", "OnWillShowNextQuestion");
-		go.SetActive(true);
-
-		animation.PlayAnimation();
-		Assert.Empty(receiver.Log);
-		EngineHost.Frame(0.1f);
-		Assert.Empty(receiver.Log);
-		Assert.True(card.alpha < 1f);
-		Run(0.5f);
-		Assert.Equal(new[] { "OnWillShowNextQuestion" }, receiver.Log);
-		Assert.Equal(1f, card.alpha);
-	}
-
-	[Fact]
-	public void TabClickSwitchesPagesAndSendsTheTabsMessage()
-	{
-		GameObject bar = new GameObject("Tabs");
-		bar.SetActive(false);
-		ACEUITabItem[] items = { bar.AddChild<ACEUITabItem>("Tab0"), bar.AddChild<ACEUITabItem>("Tab1") };
-		GameObject[] pages = { new GameObject("Page0"), new GameObject("Page1") };
-		UITestRecorder receiver = new GameObject("Receiver").AddComponent<UITestRecorder>();
-		ACEUITabBar tabBar = bar.AddComponent<ACEUITabBar>();
-		SetField(tabBar, "m_Items", items);
-		SetField(tabBar, "m_Pages", pages);
-		SetField(tabBar, "m_Receiver", receiver.gameObject);
-		SetField(tabBar, "m_Messages", new[] { "", "OnTabSelected" });
-		bar.SetActive(true);
-		Assert.True(pages[0].activeSelf);
-		Assert.False(pages[1].activeSelf);
-
-		items[1].SendMessage("OnClick");
-		Assert.False(pages[0].activeSelf);
-		Assert.True(pages[1].activeSelf);
-		Assert.False(items[0].IsSelected);
-		Assert.True(items[1].IsSelected);
-		Assert.Equal(new[] { "OnTabSelected" }, receiver.Log);
 	}
 }

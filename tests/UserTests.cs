@@ -188,7 +188,7 @@ public class UserTests : SceneTest
 		Run(1f);
 		Assert.False(view.Visible);
 		Assert.Same(main.GetComponent<ACEUIScreen>(), ACEUIScreen.CurrentScreen);
-		Assert.Empty(ACEUINavigationController.Current.History);
+		Assert.Empty(Field<Stack<ACEUIScreen>>(ACEUINavigationController.Current, "m_History"));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -19,9 +20,18 @@ public static class ACETools
 		else Object.Destroy(obj);
 	}
 
-	/// <summary>Hands onDone a screenshot (the renderer is not rebuilt: a blank screen-sized texture).</summary>
+	/// <summary>Hands onDone a screenshot, taken at the end of the frame once everything is drawn.</summary>
 	public static void PrintScreen(Action<Texture2D> onDone)
 	{
-		onDone(new Texture2D(Screen.width, Screen.height));
+		ACECoreRunner.Runner.StartCoroutine(CaptureScreen(onDone));
+	}
+
+	private static IEnumerator CaptureScreen(Action<Texture2D> onDone)
+	{
+		yield return new WaitForEndOfFrame();
+		Texture2D texture = new Texture2D(Screen.width, Screen.height);
+		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+		texture.Apply();
+		onDone(texture);
 	}
 }

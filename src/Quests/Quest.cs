@@ -1,17 +1,12 @@
 using System;
 using UnityEngine;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
-
 /// <summary>
 /// A quest that pays coins. It lives as a child of WIQuestHandler; its texts come from the strings
 /// file ("quest.TYPE.title/description"), its reward, icon and colour from its fields.
 /// </summary>
 public class Quest : ACEMonoBehaviour, IStorable
 {
-	/// <summary>The clock quests read the day from; tests may set it.</summary>
-	internal static Func<DateTime> Now = () => DateTime.Now;
-
 	[SerializeField] protected int m_RewardAmount = 10;
 	[SerializeField] protected string m_IconName = "icon_quest";
 	[SerializeField] protected Color m_Color = Color.white;
@@ -41,7 +36,7 @@ public class Quest : ACEMonoBehaviour, IStorable
 	}
 
 	/// <summary>Today as a day number, so yesterday is Today - 1.</summary>
-	protected static int Today { get { return (int)(Now().Date.Ticks / TimeSpan.TicksPerDay); } }
+	protected static int Today { get { return (int)(DateTime.Now.Date.Ticks / TimeSpan.TicksPerDay); } }
 
 	/// <summary>Runs the quest if it is available; an unavailable quest does nothing.</summary>
 	public void Click()

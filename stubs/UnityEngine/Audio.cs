@@ -65,12 +65,14 @@ namespace UnityEngine
 		public void ClearParticles() { }
 	}
 
-	/// A blank texture of the given size (a screenshot of a screen that is never drawn).
+	/// A blank texture of the given size: the screen is never drawn, so reading its pixels leaves it blank.
 	public class Texture2D : Object
 	{
 		[SerializeField] int m_Width, m_Height;
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 		public int width { get { return m_Width; } }
 		public int height { get { return m_Height; } }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
 	}
 }

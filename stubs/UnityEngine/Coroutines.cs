@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutine types (Coroutine, WaitForSeconds, AsyncOperation).
+// Stands in for Unity's coroutine types (Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation).
 using System.Collections;
 
 namespace UnityEngine
@@ -11,7 +11,11 @@ namespace UnityEngine
 		internal int MinFrame;
 		internal double ResumeAt;
 		internal AsyncOperation WaitOp;
+		internal bool EndOfFrame;
 	}
+
+	/// <summary>Resumes after the frame's LateUpdate (when Unity has drawn the frame).</summary>
+	public sealed class WaitForEndOfFrame { }
 
 	public sealed class WaitForSeconds
 	{

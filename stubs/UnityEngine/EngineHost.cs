@@ -59,8 +59,9 @@ namespace UnityEngine
 					if (e != null) b.StartCoroutine(e);
 				}
 			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "Update");
-			RunRoutines();
+			RunRoutines(false);
 			foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (b.m_Live && b.m_Started) Call(b, "LateUpdate");
+			RunRoutines(true);
 			foreach (KeyValuePair<Object, double> d in s_Doomed.ToArray())
 				if (d.Value <= s_Time + Eps) { s_Doomed.Remove(d); DestroyNow(d.Key); }
 		}
@@ -244,16 +245,17 @@ namespace UnityEngine
 			if (c.Done) return;
 			if (!moved) { c.Done = true; return; }
 			object y = c.Routine.Current;
-			c.MinFrame = Time.frameCount + 1;
+			c.EndOfFrame = y is WaitForEndOfFrame;
+			c.MinFrame = c.EndOfFrame ? Time.frameCount : Time.frameCount + 1;
 			c.WaitOp = y as AsyncOperation;
 			WaitForSeconds w = y as WaitForSeconds;
 			c.ResumeAt = w != null ? s_Time + w.Seconds : 0;
 		}
-		static void RunRoutines()
+		static void RunRoutines(bool endOfFrame)
 		{
 			foreach (Coroutine c in s_Routines.ToArray())
 			{
-				if (c.Done) continue;
+				if (c.Done || c.EndOfFrame != endOfFrame) continue;
 				if (c.Owner.m_Destroyed || !c.Owner.gameObject.activeInHierarchy) { c.Done = true; continue; }
 				if (Time.frameCount < c.MinFrame || c.ResumeAt > s_Time + Eps) continue;
 				if (c.WaitOp != null && !c.WaitOp.isDone) continue;

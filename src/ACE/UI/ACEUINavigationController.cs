@@ -14,11 +14,6 @@ public class ACEUINavigationController : ACEMonoBehaviour
 	readonly Stack<ACEUIScreen> m_History = new Stack<ACEUIScreen>();
 
 	/// <summary>
-	/// The screens left behind by forward transitions, newest first.
-	/// </summary>
-	public ACEUIScreen[] History { get { return m_History.ToArray(); } }
-
-	/// <summary>
 	/// The scene's active controller, else ACEApp's (made under its screens).
 	/// </summary>
 	public static ACEUINavigationController Current
