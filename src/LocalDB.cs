@@ -4,13 +4,34 @@ using UnityEngine;
 
 /// <summary>
 /// Questions of the chosen mode from the server, in a prepared queue; special questions are kept by
-/// type so their answered state outlives each fetch.
+/// type so their answered state outlives each fetch, and they and the ids of the answered normal
+/// questions are stored.
 /// </summary>
-public partial class LocalDB : ACEMonoSingleton<LocalDB>
+public partial class LocalDB : ACEMonoSingleton<LocalDB>, IStorable
 {
 	List<Question> m_Questions = new List<Question>();
 	string m_QueueModeId;
 	Dictionary<Question.QuestionType, SpecialQuestion> m_SpecialQuestions = new Dictionary<Question.QuestionType, SpecialQuestion>();
+	HashSet<string> m_AnsweredQuestionIds = new HashSet<string>();
+
+	protected override void OnAwake()
+	{
+		base.OnAwake();
+		ACEStorage.RegisterSavingListener(OnSave);
+		ACEStorage.RegisterLoadedListener(OnLoad);
+	}
+
+	public void OnSave(string filename)
+	{
+		ACEStorage.SetValue(m_SpecialQuestions, "m_SpecialQuestions", this);
+		ACEStorage.SetValue(m_AnsweredQuestionIds, "m_AnsweredQuestionIds", this);
+	}
+
+	public void OnLoad(string filename)
+	{
+		ACEStorage.GetAndSetValue("m_SpecialQuestions", this, ref m_SpecialQuestions);
+		ACEStorage.GetAndSetValue("m_AnsweredQuestionIds", this, ref m_AnsweredQuestionIds);
+	}
 
 	public void PrepareQuestions(Action<bool> onFinished)
 	{
@@ -36,6 +57,14 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 
 	public void DidAnswerQuestion(Question question, bool answer)
 	{
+		SpecialQuestion special = question as SpecialQuestion, kept;
+		if (special == null) m_AnsweredQuestionIds.Add(question.Id);
+		else if (m_SpecialQuestions.TryGetValue(special.Type, out kept) && kept != special)
+		{
+			// MainScreen's restored question is a copy of the kept one.
+			kept.HasAnsweredYes |= special.HasAnsweredYes;
+			kept.HasAnsweredNo |= special.HasAnsweredNo;
+		}
 		User.Statistics stats = UserHandler.CurrentUser.Stats;
 		stats.AddAnswer(question, answer);
 		ShowAchievement(stats.YesCount + stats.NoCount);
@@ -66,7 +95,8 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 		}
 		Server.getQuestions(mode.Id, (success, questions) =>
 		{
-			if (success)
+			// A list with no unanswered normal question leaves the queue empty: the mode is played through.
+			if (success && questions.Exists((q) => q.Type == Question.QuestionType.Normal && !m_AnsweredQuestionIds.Contains(q.Id)))
 			{
 				m_QueueModeId = mode.Id;
 				foreach (Question question in questions)
@@ -92,8 +122,8 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 	}
 
 	/// <summary>
-	/// Takes the first queued question; a queue fetched for another mode gives way, and completed
-	/// special questions are dropped.
+	/// Takes the first queued question; a queue fetched for another mode gives way, and answered
+	/// normal questions and completed special questions are dropped.
 	/// </summary>
 	Question TakeQuestion()
 	{
@@ -104,7 +134,7 @@ public partial class LocalDB : ACEMonoSingleton<LocalDB>
 			Question question = m_Questions[0];
 			m_Questions.RemoveAt(0);
 			SpecialQuestion special = question as SpecialQuestion;
-			if (special == null || !special.IsCompleted) return question;
+			if (special == null ? !m_AnsweredQuestionIds.Contains(question.Id) : !special.IsCompleted) return question;
 		}
 		return null;
 	}

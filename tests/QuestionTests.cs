@@ -20,6 +20,13 @@ public class QuestionTests : SceneTest
 		Run(0.5f);
 	}
 
+	static Question Take()
+	{
+		Question taken = null;
+		LocalDB.Instance.GetNextQuestion((q) => taken = q);
+		return taken;
+	}
+
 	static Question ServerQuestion(string modeId, string id)
 	{
 		Question found = null;
@@ -168,6 +175,39 @@ public class QuestionTests : SceneTest
 		Start();
 		Assert.Equal("you got 20 coins", Gift);
 		Assert.IsType<SpecialQuestion>(Field<Question>(Main, "m_CurrentQuestion"));
+	}
+
+	[Fact]
+	public void ACompletedSpecialQuestionStaysCompletedAfterARestart()
+	{
+		Start();
+		Answer(true);
+		Next();
+		Answer(true);
+		Next();
+		Assert.Equal("you got 20 coins", Gift);
+		Answer(true);
+		Restart();
+		Start();
+		List<Question> served = new List<Question>();
+		for (int i = 0; i < 20; i++) LocalDB.Instance.GetNextQuestion((q) => served.Add(q));
+		Assert.DoesNotContain(served, (q) => q.Type == Question.QuestionType.RateApp);
+		Assert.Contains(served, (q) => q.Type == Question.QuestionType.AdVideo);
+	}
+
+	[Fact]
+	public void AnsweredQuestionsAreNotServedAgainAfterARestartUntilNoneIsLeft()
+	{
+		Start();
+		Answer(true);
+		Restart();
+		Start();
+		Assert.Equal("you never had to sleep", Gift);
+		GameSettings.Instance.GameMode = Mode(Crazy);
+		for (Question q = Take(); q != null; q = Take()) LocalDB.Instance.DidAnswerQuestion(q, true);
+		Answer(true);
+		Next();
+		Assert.Equal("What if there was no question...", Gift);
 	}
 
 	[Fact]
