@@ -151,6 +151,29 @@ public class UserTests : SceneTest
 	}
 
 	[Fact]
+	public void User_IsCreatedOnceTheNetworkComesBack()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		SceneBuilder.BuildScene0();
+		Run(1f);
+		Assert.Equal("-", UserHandler.CurrentUser.ID);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run(0.5f);
+		Assert.StartsWith("user-", UserHandler.CurrentUser.ID);
+	}
+
+	[Fact]
+	public void MyQuestions_AWrittenQuestionIsListedAfterARestart()
+	{
+		Start();
+		LocalDB.Instance.SubmitQuestion("you could sing.", "only off key.");
+		Restart();
+		Start();
+		LocalDB.Instance.RefreshUserQuestions();
+		Assert.Equal(new[] { "you could sing." }, LocalDB.Instance.UserQuestions.ConvertAll((q) => q.Gift));
+	}
+
+	[Fact]
 	public void Profile_LabelsFollowCoinsAndAnswers()
 	{
 		Start();

@@ -1,5 +1,5 @@
-// Stand-in for the Pushwoosh Unity plugin: registers for push notifications in Start with a token made from the device id and
-// prints the local notifications it schedules and clears.
+// Stand-in for the Pushwoosh Unity plugin: registers for push notifications with a token made from the device id as soon as
+// the network is reachable, and prints the local notifications it schedules and clears.
 using UnityEngine;
 
 public class Pushwoosh : MonoBehaviour
@@ -25,8 +25,9 @@ public class Pushwoosh : MonoBehaviour
 
 	void Awake() { s_Instance = this; }
 
-	void Start()
+	void Update()
 	{
+		if (PushToken != null || !SdkSession.Online) return;
 		PushToken = "pw-" + SystemInfo.deviceUniqueIdentifier;
 		SdkSession.Print("[Pushwoosh] registered for push notifications: " + PushToken);
 		if (OnRegisteredForPushNotifications != null) OnRegisteredForPushNotifications(PushToken);

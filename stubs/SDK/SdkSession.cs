@@ -1,5 +1,5 @@
-// Not an SDK: plumbing shared by the SDK stand-ins in this folder (printing, next-frame callbacks, a fresh SDK, Soomla and UICamera
-// state on EngineHost.Reset, i.e. a new app session).
+// Not an SDK: plumbing shared by the SDK stand-ins in this folder (printing, next-frame callbacks, a fresh SDK, Soomla, UICamera
+// and server state on EngineHost.Reset, i.e. a new app session).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -42,5 +42,6 @@ internal static class SdkSession
 		FB.Reset();
 		UICamera.Reset();
 		Soomla.Store.StoreEvents.Reset();
+		Server.Reset();
 	}
 }

@@ -1,5 +1,5 @@
-// Stands in for the game server's user API (users, linked accounts, questions the users write),
-// kept in memory; seed-users.json may hold questions of earlier users ("user-1" is the first made).
+// Stands in for the game server's user API (users, linked accounts, questions the users write), kept with the rest of
+// the server's data in server.json (Server.cs); seed-users.json holds questions of earlier users.
 using System;
 using System.Collections.Generic;
 
@@ -10,18 +10,16 @@ public static partial class Server
 		public List<Question> Questions = new List<Question>();
 	}
 
-	static int s_UserCount;
-	static List<Question> s_WrittenQuestions;
-
-	static List<Question> WrittenQuestions
-	{
-		get { return s_WrittenQuestions ?? (s_WrittenQuestions = LoadSeed<UsersSeed>("seed-users.json").Questions); }
-	}
-
+	/// <summary>A new user, with an id that no kept user and no writer of a kept question has.</summary>
 	public static void createUser(Action<bool, string> onFinished)
 	{
 		if (IsOffline) { onFinished(false, null); return; }
-		onFinished(true, "user-" + (++s_UserCount));
+		string id = null;
+		for (int n = Data.Users.Count + 1; id == null || Data.Users.Contains(id) || Data.WrittenQuestions.Exists(q => q.CreatedBy == id); n++)
+			id = "user-" + n;
+		Data.Users.Add(id);
+		Save();
+		onFinished(true, id);
 	}
 
 	/// <summary>Links the account to the current user (nothing reads the link back, so none is kept).</summary>
@@ -34,15 +32,16 @@ public static partial class Server
 	{
 		if (IsOffline) { onFinished(false, null); return; }
 		var question = new Question(gift, curse);
-		question.Id = question.Group.Id = "uq-" + (WrittenQuestions.Count + 1);
+		question.Id = question.Group.Id = "uq-" + (Data.WrittenQuestions.Count + 1);
 		question.CreatedBy = userId;
-		WrittenQuestions.Add(question);
+		Data.WrittenQuestions.Add(question);
+		Save();
 		onFinished(true, Copy(question));
 	}
 
 	public static void getUserQuestions(string userId, Action<bool, List<Question>> onFinished)
 	{
 		if (IsOffline) { onFinished(false, null); return; }
-		onFinished(true, WrittenQuestions.FindAll(q => q.CreatedBy == userId).ConvertAll(Copy));
+		onFinished(true, Data.WrittenQuestions.FindAll(q => q.CreatedBy == userId).ConvertAll(Copy));
 	}
 }

@@ -1,5 +1,7 @@
-// Stands in for the game's web server (its REST API). Answers at once, keeps its data in memory
-// (seeded from embedded JSON files) and fails every call while the device has no network.
+// Stands in for the game's web server (its REST API). Answers at once, fails every call while the device has no network,
+// serves its questions from embedded seed JSON files and keeps what the game sends it (users, written questions, answers
+// and votes) in the file server.json in the game's data folder (Application.persistentDataPath), read at the first call
+// of an app session.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,13 +10,44 @@ using UnityEngine;
 
 public static partial class Server
 {
+	/// <summary>What the server keeps, as server.json holds it.</summary>
+	class Kept
+	{
+		public List<string> Users = new List<string>();
+		/// <summary>The questions users wrote; seeded from seed-users.json.</summary>
+		public List<Question> WrittenQuestions;
+		public List<QuestionAnswerAndVote> Answers = new List<QuestionAnswerAndVote>();
+	}
+
+	static Kept s_Kept;
 	static List<Question> s_Questions;
-	static readonly List<QuestionAnswerAndVote> s_Answers = new List<QuestionAnswerAndVote>();
 
 	static bool IsOffline
 	{
 		get { return Application.internetReachability == NetworkReachability.NotReachable; }
 	}
+
+	static string KeptPath { get { return Path.Combine(Application.persistentDataPath, "server.json"); } }
+
+	static Kept Data
+	{
+		get
+		{
+			if (s_Kept != null) return s_Kept;
+			s_Kept = File.Exists(KeptPath) ? JsonConvert.DeserializeObject<Kept>(File.ReadAllText(KeptPath)) : new Kept();
+			if (s_Kept.WrittenQuestions == null) s_Kept.WrittenQuestions = LoadSeed<UsersSeed>("seed-users.json").Questions;
+			return s_Kept;
+		}
+	}
+
+	static void Save()
+	{
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllText(KeptPath, JsonConvert.SerializeObject(Data, Formatting.Indented));
+	}
+
+	/// <summary>A new app session (EngineHost.Reset): the next call reads server.json again.</summary>
+	internal static void Reset() { s_Kept = null; s_Questions = null; }
 
 	static T LoadSeed<T>(string resourceName)
 	{
@@ -25,7 +58,7 @@ public static partial class Server
 		}
 	}
 
-	/// <summary>Seeded questions; special ones (Type other than Normal) carry their settings and suit every mode.</summary>
+	/// <summary>Seeded questions with the kept answers counted; special ones (Type other than Normal) carry their settings and suit every mode.</summary>
 	static List<Question> Questions
 	{
 		get
@@ -37,6 +70,7 @@ public static partial class Server
 			{
 				if (specials[i].Type != Question.QuestionType.Normal) s_Questions[i] = specials[i];
 			}
+			foreach (QuestionAnswerAndVote answer in Data.Answers) Count(answer);
 			return s_Questions;
 		}
 	}
@@ -63,16 +97,24 @@ public static partial class Server
 	/// <summary>Keeps the answer with its vote and counts the answer for the question and its group.</summary>
 	public static void submitAnswer(QuestionAnswerAndVote answer, Action<bool> onFinished)
 	{
-		Question question = IsOffline ? null : Questions.Find((q) => q.Id == answer.QuestionId);
-		if (question == null)
+		if (IsOffline || !Count(answer))
 		{
 			onFinished(false);
 			return;
 		}
-		s_Answers.Add(answer);
+		Data.Answers.Add(answer);
+		Save();
+		onFinished(true);
+	}
+
+	/// <summary>Counts the answer for its question and the question's group; false for an unknown question.</summary>
+	static bool Count(QuestionAnswerAndVote answer)
+	{
+		Question question = Questions.Find((q) => q.Id == answer.QuestionId);
+		if (question == null) return false;
 		if (answer.Answer) { question.YesCount++; question.Group.YesCount++; }
 		else { question.NoCount++; question.Group.NoCount++; }
-		onFinished(true);
+		return true;
 	}
 
 	/// <summary>A copy of the question (of its own type), the way a response would arrive.</summary>
