@@ -13,6 +13,10 @@ public static class Program
 {
 	const float Step = 0.05f;
 	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	/// The event messages NGUI sends to the touched object (private methods too, as Unity's SendMessage does).
+	static readonly string[] NguiEvents = { "OnHover", "OnPress", "OnSelect", "OnClick", "OnDoubleClick", "OnDrag", "OnDrop", "OnKey", "OnScroll", "OnTooltip", "OnSubmit" };
+	/// The shown dialogs in the order they were seen shown: the last is on top.
+	static readonly List<ACEUIDialog> s_ShownDialogs = new List<ACEUIDialog>();
 
 	public static void Main(string[] args)
 	{
@@ -43,6 +47,7 @@ public static class Program
 	{
 		for (int i = 0; i < Math.Ceiling(seconds / Step - 1e-4); i++) EngineHost.Frame(Step);
 		for (int i = 0; i < 200 && !Frankfort.Threading.Loom.IsIdle; i++) EngineHost.Frame(Step);
+		TopDialog();
 	}
 
 	public static void Execute(string line)
@@ -54,6 +59,7 @@ public static class Program
 			switch (p[0])
 			{
 				case "tap": Tap(arg, p.Skip(2).ToArray()); break;
+				case "drag": Drag(arg, p.Skip(2).ToArray()); break;
 				case "type": TypeText(arg, string.Join(" ", p.Skip(2))); break;
 				case "wait": Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "show": Show(); break;
@@ -62,7 +68,7 @@ public static class Program
 					break;
 				case "pause": EngineHost.Pause(true); break;
 				case "resume": EngineHost.Pause(false); break;
-				default: Say("unknown command: " + p[0] + " (tap, type, wait, show, network, pause, resume, quit)"); break;
+				default: Say("unknown command: " + p[0] + " (tap, drag, type, wait, show, network, pause, resume, quit)"); break;
 			}
 		}
 		catch (FormatException) { Say("bad number in: " + line); }
@@ -70,29 +76,66 @@ public static class Program
 
 	static void Say(string text) { EngineHost.Print("[Host] " + text); }
 
-	/// `tap <Target>[#n].<Method> [args]`: the n-th active match (from 1) gets the call, as its button would; an object path
-	/// target calls every component of that object that has the method (as NGUI's OnClick message does).
+	/// `tap <Target>[#n].<Method> [numbers]`: the n-th active match (from 1) gets the call, as its button would; an object path
+	/// target calls every component of that object that has the method (as NGUI's OnClick message does). A tap reaches NGUI's
+	/// event messages and public methods (what a button is wired to), and its press goes to UICamera.genericEventHandler.
 	static void Tap(string spec, string[] args)
 	{
 		string method;
 		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
-		if (targets == null || Refused(targets[0], spec)) return;
-		foreach (Component target in targets)
+		if (targets == null || Refused(targets[0], spec, method)) return;
+		List<KeyValuePair<Component, MethodInfo>> calls = targets.Select(t => new KeyValuePair<Component, MethodInfo>(t, FindMethod(t.GetType(), method, args.Length)))
+			.Where(call => call.Value.IsPublic || NguiEvents.Contains(method)).ToList();
+		if (calls.Count == 0)
 		{
-			MethodInfo m = FindMethod(target.GetType(), method, args.Length);
-			ParameterInfo[] ps = m.GetParameters();
-			object[] values = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++)
-			{
-				Type pt = ps[i].ParameterType;
-				if (i >= args.Length) values[i] = ps[i].DefaultValue;
-				else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
-				else if (pt == typeof(string)) values[i] = args[i];
-				else values[i] = Convert.ChangeType(args[i], pt, CultureInfo.InvariantCulture);
-			}
-			try { m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, values, null); }
+			Say("refused " + spec + ": " + method + " is neither public nor an NGUI event");
+			return;
+		}
+		List<object[]> values = calls.Select(call => Numbers(call.Value.GetParameters(), args)).ToList();
+		Generic("OnPress", true);
+		Generic("OnPress", false);
+		for (int i = 0; i < calls.Count; i++)
+		{
+			try { calls[i].Value.Invoke(calls[i].Key, BindingFlags.DoNotWrapExceptions, null, values[i], null); }
 			catch (Exception e) { Debug.LogException(e); }
 		}
+	}
+
+	static object[] Numbers(ParameterInfo[] ps, string[] args)
+	{
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+		{
+			Type pt = ps[i].ParameterType;
+			if (i >= args.Length) values[i] = ps[i].DefaultValue;
+			else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
+			else values[i] = Convert.ChangeType(double.Parse(args[i], CultureInfo.InvariantCulture), pt, CultureInfo.InvariantCulture);
+		}
+		return values;
+	}
+
+	/// `drag <Target>[#n] <dx> <dy>`: NGUI's drag on the target: its scroll view moves by the amount, and the press and the
+	/// drag go to UICamera.genericEventHandler.
+	static void Drag(string spec, string[] args)
+	{
+		string member;
+		if (args.Length != 2) { Say("drag needs <Target> <dx> <dy>"); return; }
+		Vector2 delta = new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture));
+		List<Component> targets = Target(spec, out member, (c, name) => true);
+		if (targets == null || Refused(targets[0], spec, member)) return;
+		UIDragScrollView drag = targets[0].GetComponent<UIDragScrollView>();
+		UIScrollView view = drag != null && drag.scrollView != null ? drag.scrollView : NGUITools.FindInParents<UIScrollView>(targets[0].gameObject);
+		if (view == null) { Say(spec + " is in no scroll view"); return; }
+		Generic("OnPress", true);
+		view.MoveRelative(delta);
+		Generic("OnDrag", delta);
+		Generic("OnPress", false);
+	}
+
+	/// NGUI hands a copy of every press and drag to UICamera.genericEventHandler (ACEApp).
+	static void Generic(string message, object value)
+	{
+		if (UICamera.genericEventHandler != null) UICamera.genericEventHandler.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/// `type <Target>[#n].<field> <text>`: types into the UIInput held by that field.
@@ -100,7 +143,7 @@ public static class Program
 	{
 		string field;
 		List<Component> targets = Target(spec, out field, (c, name) => FindField(c.GetType(), name) != null);
-		if (targets == null || Refused(targets[0], spec)) return;
+		if (targets == null || Refused(targets[0], spec, field)) return;
 		Component target = targets[0];
 		UIInput input = FindField(target.GetType(), field).GetValue(target) as UIInput;
 		if (input == null) Say(spec + " is not a UIInput");
@@ -132,20 +175,37 @@ public static class Program
 				if ((path == name || path.EndsWith("/" + name)) && all.Count > 0) found.Add(all);
 			}
 		if (found.Count >= n && n > 0) return found[n - 1];
-		Say("no active " + name + (n > 1 ? " #" + n : "") + " with " + member + " (" + found.Count + " found)");
+		Say("no active " + name + (n > 1 ? " #" + n : "") + (member.Length > 0 ? " with " + member : "") + " (" + found.Count + " found)");
 		return null;
 	}
 
-	/// NGUI delivers no tap while the UICamera that renders the object's UI root is disabled.
-	static bool Refused(Component target, string spec)
+	/// NGUI delivers a tap only to objects under a UI root whose UICamera is on, and while dialogs are shown only to the topmost
+	/// one (its full-screen collider takes the rest). The web view is a native view over the game: its close is tappable while
+	/// it is visible.
+	static bool Refused(Component target, string spec, string member)
 	{
+		WebViewObject view = target as WebViewObject;
+		if (view != null && view.Visible && member == "Close") return false;
 		UIRoot root = NGUITools.FindInParents<UIRoot>(target.gameObject);
-		if (root == null) return false;
-		Camera cam = NGUITools.FindCameraForLayer(root.gameObject.layer);
+		Camera cam = root != null ? NGUITools.FindCameraForLayer(root.gameObject.layer) : null;
 		UICamera ui = cam != null ? cam.GetComponent<UICamera>() : null;
-		if (ui != null && ui.enabled) return false;
-		Say("refused " + spec + ": the UICamera of " + root.name + " is disabled");
+		ACEUIDialog top = TopDialog();
+		string why = null;
+		if (root == null) why = "not under a UI root";
+		else if (ui == null || !ui.enabled) why = "the UICamera of " + root.name + " is disabled";
+		else if (top != null && NGUITools.FindInParents<ACEUIDialog>(target.gameObject) != top) why = "behind the shown " + top.name;
+		if (why == null) return false;
+		Say("refused " + spec + ": " + why);
 		return true;
+	}
+
+	/// The topmost shown dialog; dialogs seen shown for the first time go on top.
+	static ACEUIDialog TopDialog()
+	{
+		List<ACEUIDialog> shown = Object.FindObjectsOfType<ACEUIDialog>().Where(d => d.IsShown).ToList();
+		s_ShownDialogs.RemoveAll(d => !shown.Contains(d));
+		s_ShownDialogs.AddRange(shown.Except(s_ShownDialogs));
+		return s_ShownDialogs.LastOrDefault();
 	}
 
 	static MethodInfo FindMethod(Type type, string name, int argc)

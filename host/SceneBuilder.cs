@@ -37,6 +37,7 @@ public static class SceneBuilder
 		// the main UI: root, camera, app, screens
 		GameObject uiRoot = Root("UI Root", MainLayer);
 		GameObject app = Go("ACEApp", uiRoot.transform, true, typeof(UIPanel), typeof(ACEApp));
+		Set(app.GetComponent<ACEApp>(), "m_UseFixedWith", true);
 		GameObject screens = Go("Screens", app.transform, true, typeof(UIWidget));
 		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
 
@@ -56,8 +57,8 @@ public static class SceneBuilder
 		Set(mainScreen, "m_DownvoteToggle", Toggle(main, "Downvote"));
 		Set(mainScreen, "m_TransitionToComments", Transition(main, "ToComments", comments, NavigationDirection.Backward));
 		Set(mainScreen, "m_TransitionToOverview", Transition(main, "ToOverview", overview, NavigationDirection.Forward));
-		Button(main, "YesButton", "Yes");
-		Button(main, "NoButton", "No");
+		Button(main, "YesButton", "Yes", mainScreen.OnYesClicked);
+		Button(main, "NoButton", "No", mainScreen.OnNoClicked);
 
 		Set(comments.GetComponent<CommentsScreen>(), "m_BackToMainTransition", Transition(comments, "BackToMain", main, NavigationDirection.Forward));
 		Transition(overview, "Back", main, NavigationDirection.Backward);
@@ -75,6 +76,7 @@ public static class SceneBuilder
 		Go("KidsMode", shop.transform, true, typeof(KidsMode));
 		Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList));
 		GameObject write = Go("WritePage", overview.transform, true, typeof(SubmitQuestionTab));
+		Set(write.GetComponent<SubmitQuestionTab>(), "m_UnallowedWords", new[] { "fuck", "shit", "bitch", "cunt" });
 		GameObject mine = Go("MyQuestionsPage", overview.transform, true, typeof(MyQuestionsTab));
 		Set(mine.GetComponent<MyQuestionsTab>(), "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>(true));
 		QuestionTable questions = Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
@@ -152,9 +154,11 @@ public static class SceneBuilder
 		return toggle;
 	}
 
-	static void Button(GameObject parent, string name, string eventName)
+	/// A button that runs onClick and posts its GA event.
+	static void Button(GameObject parent, string name, string eventName, EventDelegate.Callback onClick)
 	{
 		GameObject go = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIButton), typeof(ACEGAButtonEvent));
+		go.GetComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
 		Set(go.GetComponent<ACEGAButtonEvent>(), "m_ButtonName", eventName);
 	}
 

@@ -11,7 +11,7 @@ public class SubmitQuestionTab : ACEMonoBehaviour {
 	private BuyableItem m_BuyableButton;
 
 	[SerializeField]
-	private string[] m_UnallowedWords = { "fuck", "shit", "bitch", "cunt" };
+	private string[] m_UnallowedWords = new string[0];
 
 	private void Start()
 	{

@@ -30,4 +30,32 @@ public class HostTests : SceneTest
 		Program.Execute("tap MainScreen.OnYesClicked");
 		Assert.Contains(m_Output, l => l.StartsWith("[GA] Game:Answer:Yes"));
 	}
+
+	[Fact]
+	public void ATapReachesOnlyEventsAndPublicMethodsUnderAUIRoot()
+	{
+		Start();
+		int balance = WIInventory.Balance;
+		Program.Execute("tap DailyQuestionQuest.Run");
+		Program.Execute("tap MainScreen.OnWillShowNextQuestion");
+		Assert.Contains("[Host] refused DailyQuestionQuest.Run: not under a UI root", m_Output);
+		Assert.Contains(m_Output, l => l.StartsWith("[Host] refused MainScreen.OnWillShowNextQuestion"));
+		Assert.Equal(balance, WIInventory.Balance);
+		Program.Execute("tap Main/YesButton.OnClick");
+		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
+		Assert.Contains("[GA] General:Button:Yes", m_Output);
+	}
+
+	[Fact]
+	public void WhileADialogIsShownATapOutsideItIsRefused()
+	{
+		Start();
+		ACEDialogManager.Instance.GetDialog<MessageDialogLight>().Show("title", "text");
+		Program.Execute("tap Main/YesButton.OnClick");
+		Assert.Contains("[Host] refused Main/YesButton.OnClick: behind the shown MessageDialogLight", m_Output);
+		Assert.Equal(0, UserHandler.CurrentUser.Stats.YesCount);
+		Program.Execute("tap MessageDialogLight.Dismiss 0");
+		Program.Execute("tap Main/YesButton.OnClick");
+		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
+	}
 }

@@ -13,6 +13,12 @@ public class EventDelegate
 
 	public void Execute() { m_Callback(); }
 
+	/// <summary>Runs each callback of the list (a copy, so a callback may change the list).</summary>
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (EventDelegate del in list.ToArray()) del.Execute();
+	}
+
 	/// <summary>Replaces the list's content with the callback.</summary>
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
 	{
@@ -36,7 +42,7 @@ public abstract class UITweener : MonoBehaviour
 		if (m_Factor < 1f) return;
 		enabled = false;
 		// A callback may Begin this tween again, which clears the list.
-		foreach (EventDelegate del in onFinished.ToArray()) del.Execute();
+		EventDelegate.Execute(onFinished);
 	}
 
 	/// <summary>Applies the value at the given progress.</summary>

@@ -1,4 +1,5 @@
 // Stand-in for NGUI 3 (Tasharen): labels, sprites, atlas/font assets, buttons, toggles and inputs. They keep their state; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIAtlas : MonoBehaviour { }
@@ -27,7 +28,16 @@ public class UISprite : UIWidget
 	public Type type { get { return m_Type; } set { m_Type = value; } }
 }
 
-public class UIButton : MonoBehaviour { }
+public class UIButton : MonoBehaviour
+{
+	/// <summary>What a click runs (wired in the editor).</summary>
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick()
+	{
+		if (enabled) EventDelegate.Execute(onClick);
+	}
+}
 
 public class UIToggle : MonoBehaviour
 {
