@@ -41,9 +41,12 @@ public class HostTests : SceneTest
 		Assert.Contains("[Host] refused DailyQuestionQuest.Run: not under a UI root", m_Output);
 		Assert.Contains(m_Output, l => l.StartsWith("[Host] refused MainScreen.OnWillShowNextQuestion"));
 		Assert.Equal(balance, WIInventory.Balance);
+		Assert.Equal(30, Application.targetFrameRate);
 		Program.Execute("tap Main/YesButton.OnClick");
 		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
 		Assert.Contains("[GA] General:Button:Yes", m_Output);
+		// the press reached ACEApp, the generic event handler
+		Assert.Equal(60, Application.targetFrameRate);
 	}
 
 	[Fact]
