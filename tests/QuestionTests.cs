@@ -20,6 +20,16 @@ public class QuestionTests : SceneTest
 		Run(0.5f);
 	}
 
+	/// <summary>Starts and answers the first two questions: the RateApp special question shows.</summary>
+	static void StartToRateApp()
+	{
+		Start();
+		Answer(true);
+		Next();
+		Answer(true);
+		Next();
+	}
+
 	static Question Take()
 	{
 		Question taken = null;
@@ -128,11 +138,7 @@ public class QuestionTests : SceneTest
 	[Fact]
 	public void SpecialQuestionRateAppOpensTheStorePagePaysAndShowsZeroPercentages()
 	{
-		Start();
-		Answer(true);
-		Next();
-		Answer(true);
-		Next();
+		StartToRateApp();
 		Assert.Equal("you got 20 coins", Gift);
 		int balance = WIInventory.Balance;
 		Answer(true);
@@ -162,11 +168,7 @@ public class QuestionTests : SceneTest
 	[Fact]
 	public void TheUnansweredQuestionIsSavedOnPauseAndShownAfterARestart()
 	{
-		Start();
-		Answer(true);
-		Next();
-		Answer(true);
-		Next();
+		StartToRateApp();
 		EngineHost.Pause(true);
 		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in 60479") && line.EndsWith(" s: Still thinking about it? What if you got 20 coins"));
 		EngineHost.Pause(false);
@@ -180,11 +182,7 @@ public class QuestionTests : SceneTest
 	[Fact]
 	public void ACompletedSpecialQuestionStaysCompletedAfterARestart()
 	{
-		Start();
-		Answer(true);
-		Next();
-		Answer(true);
-		Next();
+		StartToRateApp();
 		Assert.Equal("you got 20 coins", Gift);
 		Answer(true);
 		Restart();
