@@ -84,19 +84,19 @@ public static class Program
 		string method;
 		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
 		if (targets == null || Refused(targets[0], spec, method)) return;
-		List<KeyValuePair<Component, MethodInfo>> calls = targets.Select(t => new KeyValuePair<Component, MethodInfo>(t, FindMethod(t.GetType(), method, args.Length)))
-			.Where(call => call.Value.IsPublic || NguiEvents.Contains(method)).ToList();
+		var calls = targets.Select(t => (Target: t, Method: FindMethod(t.GetType(), method, args.Length)))
+			.Where(call => call.Method.IsPublic || NguiEvents.Contains(method)).ToList();
 		if (calls.Count == 0)
 		{
 			Say("refused " + spec + ": " + method + " is neither public nor an NGUI event");
 			return;
 		}
-		List<object[]> values = calls.Select(call => Numbers(call.Value.GetParameters(), args)).ToList();
+		List<object[]> values = calls.Select(call => Numbers(call.Method.GetParameters(), args)).ToList();
 		Generic("OnPress", true);
 		Generic("OnPress", false);
 		for (int i = 0; i < calls.Count; i++)
 		{
-			try { calls[i].Value.Invoke(calls[i].Key, BindingFlags.DoNotWrapExceptions, null, values[i], null); }
+			try { calls[i].Method.Invoke(calls[i].Target, BindingFlags.DoNotWrapExceptions, null, values[i], null); }
 			catch (Exception e) { Debug.LogException(e); }
 		}
 	}

@@ -14,9 +14,9 @@ public static partial class Server
 	public static void createUser(Action<bool, string> onFinished)
 	{
 		if (IsOffline) { onFinished(false, null); return; }
-		string id = null;
-		for (int n = Data.Users.Count + 1; id == null || Data.Users.Contains(id) || Data.WrittenQuestions.Exists(q => q.CreatedBy == id); n++)
-			id = "user-" + n;
+		int n = Data.Users.Count;
+		string id;
+		do id = "user-" + (++n); while (Data.Users.Contains(id) || Data.WrittenQuestions.Exists(q => q.CreatedBy == id));
 		Data.Users.Add(id);
 		Save();
 		onFinished(true, id);
