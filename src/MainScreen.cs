@@ -145,8 +145,9 @@ public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 		m_UpvoteToggle.optionCanBeNone = false;
 		m_DownvoteToggle.optionCanBeNone = false;
 
-		// Starts an asynchronous fetch. If the callback has not run yet, m_CurrentQuestion is
-		// still null and placeholder text is shown.
+		// A question restored from storage is shown first; only with none current is the next one
+		// fetched. If the callback has not run yet, m_CurrentQuestion is still null and
+		// placeholder text is shown.
 		if (m_CurrentQuestion == null) PrepareNextQuestion();
 		if (m_CurrentQuestion == null) {
 			Debug.LogWarning("Waiting for question to download...");
@@ -274,9 +275,8 @@ public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 	}
 	
     public void OnSave(string filename) {
-		// Nothing is written when there is no current question, so the previous saved value stays
-		// in storage.
-		if (m_CurrentQuestion == null) return;
+		// With no current question (answered, the next not shown yet) the stored value is cleared,
+		// so an answered question is not restored.
 		if (!(m_CurrentQuestion is SpecialQuestion)) {
 			ACEStorage.SetValue(m_CurrentQuestion, "m_CurrentQuestion", this);
 		} else {

@@ -168,15 +168,37 @@ public class QuestionTests : SceneTest
 	[Fact]
 	public void TheUnansweredQuestionIsSavedOnPauseAndShownAfterARestart()
 	{
-		StartToRateApp();
+		Start();
+		Answer(true);
+		Next();
 		EngineHost.Pause(true);
-		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in 60479") && line.EndsWith(" s: Still thinking about it? What if you got 20 coins"));
+		Assert.Contains(m_Output, (line) => line.StartsWith("[Pushwoosh] local notification in 60479") && line.EndsWith(" s: Still thinking about it? What if you never had to sleep"));
 		EngineHost.Pause(false);
 		Assert.Contains("[Pushwoosh] local notifications cleared", m_Output);
+		// the queue's next question after the restart is one of this mode
+		GameSettings.Instance.GameMode = Mode(Crazy);
 		Restart();
 		Start();
-		Assert.Equal("you got 20 coins", Gift);
-		Assert.IsType<SpecialQuestion>(Field<Question>(Main, "m_CurrentQuestion"));
+		Assert.Contains("[Log] Using saved question! you never had to sleep", m_Output);
+		Assert.Equal("you never had to sleep", Gift);
+	}
+
+	[Fact]
+	public void AnAnsweredQuestionIsNotRestoredAfterARestart()
+	{
+		Start();
+		Restart();
+		Start();
+		Assert.Equal("you could fly", Gift);
+		Answer(true);
+		int balance = WIInventory.Balance;
+		// quit before the next card shows
+		Restart();
+		m_Output.Clear();
+		Start();
+		Assert.DoesNotContain(m_Output, (line) => line.StartsWith("[Log] Using saved question!"));
+		Assert.Equal("you never had to sleep", Gift);
+		Assert.Equal(balance, WIInventory.Balance);
 	}
 
 	[Fact]
@@ -202,7 +224,9 @@ public class QuestionTests : SceneTest
 		Start();
 		Assert.Equal("you never had to sleep", Gift);
 		GameSettings.Instance.GameMode = Mode(Crazy);
-		for (Question q = Take(); q != null; q = Take()) LocalDB.Instance.DidAnswerQuestion(q, true);
+		Question q = Take();
+		for (int i = 0; q != null && i < 50; i++, q = Take()) LocalDB.Instance.DidAnswerQuestion(q, true);
+		Assert.Null(q);
 		Answer(true);
 		Next();
 		Assert.Equal("What if there was no question...", Gift);
