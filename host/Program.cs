@@ -15,8 +15,8 @@ public static class Program
 	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	/// The event messages NGUI sends to the touched object (private methods too, as Unity's SendMessage does).
 	static readonly string[] NguiEvents = { "OnHover", "OnPress", "OnSelect", "OnClick", "OnDoubleClick", "OnDrag", "OnDrop", "OnKey", "OnScroll", "OnTooltip", "OnSubmit" };
-	/// The shown dialogs in the order they were seen shown: the last is on top.
-	static readonly List<ACEUIDialog> s_ShownDialogs = new List<ACEUIDialog>();
+	/// How many words each command is (`type` takes its text besides).
+	static readonly Dictionary<string, int> s_Words = new Dictionary<string, int> { { "tap", 2 }, { "drag", 4 }, { "wait", 2 }, { "show", 1 }, { "network", 2 }, { "pause", 1 }, { "resume", 1 }, { "quit", 1 } };
 
 	public static void Main(string[] args)
 	{
@@ -47,18 +47,23 @@ public static class Program
 	{
 		for (int i = 0; i < Math.Ceiling(seconds / Step - 1e-4); i++) EngineHost.Frame(Step);
 		for (int i = 0; i < 200 && !Frankfort.Threading.Loom.IsIdle; i++) EngineHost.Frame(Step);
-		TopDialog();
 	}
 
 	public static void Execute(string line)
 	{
 		string[] p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string arg = p.Length > 1 ? p[1] : "";
+		int words;
+		if (s_Words.TryGetValue(p[0], out words) && p.Length != words)
+		{
+			Say(p[0] + " takes " + (words - 1) + " word(s) after it: " + line);
+			return;
+		}
 		try
 		{
 			switch (p[0])
 			{
-				case "tap": Tap(arg, p.Skip(2).ToArray()); break;
+				case "tap": Tap(arg); break;
 				case "drag": Drag(arg, p.Skip(2).ToArray()); break;
 				case "type": TypeText(arg, string.Join(" ", p.Skip(2))); break;
 				case "wait": Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
@@ -71,47 +76,30 @@ public static class Program
 				default: Say("unknown command: " + p[0] + " (tap, drag, type, wait, show, network, pause, resume, quit)"); break;
 			}
 		}
-		catch (FormatException) { Say("bad number in: " + line); }
+		catch (Exception e) when (e is FormatException || e is OverflowException) { Say("bad number in: " + line); }
 	}
 
 	static void Say(string text) { EngineHost.Print("[Host] " + text); }
 
-	/// `tap <Target>[#n].<Method> [numbers]`: the n-th active match (from 1) gets the call, as its button would; an object path
-	/// target calls every component of that object that has the method (as NGUI's OnClick message does). A tap reaches NGUI's
-	/// event messages and public methods (what a button is wired to), and its press goes to UICamera.genericEventHandler.
-	static void Tap(string spec, string[] args)
+	/// `tap <Target>[#n].<Event>`: NGUI's event message (OnClick, ...) to the components of the touched object, the n-th active
+	/// match (from 1), which needs a collider; a button runs what its onClick is wired to. The press also goes to
+	/// UICamera.genericEventHandler. The visible web view is a native view over the game: its Close is tappable.
+	static void Tap(string spec)
 	{
 		string method;
-		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, args.Length) != null);
-		if (targets == null || Refused(targets[0], spec, method)) return;
-		var calls = targets.Select(t => (Target: t, Method: FindMethod(t.GetType(), method, args.Length)))
-			.Where(call => call.Method.IsPublic || NguiEvents.Contains(method)).ToList();
-		if (calls.Count == 0)
+		// any other method is matched only to be refused
+		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, 0) != null || !NguiEvents.Contains(name));
+		if (targets == null) return;
+		WebViewObject view = targets[0] as WebViewObject;
+		if (view != null && view.Visible && method == "Close") view.Close();
+		else if (!NguiEvents.Contains(method)) Say("refused " + spec + ": " + method + " is not an NGUI event");
+		else if (targets[0].GetComponent<Collider>() == null) Say("refused " + spec + ": nothing to touch there (no collider)");
+		else if (!Refused(targets[0], spec))
 		{
-			Say("refused " + spec + ": " + method + " is neither public nor an NGUI event");
-			return;
+			Generic("OnPress", true);
+			Generic("OnPress", false);
+			targets[0].gameObject.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 		}
-		List<object[]> values = calls.Select(call => Numbers(call.Method.GetParameters(), args)).ToList();
-		Generic("OnPress", true);
-		Generic("OnPress", false);
-		for (int i = 0; i < calls.Count; i++)
-		{
-			try { calls[i].Method.Invoke(calls[i].Target, BindingFlags.DoNotWrapExceptions, null, values[i], null); }
-			catch (Exception e) { Debug.LogException(e); }
-		}
-	}
-
-	static object[] Numbers(ParameterInfo[] ps, string[] args)
-	{
-		object[] values = new object[ps.Length];
-		for (int i = 0; i < ps.Length; i++)
-		{
-			Type pt = ps[i].ParameterType;
-			if (i >= args.Length) values[i] = ps[i].DefaultValue;
-			else if (pt.IsEnum) values[i] = Enum.ToObject(pt, int.Parse(args[i], CultureInfo.InvariantCulture));
-			else values[i] = Convert.ChangeType(double.Parse(args[i], CultureInfo.InvariantCulture), pt, CultureInfo.InvariantCulture);
-		}
-		return values;
 	}
 
 	/// `drag <Target>[#n] <dx> <dy>`: NGUI's drag on the target: its scroll view moves by the amount, and the press and the
@@ -119,10 +107,9 @@ public static class Program
 	static void Drag(string spec, string[] args)
 	{
 		string member;
-		if (args.Length != 2) { Say("drag needs <Target> <dx> <dy>"); return; }
 		Vector2 delta = new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), float.Parse(args[1], CultureInfo.InvariantCulture));
 		List<Component> targets = Target(spec, out member, (c, name) => true);
-		if (targets == null || Refused(targets[0], spec, member)) return;
+		if (targets == null || Refused(targets[0], spec)) return;
 		UIDragScrollView drag = targets[0].GetComponent<UIDragScrollView>();
 		UIScrollView view = drag != null && drag.scrollView != null ? drag.scrollView : NGUITools.FindInParents<UIScrollView>(targets[0].gameObject);
 		if (view == null) { Say(spec + " is in no scroll view"); return; }
@@ -143,7 +130,7 @@ public static class Program
 	{
 		string field;
 		List<Component> targets = Target(spec, out field, (c, name) => FindField(c.GetType(), name) != null);
-		if (targets == null || Refused(targets[0], spec, field)) return;
+		if (targets == null || Refused(targets[0], spec)) return;
 		Component target = targets[0];
 		UIInput input = FindField(target.GetType(), field).GetValue(target) as UIInput;
 		if (input == null) Say(spec + " is not a UIInput");
@@ -180,16 +167,13 @@ public static class Program
 	}
 
 	/// NGUI delivers a tap only to objects under a UI root whose UICamera is on, and while dialogs are shown only to the topmost
-	/// one (its full-screen collider takes the rest). The web view is a native view over the game: its close is tappable while
-	/// it is visible.
-	static bool Refused(Component target, string spec, string member)
+	/// one (its full-screen collider takes the rest).
+	static bool Refused(Component target, string spec)
 	{
-		WebViewObject view = target as WebViewObject;
-		if (view != null && view.Visible && member == "Close") return false;
 		UIRoot root = NGUITools.FindInParents<UIRoot>(target.gameObject);
 		Camera cam = root != null ? NGUITools.FindCameraForLayer(root.gameObject.layer) : null;
 		UICamera ui = cam != null ? cam.GetComponent<UICamera>() : null;
-		ACEUIDialog top = TopDialog();
+		ACEUIDialog top = ShownOrder.Top;
 		string why = null;
 		if (root == null) why = "not under a UI root";
 		else if (ui == null || !ui.enabled) why = "the UICamera of " + root.name + " is disabled";
@@ -197,15 +181,6 @@ public static class Program
 		if (why == null) return false;
 		Say("refused " + spec + ": " + why);
 		return true;
-	}
-
-	/// The topmost shown dialog; dialogs seen shown for the first time go on top.
-	static ACEUIDialog TopDialog()
-	{
-		List<ACEUIDialog> shown = Object.FindObjectsOfType<ACEUIDialog>().Where(d => d.IsShown).ToList();
-		s_ShownDialogs.RemoveAll(d => !shown.Contains(d));
-		s_ShownDialogs.AddRange(shown.Except(s_ShownDialogs));
-		return s_ShownDialogs.LastOrDefault();
 	}
 
 	static MethodInfo FindMethod(Type type, string name, int argc)
@@ -228,4 +203,21 @@ public static class Program
 	}
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+}
+
+/// Not the game's: the host puts it on each dialog to know the order they were shown in (the panel depth of the later shown
+/// dialog puts it on top).
+public class ShownOrder : MonoBehaviour
+{
+	static readonly List<ACEUIDialog> s_Shown = new List<ACEUIDialog>();
+
+	/// The topmost shown dialog.
+	public static ACEUIDialog Top { get { return s_Shown.LastOrDefault(d => d && d.IsShown); } }
+
+	void OnEnable()
+	{
+		ACEUIDialog dialog = GetComponent<ACEUIDialog>();
+		s_Shown.Remove(dialog);
+		s_Shown.Add(dialog);
+	}
 }

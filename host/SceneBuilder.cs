@@ -1,6 +1,7 @@
 // The start: builds the game's two scenes in code, the way the Unity editor's scene files would hold them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using ACE.Navigation;
@@ -8,6 +9,7 @@ using ACE.Navigation;
 public static class SceneBuilder
 {
 	const int MainLayer = 8, DialogLayer = 9;
+	static readonly Type[] s_YesDialogs = { typeof(ConfirmationDialog), typeof(InputDialog), typeof(BuyItemDialog), typeof(ModeOfferDialog) };
 	static readonly Type[] s_Widgets = { typeof(UILabel), typeof(UISprite), typeof(UIWidget), typeof(UIInput), typeof(UIButton), typeof(GameObject) };
 
 	/// Scene 0: LoadMainScene, which loads scene 1.
@@ -39,15 +41,17 @@ public static class SceneBuilder
 		GameObject app = Go("ACEApp", uiRoot.transform, true, typeof(UIPanel), typeof(ACEApp));
 		Set(app.GetComponent<ACEApp>(), "m_UseFixedWith", true);
 		GameObject screens = Go("Screens", app.transform, true, typeof(UIWidget));
-		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
 
 		GameObject main = Go("Main", screens.transform, true, typeof(ACEUIScreen), typeof(ScreenMain), typeof(MainScreen));
-		GameObject overview = Go("Overview", screens.transform, false, typeof(ACEUIScreen), typeof(OverviewScreen));
+		// the overview starts with the scene (its pages subscribe to the shop in Start); the transitions then hide it
+		GameObject overview = Go("Overview", screens.transform, true, typeof(ACEUIScreen), typeof(OverviewScreen));
 		GameObject comments = Go("Comments", screens.transform, false, typeof(ACEUIScreen), typeof(CommentsScreen));
 		GameObject profile = Go("Profile", screens.transform, false, typeof(ACEUIScreen), typeof(ScreenProfile), typeof(UserListener));
 
 		MainScreen mainScreen = main.GetComponent<MainScreen>();
-		GameObject card = Go("QuestionCard", main.transform, true, typeof(UIWidget), typeof(ACEUIPlayAnimation));
+		// a tap on the card brings the next question
+		GameObject card = Go("QuestionCard", main.transform, true, typeof(UIWidget), typeof(BoxCollider), typeof(UIButton), typeof(ACEUIPlayAnimation));
+		card.GetComponent<UIButton>().onClick.Add(new EventDelegate(card.GetComponent<ACEUIPlayAnimation>().PlayAnimation));
 		Set(card.GetComponent<ACEUIPlayAnimation>(), "m_Receiver", main);
 		Set(card.GetComponent<ACEUIPlayAnimation>(), "m_Message", "OnWillShowNextQuestion");
 		Set(mainScreen, "m_NextQuestionAnimation", card.GetComponent<ACEUIPlayAnimation>());
@@ -55,40 +59,59 @@ public static class SceneBuilder
 		Set(mainScreen, "m_CurseLabel", Go("CurseLabel", card.transform, true, typeof(UILabel)).GetComponent<UILabel>());
 		Set(mainScreen, "m_UpvoteToggle", Toggle(main, "Upvote"));
 		Set(mainScreen, "m_DownvoteToggle", Toggle(main, "Downvote"));
-		Set(mainScreen, "m_TransitionToComments", Transition(main, "ToComments", comments, NavigationDirection.Backward));
+		Set(mainScreen, "m_TransitionToComments", Transition(main, "ToComments", comments, NavigationDirection.Backward, false));
 		Set(mainScreen, "m_TransitionToOverview", Transition(main, "ToOverview", overview, NavigationDirection.Forward));
-		Button(main, "YesButton", "Yes", mainScreen.OnYesClicked);
-		Button(main, "NoButton", "No", mainScreen.OnNoClicked);
+		Button(main, "YesButton", mainScreen.OnYesClicked, "Yes");
+		Button(main, "NoButton", mainScreen.OnNoClicked, "No");
+		List<GameObject> mainButtons = Buttons(mainScreen, "OnShareClicked", "OnShowAdClicked", "OnShowCommentsClicked");
+		Set(mainScreen, "m_AdButtonGO", mainButtons[1]);
+		Set(mainScreen, "m_CommentsButton", mainButtons[2].GetComponent<UIButton>());
+		Buttons(overview.GetComponent<OverviewScreen>(), "OnCoinsClickedPlus", "OnCoinsClickedBig");
 
-		Set(comments.GetComponent<CommentsScreen>(), "m_BackToMainTransition", Transition(comments, "BackToMain", main, NavigationDirection.Forward));
+		Set(comments.GetComponent<CommentsScreen>(), "m_BackToMainTransition", Transition(comments, "BackToMain", main, NavigationDirection.Forward, false));
+		Buttons(comments.GetComponent<CommentsScreen>(), "OnBackClicked");
 		Transition(overview, "Back", main, NavigationDirection.Backward);
 		Transition(overview, "ToProfile", profile, NavigationDirection.Forward);
 		Transition(profile, "Back", overview, NavigationDirection.Backward);
 
 		// overview tabs: shop, write a question, my questions
 		GameObject shop = Go("ShopPage", overview.transform, true, typeof(ShopTab));
+		Buttons(shop.GetComponent<ShopTab>(), "OnGameModeInfoClicked");
 		// the shop's tables keep one mode and one colour selected
-		foreach (Component table in new Component[] { Table<GameModeTable, GameModeItem>(shop, "GameModeTable"), Table<ColorTable, ColorTableItem>(shop, "ColorTable", 150) })
+		GameModeTable modes = Table<GameModeTable, GameModeItem>(shop, "GameModeTable");
+		foreach (Component table in new Component[] { modes, Table<ColorTable, ColorTableItem>(shop, "ColorTable", 150) })
 		{
 			Set(table, "m_Selection", ACEUITableSelectionMode.Single);
 			Set(table, "m_SelectionRequired", true);
 		}
-		Go("KidsMode", shop.transform, true, typeof(KidsMode));
-		Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList));
+		Buttons(Get<GameModeItem>(modes, "m_CellObject"), "OnInfoClicked");
+		Buttons(Go("KidsMode", shop.transform, true, typeof(KidsMode)).GetComponent<KidsMode>(), "OnClicked", "OnInfoClicked");
+		Buttons(Go("OtherGamesList", shop.transform, true, typeof(OtherGamesList)).GetComponent<OtherGamesList>(), "OnThisOrThatClicked",
+			"OnSimpleTruthsClicked", "OnKidsClicked", "OnThisOrThatInfoClicked", "OnSimpleTruthsInfoClicked", "OnKidsInfoClicked");
 		GameObject write = Go("WritePage", overview.transform, true, typeof(SubmitQuestionTab));
-		Set(write.GetComponent<SubmitQuestionTab>(), "m_UnallowedWords", new[] { "fuck", "shit", "bitch", "cunt" });
+		SubmitQuestionTab writeTab = write.GetComponent<SubmitQuestionTab>();
+		Set(writeTab, "m_UnallowedWords", new[] { "fuck", "shit", "bitch", "cunt" });
+		Set(writeTab, "m_BuyableButton", Buttons(writeTab, "OnInfoClicked", "OnSubmitQuestionClicked")[1].AddComponent<BuyableItem>());
 		GameObject mine = Go("MyQuestionsPage", overview.transform, true, typeof(MyQuestionsTab));
-		Set(mine.GetComponent<MyQuestionsTab>(), "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>(true));
+		MyQuestionsTab myTab = mine.GetComponent<MyQuestionsTab>();
+		Set(myTab, "m_ConnectFacebookQuest", quests.GetComponentInChildren<ConnectFacebookQuest>(true));
+		Set(myTab, "m_ConnectToFBButton", Buttons(myTab, "OnInfoClicked", "OnConnectFBClicked")[1].GetComponent<UIButton>());
 		QuestionTable questions = Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
 		Set(overview.GetComponent<OverviewScreen>(), "m_Tabs", TabBar(overview, new[] { shop, write, mine }, mine, new[] { "", "", "OnTabSelected" }, "Shop", "Write", "My questions"));
+		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
 
 		// the dialogs: their own root and camera, so they stay tappable while the main camera is off
 		GameObject dialogRoot = Root("Dialog Root", DialogLayer);
 		GameObject manager = Go("ACEDialogManager", dialogRoot.transform, true, typeof(ACEDialogManager));
 		foreach (Type t in new[] { typeof(ConfirmationDialog), typeof(InputDialog), typeof(MessageDialogFull), typeof(MessageDialogLight),
-			typeof(QuestionStatsDialog), typeof(AchievementDialog), typeof(BuyItemDialog), typeof(ModeOfferDialog) })
-			Go(t.Name, manager.transform, false, typeof(UIWidget), t);
-		GameObject coins = Go("CoinsDialog", manager.transform, false, typeof(UIWidget), typeof(CoinsDialog));
+			typeof(QuestionStatsDialog), typeof(AchievementDialog), typeof(BuyItemDialog), typeof(ModeOfferDialog), typeof(CoinsDialog) })
+		{
+			// every dialog closes with button 0; those whose callers tell a yes apart have button 1
+			ACEUIDialog dialog = (ACEUIDialog)Go(t.Name, manager.transform, false, typeof(UIWidget), t, typeof(ShownOrder)).GetComponent(t);
+			Button(dialog.gameObject, "CloseButton", () => dialog.Dismiss(0));
+			if (Array.IndexOf(s_YesDialogs, t) >= 0) Button(dialog.gameObject, "YesButton", () => dialog.Dismiss(1));
+		}
+		GameObject coins = manager.GetComponentInChildren<CoinsDialog>(true).gameObject;
 		GameObject earn = Go("EarnPage", coins.transform, true);
 		Table<QuestsTable, QuestTableItem>(earn, "QuestsTable");
 		List<GameObject> streak = new List<GameObject>();
@@ -154,17 +177,27 @@ public static class SceneBuilder
 		return toggle;
 	}
 
-	/// A button that runs onClick and posts its GA event.
-	static void Button(GameObject parent, string name, string eventName, EventDelegate.Callback onClick)
+	/// A button that runs onClick (and posts its GA event, if it has one).
+	static GameObject Button(GameObject parent, string name, EventDelegate.Callback onClick, string eventName = null)
 	{
-		GameObject go = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIButton), typeof(ACEGAButtonEvent));
+		GameObject go = Go(name, parent.transform, true, typeof(UISprite), typeof(BoxCollider), typeof(UIButton));
 		go.GetComponent<UIButton>().onClick.Add(new EventDelegate(onClick));
-		Set(go.GetComponent<ACEGAButtonEvent>(), "m_ButtonName", eventName);
+		if (eventName != null) Set(go.AddComponent<ACEGAButtonEvent>(), "m_ButtonName", eventName);
+		return go;
 	}
 
-	static ACEUINavigationTransition Transition(GameObject from, string name, GameObject to, NavigationDirection direction)
+	/// A button on the target's object for each of its handlers, named after it (OnShareClicked: ShareButton).
+	static List<GameObject> Buttons(Component target, params string[] handlers)
 	{
-		ACEUINavigationTransition t = Go(name, from.transform, true, typeof(BoxCollider), typeof(ACEUINavigationTransition)).GetComponent<ACEUINavigationTransition>();
+		return handlers.Select(h => Button(target.gameObject, h.Substring(2).Replace("Clicked", "") + "Button",
+			(EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), target, h))).ToList();
+	}
+
+	/// A transition; a touchable one has a collider (the others are performed by the screens' code).
+	static ACEUINavigationTransition Transition(GameObject from, string name, GameObject to, NavigationDirection direction, bool touchable = true)
+	{
+		ACEUINavigationTransition t = Go(name, from.transform, true, typeof(ACEUINavigationTransition)).GetComponent<ACEUINavigationTransition>();
+		if (touchable) t.gameObject.AddComponent<BoxCollider>();
 		Set(t, "m_TargetScreen", to.GetComponent<ACEUIScreen>());
 		Set(t, "m_Direction", direction);
 		return t;

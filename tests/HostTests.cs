@@ -11,53 +11,63 @@ public class HostTests : SceneTest
 		Application.internetReachability = NetworkReachability.NotReachable;
 		SceneBuilder.BuildScene0();
 		Program.Run(0.5f);
-		Program.Execute("tap MainScreen.OnYesClicked");
-		Assert.Contains(m_Output, l => l.StartsWith("[Host] refused MainScreen.OnYesClicked"));
+		Program.Execute("tap Main/YesButton.OnClick");
+		Assert.Contains(m_Output, l => l.StartsWith("[Host] refused Main/YesButton.OnClick: the UICamera of UI Root is disabled"));
 		Assert.NotNull(Object.FindObjectOfType<ConfirmationDialog>());
 		Assert.NotEqual("you could fly", Text(Main, "m_GiftLabel"));
-		Program.Execute("tap ConfirmationDialog.Dismiss 1");
+		Program.Execute("tap ConfirmationDialog/YesButton.OnClick");
 		Program.Run(1f);
 		Assert.NotNull(Object.FindObjectOfType<ConfirmationDialog>());
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Program.Execute("tap ConfirmationDialog.Dismiss 1");
-		Assert.Contains("[Log] Questions ready!", m_Output);
+		Program.Execute("tap ConfirmationDialog/YesButton.OnClick");
 		Program.Run(3f);
+		Assert.Contains("[Log] Questions ready!", m_Output);
 		Assert.Null(Object.FindObjectOfType<ConfirmationDialog>());
 		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
 		Assert.Equal("you could fly", Text(Main, "m_GiftLabel"));
 		m_Output.Clear();
-		Program.Execute("tap MainScreen.OnYesClicked");
+		Program.Execute("tap Main/YesButton.OnClick");
 		Assert.Contains(m_Output, l => l.StartsWith("[GA] Game:Answer:Yes"));
 	}
 
 	[Fact]
-	public void ATapReachesOnlyEventsAndPublicMethodsUnderAUIRoot()
+	public void ATapReachesOnlyTheEventsOfWhatHasACollider()
 	{
 		Start();
-		int balance = WIInventory.Balance;
-		Program.Execute("tap DailyQuestionQuest.Run");
-		Program.Execute("tap MainScreen.OnWillShowNextQuestion");
-		Assert.Contains("[Host] refused DailyQuestionQuest.Run: not under a UI root", m_Output);
-		Assert.Contains(m_Output, l => l.StartsWith("[Host] refused MainScreen.OnWillShowNextQuestion"));
-		Assert.Equal(balance, WIInventory.Balance);
-		Assert.Equal(30, Application.targetFrameRate);
 		Program.Execute("tap Main/YesButton.OnClick");
 		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
 		Assert.Contains("[GA] General:Button:Yes", m_Output);
-		// the press reached ACEApp, the generic event handler
-		Assert.Equal(60, Application.targetFrameRate);
+		Program.Execute("tap Main/QuestionCard.OnClick");
+		Program.Run(0.5f);
+		Assert.Equal("you never had to sleep", Text(Main, "m_GiftLabel"));
+
+		ACEDialogManager.Instance.GetDialog<AchievementDialog>().Show(1, 3, 10, 100000, 25);
+		int balance = WIInventory.Balance;
+		Program.Execute("tap AchievementDialog.OnDidDismiss");
+		Program.Execute("tap Main/ToComments.OnClick");
+		Program.Execute("tap AchievementDialog/CloseButton.OnClick 1");
+		Assert.Contains("[Host] refused AchievementDialog.OnDidDismiss: OnDidDismiss is not an NGUI event", m_Output);
+		Assert.Contains("[Host] refused Main/ToComments.OnClick: nothing to touch there (no collider)", m_Output);
+		Assert.Contains("[Host] tap takes 1 word(s) after it: tap AchievementDialog/CloseButton.OnClick 1", m_Output);
+		Assert.Equal(balance, WIInventory.Balance);
+		Program.Execute("tap AchievementDialog/CloseButton.OnClick");
+		Assert.Equal(balance + 100000, WIInventory.Balance);
 	}
 
 	[Fact]
-	public void WhileADialogIsShownATapOutsideItIsRefused()
+	public void WhileDialogsAreShownOnlyTheLastShownTakesTaps()
 	{
 		Start();
 		ACEDialogManager.Instance.GetDialog<MessageDialogLight>().Show("title", "text");
+		ACEDialogManager.Instance.GetDialog<ConfirmationDialog>().Show("title", "text");
 		Program.Execute("tap Main/YesButton.OnClick");
-		Assert.Contains("[Host] refused Main/YesButton.OnClick: behind the shown MessageDialogLight", m_Output);
+		Program.Execute("tap MessageDialogLight/CloseButton.OnClick");
+		Assert.Contains("[Host] refused Main/YesButton.OnClick: behind the shown ConfirmationDialog", m_Output);
+		Assert.Contains("[Host] refused MessageDialogLight/CloseButton.OnClick: behind the shown ConfirmationDialog", m_Output);
+		Program.Execute("tap ConfirmationDialog/CloseButton.OnClick");
+		Program.Execute("tap MessageDialogLight/CloseButton.OnClick");
 		Assert.Equal(0, UserHandler.CurrentUser.Stats.YesCount);
-		Program.Execute("tap MessageDialogLight.Dismiss 0");
 		Program.Execute("tap Main/YesButton.OnClick");
 		Assert.Equal(1, UserHandler.CurrentUser.Stats.YesCount);
 	}

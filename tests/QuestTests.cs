@@ -120,6 +120,19 @@ public class QuestTests : SceneTest
 
 		Assert.Equal(balance + 5, WIInventory.Balance);
 		Assert.Equal(1, Count("Completed:WatchVideoQuest"));
+
+		// offline no ad loads again: once the loaded ones are shown, none is left and the button hides
+		Application.internetReachability = NetworkReachability.NotReachable;
+		for (int i = 0; i < 4; i++) { main.OnShowAdClicked(); Run(0.5f); }
+		balance = WIInventory.Balance;
+		main.OnShowAdClicked();
+		Field<ACEUIPlayAnimation>(main, "m_NextQuestionAnimation").PlayAnimation();
+		Run(0.5f);
+		Assert.Equal(balance, WIInventory.Balance);
+		Assert.False(Field<GameObject>(main, "m_AdButtonGO").activeSelf);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run(0.5f);
+		Assert.True(WIAdHandler.IsAdAvailable(WIAdHandler.AdType.Video));
 	}
 
 	[Fact]

@@ -41,20 +41,34 @@ public class ShopTests : SceneTest
 	}
 
 	[Fact]
+	public void TheWriteTabsButtonShowsTheWriteQuestionItemAfterAStartAndARestart()
+	{
+		for (int start = 0; start < 2; start++)
+		{
+			if (start > 0) { Restart(); Start(); }
+			Tap("Main/ToOverview.OnClick");
+			Tap("Overview/Tabs/Tab1.OnClick");
+			BuyableItem button = Field<BuyableItem>(Object.FindObjectOfType<SubmitQuestionTab>(), "m_BuyableButton");
+			Assert.Same(LocalDB.Instance.BuyableWriteQuestion, button.CellItem);
+			Assert.Equal("50¶", Text(button, "m_ItemCostLabel"));
+		}
+	}
+
+	[Fact]
 	public void BuyingAModeDebitsUnlocksAndSelectsIt()
 	{
 		WIInventory.GiveCurrency(300);
 		OpenShop();
 		Tap("GameModeItem#2.OnClick");
 		Assert.Equal("Crazy", Text(Dialog<BuyItemDialog>(), "m_TitleLabel"));
-		Tap("BuyItemDialog.Dismiss 1");
+		Tap("BuyItemDialog/YesButton.OnClick");
 		Assert.Equal(50, WIInventory.Balance);
 		Assert.True(Mode(Crazy).IsPurchased);
 		Assert.Equal(Crazy, GameSettings.Instance.GameMode.Id);
 		Assert.Contains(m_Output, (line) => line.Contains("[GA]") && line.Contains("Yes") && line.Contains("crazy"));
 		Tap("GameModeItem#1.OnClick");
 		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
-		Tap("GameModeItem#1.OnInfoClicked");
+		Tap("GameModeTable/_VisibleCells/Cell(Clone)(Clone)/InfoButton.OnClick");
 		Assert.Equal(Mode(Classic).Description, Text(Dialog<MessageDialogFull>(), "m_DescriptionLabel"));
 	}
 
@@ -64,7 +78,7 @@ public class ShopTests : SceneTest
 		WIInventory.GiveCurrency(100);
 		OpenShop();
 		Tap("ColorTableItem#2.OnClick");
-		Tap("BuyItemDialog.Dismiss 1");
+		Tap("BuyItemDialog/YesButton.OnClick");
 		Assert.Equal(0, WIInventory.Balance);
 		Assert.Equal("se.ace.whatif.color_mint", GameSettings.Instance.GameColor.Id);
 		Assert.Equal(LocalDB.Instance.Colors[1].BGColor, GameSettings.Instance.ThemeColor);
@@ -76,7 +90,7 @@ public class ShopTests : SceneTest
 		WIInventory.GiveCurrency(249);
 		OpenShop();
 		Tap("GameModeItem#2.OnClick");
-		Tap("BuyItemDialog.Dismiss 1");
+		Tap("BuyItemDialog/YesButton.OnClick");
 		Assert.Equal(249, WIInventory.Balance);
 		Assert.False(Mode(Crazy).IsPurchased);
 		Assert.Equal(Classic, GameSettings.Instance.GameMode.Id);
@@ -96,7 +110,7 @@ public class ShopTests : SceneTest
 	public void AnUnpaidCoinPackGivesNothingAndHidesTheLoading()
 	{
 		OpenShop();
-		Tap("OverviewScreen.OnCoinsClickedPlus");
+		Tap("Overview/CoinsPlusButton.OnClick");
 		Assert.Equal("$0.99", LocalDB.Instance.CoinPacks[0].PriceAsString);
 		Tap("CoinPackTableItem#1.OnClick");
 		Assert.True(Loading.activeSelf);
@@ -110,7 +124,7 @@ public class ShopTests : SceneTest
 	{
 		StoreBilling.Pays = true;
 		OpenShop();
-		Tap("OverviewScreen.OnCoinsClickedPlus");
+		Tap("Overview/CoinsPlusButton.OnClick");
 		Tap("CoinPackTableItem#2.OnClick");
 		Program.Run(1f);
 		Assert.Equal(300, WIInventory.Balance);
@@ -119,10 +133,10 @@ public class ShopTests : SceneTest
 	[Fact]
 	public void TheCoinsDialogOpensOnTheAskedTabShowsTheStreakAndCachesAds()
 	{
-		Tap("MainScreen.OnYesClicked");
+		Tap("Main/YesButton.OnClick");
 		OpenShop();
 		m_Output.Clear();
-		Tap("OverviewScreen.OnCoinsClickedBig");
+		Tap("Overview/CoinsBigButton.OnClick");
 		Assert.NotNull(Object.FindObjectOfType<QuestsTable>());
 		Assert.Null(Object.FindObjectOfType<CoinPacksTable>());
 		int streak = WIQuestHandler.Instance.DailyQuestionQuest.CurrentDailyConsecutiveCount;
@@ -140,12 +154,12 @@ public class ShopTests : SceneTest
 		var dialog = Dialog<ModeOfferDialog>();
 		Assert.Equal("500¶", Text(dialog, "m_TotalValueLabel"));
 		Assert.Equal("$2.99", Text(dialog, "m_PriceLabel"));
-		Tap("ModeOfferDialog.Dismiss 1");
+		Tap("ModeOfferDialog/YesButton.OnClick");
 		Program.Run(1f);
 		Assert.Equal(0, WIInventory.Balance);
 		StoreBilling.Pays = true;
 		LocalDB.Instance.SpecialOffer.Show();
-		Tap("ModeOfferDialog.Dismiss 1");
+		Tap("ModeOfferDialog/YesButton.OnClick");
 		Program.Run(1f);
 		Assert.Equal(100, WIInventory.Balance);
 		Assert.True(Mode(Crazy).IsPurchased && Mode(Superhero).IsPurchased);
@@ -155,12 +169,12 @@ public class ShopTests : SceneTest
 	public void StoreLinksOpenTheStoreAndInfoDialogs()
 	{
 		OpenShop();
-		Tap("KidsMode.OnClicked");
+		Tap("KidsMode/Button.OnClick");
 		Assert.Contains("[OpenURL] market://details?id=com.example.whatif.kids", m_Output);
-		Tap("OtherGamesList.OnThisOrThatInfoClicked");
+		Tap("OtherGamesList/ThisOrThatInfoButton.OnClick");
 		Assert.Equal("This or That", Text(Dialog<MessageDialogFull>(), "m_TitleLabel"));
-		Tap("MessageDialogFull.Dismiss 0");
-		Tap("ShopTab.OnGameModeInfoClicked");
+		Tap("MessageDialogFull/CloseButton.OnClick");
+		Tap("ShopPage/GameModeInfoButton.OnClick");
 		Assert.Equal("Game modes", Text(Dialog<MessageDialogFull>(), "m_TitleLabel"));
 	}
 

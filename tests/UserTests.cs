@@ -211,7 +211,7 @@ public class UserTests : SceneTest
 		Run(1f);
 		Assert.False(view.Visible);
 		Assert.Same(main.GetComponent<ACEUIScreen>(), ACEUIScreen.CurrentScreen);
-		Assert.Empty(Field<Stack<ACEUIScreen>>(ACEUINavigationController.Current, "m_History"));
+		Assert.Empty(Field<Stack<ACEUIScreen>>(ACEApp.NavigationController, "m_History"));
 	}
 
 	[Fact]

@@ -3,15 +3,29 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>A method of a component is kept as its target and name, as the editor saves it (so a copy made by Instantiate
+/// calls the copied component); any other callback runs as it is.</summary>
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	[SerializeField] MonoBehaviour m_Target;
+	[SerializeField] string m_MethodName;
 	Callback m_Callback;
 
-	public EventDelegate(Callback call) { m_Callback = call; }
+	public EventDelegate(Callback call)
+	{
+		m_Target = call.Target as MonoBehaviour;
+		if (m_Target != null) m_MethodName = call.Method.Name;
+		else m_Callback = call;
+	}
 
-	public void Execute() { m_Callback(); }
+	public void Execute()
+	{
+		if (m_Callback != null) m_Callback();
+		else if (m_Target != null) ((Callback)System.Delegate.CreateDelegate(typeof(Callback), m_Target, m_MethodName))();
+	}
 
 	/// <summary>Runs each callback of the list (a copy, so a callback may change the list).</summary>
 	public static void Execute(List<EventDelegate> list)

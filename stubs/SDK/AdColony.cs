@@ -1,5 +1,6 @@
-// Stand-in for the AdColony Unity SDK: Configure loads a video for each zone on the next frame (when online) and raises
-// OnAdAvailabilityChange; ShowVideoAd plays a ready zone's video through and raises OnVideoFinished(true). Zones reload themselves.
+// Stand-in for the AdColony Unity SDK: Configure loads a video for each zone on the next frame once online and raises
+// OnAdAvailabilityChange; ShowVideoAd plays a ready zone's video through and raises OnVideoFinished(true). A shown zone
+// loads its next video the same way.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,14 +18,21 @@ public class AdColony : MonoBehaviour
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
 		s_Zones = zone_ids;
-		SdkSession.NextFrame(() =>
+		SdkSession.NextFrame(Load);
+	}
+
+	/// <summary>Loads the zones' videos, trying again each frame while offline.</summary>
+	static void Load()
+	{
+		if (!SdkSession.Online)
 		{
-			if (!SdkSession.Online) return;
-			foreach (string zone in s_Zones)
-			{
-				if (s_Ready.Add(zone) && OnAdAvailabilityChange != null) OnAdAvailabilityChange(true, zone);
-			}
-		});
+			SdkSession.NextFrame(Load);
+			return;
+		}
+		foreach (string zone in s_Zones)
+		{
+			if (s_Ready.Add(zone) && OnAdAvailabilityChange != null) OnAdAvailabilityChange(true, zone);
+		}
 	}
 
 	public static bool IsVideoAvailable(string zone_id = null)
@@ -35,6 +43,8 @@ public class AdColony : MonoBehaviour
 	public static bool ShowVideoAd()
 	{
 		if (!IsVideoAvailable()) return false;
+		s_Ready.Remove(s_Zones[0]);
+		SdkSession.NextFrame(Load);
 		SdkSession.Print("[AdColony] video watched");
 		if (OnVideoFinished != null) OnVideoFinished(true);
 		return true;

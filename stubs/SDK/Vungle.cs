@@ -1,5 +1,6 @@
-// Stand-in for the Vungle Unity plugin: init caches an ad on the next frame (when online) and raises onCachedAdAvailableEvent;
-// playAd plays it through and raises onAdViewedEvent(watched, total) with the whole length watched. The next ad is cached at once.
+// Stand-in for the Vungle Unity plugin: init caches an ad on the next frame once online and raises onCachedAdAvailableEvent;
+// playAd plays it through and raises onAdViewedEvent(watched, total) with the whole length watched, then caches the next ad
+// the same way.
 using System;
 
 public static class Vungle
@@ -12,12 +13,20 @@ public static class Vungle
 
 	public static void init(string androidAppId, string iosAppId)
 	{
-		SdkSession.NextFrame(() =>
+		SdkSession.NextFrame(Cache);
+	}
+
+	/// <summary>Caches an ad, trying again each frame while offline.</summary>
+	static void Cache()
+	{
+		if (!SdkSession.Online)
 		{
-			if (!SdkSession.Online || s_Ready) return;
-			s_Ready = true;
-			if (onCachedAdAvailableEvent != null) onCachedAdAvailableEvent();
-		});
+			SdkSession.NextFrame(Cache);
+			return;
+		}
+		if (s_Ready) return;
+		s_Ready = true;
+		if (onCachedAdAvailableEvent != null) onCachedAdAvailableEvent();
 	}
 
 	public static bool isAdvertAvailable() { return s_Ready; }
@@ -25,6 +34,8 @@ public static class Vungle
 	public static void playAd(bool incentivized, string user, int orientation)
 	{
 		if (!s_Ready) return;
+		s_Ready = false;
+		SdkSession.NextFrame(Cache);
 		SdkSession.Print("[Vungle] ad watched");
 		if (onAdViewedEvent != null) onAdViewedEvent(AdLength, AdLength);
 	}

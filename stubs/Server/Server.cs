@@ -1,7 +1,7 @@
-// Stands in for the game's web server (its REST API). Answers at once, fails every call while the device has no network,
-// serves its questions from embedded seed JSON files and keeps what the game sends it (users, written questions, answers
-// and votes) in the file server.json in the game's data folder (Application.persistentDataPath), read at the first call
-// of an app session.
+// Stands in for the game's web server (its REST API). Answers at once (the store endpoints on the next frame), fails
+// every call while the device has no network, serves its questions from embedded seed JSON files and keeps what the game
+// sends it (users, written questions, answers and votes) in the file server.json in the game's data folder
+// (Application.persistentDataPath), read at the first call of an app session.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -300,7 +300,7 @@ namespace UnityEngine
 		{
 			if (t.IsArray) return t.GetArrayRank() == 1 && Copyable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0]);
-			return typeof(Object).IsAssignableFrom(t) || t.IsValueType || t == typeof(string);
+			return typeof(Object).IsAssignableFrom(t) || t.IsValueType || t == typeof(string) || t.IsDefined(typeof(SerializableAttribute), false);
 		}
 		public static List<FieldInfo> SerializedFields(Type type)
 		{
@@ -323,6 +323,13 @@ namespace UnityEngine
 			{
 				Array a = (Array)v, copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
+				return copy;
+			}
+			if (!(v is IList))
+			{
+				// a serializable class: a copy of its serialized fields
+				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
+				foreach (FieldInfo f in SerializedFields(v.GetType())) f.SetValue(copy, CopyValue(f.GetValue(v), map));
 				return copy;
 			}
 			IList list = (IList)Activator.CreateInstance(v.GetType());

@@ -14,14 +14,16 @@ public class ACEUINavigationController : ACEMonoBehaviour
 	readonly Stack<ACEUIScreen> m_History = new Stack<ACEUIScreen>();
 
 	/// <summary>
-	/// The scene's active controller, else ACEApp's (made under its screens).
+	/// A screen the scene holds active starts with it; all but the current one are hidden then.
 	/// </summary>
-	public static ACEUINavigationController Current
+	void Start()
 	{
-		get
+		foreach (ACEUIScreen screen in transform.parent.GetComponentsInChildren<ACEUIScreen>())
 		{
-			ACEUINavigationController controller = FindObjectOfType<ACEUINavigationController>();
-			return controller ? controller : ACEApp.NavigationController;
+			if (screen != ACEUIScreen.CurrentScreen)
+			{
+				screen.gameObject.SetActive(false);
+			}
 		}
 	}
 

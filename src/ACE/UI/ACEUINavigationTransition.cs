@@ -15,7 +15,7 @@ public class ACEUINavigationTransition : ACEMonoBehaviour
 
 	public void PerformTransition(NavigationDirection direction, ACEBundle bundle)
 	{
-		ACEUINavigationController.Current.Transition(m_TargetScreen, direction, bundle);
+		ACEApp.NavigationController.Transition(m_TargetScreen, direction, bundle);
 	}
 
 	void OnClick()

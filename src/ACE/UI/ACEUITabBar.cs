@@ -19,6 +19,8 @@ public class ACEUITabBar : ACEMonoBehaviour
 	[SerializeField]
 	string[] m_Messages = new string[0];
 
+	int m_Selected = -1;
+
 	protected override void OnAwake()
 	{
 		base.OnAwake();
@@ -26,7 +28,17 @@ public class ACEUITabBar : ACEMonoBehaviour
 		{
 			item.onClicked += OnItemClicked;
 		}
-		Show(0);
+	}
+
+	/// <summary>
+	/// The pages have started by now; the first is shown unless a tab was clicked before.
+	/// </summary>
+	void Start()
+	{
+		if (m_Selected < 0)
+		{
+			Show(0);
+		}
 	}
 
 	void OnItemClicked(ACEUITabItem item)
@@ -41,6 +53,7 @@ public class ACEUITabBar : ACEMonoBehaviour
 
 	void Show(int index)
 	{
+		m_Selected = index;
 		for (int i = 0; i < m_Items.Length; i++)
 		{
 			if (i == index)
