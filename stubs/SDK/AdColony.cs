@@ -18,17 +18,11 @@ public class AdColony : MonoBehaviour
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
 		s_Zones = zone_ids;
-		SdkSession.NextFrame(Load);
+		SdkSession.NextFrameOnline(Load);
 	}
 
-	/// <summary>Loads the zones' videos, trying again each frame while offline.</summary>
 	static void Load()
 	{
-		if (!SdkSession.Online)
-		{
-			SdkSession.NextFrame(Load);
-			return;
-		}
 		foreach (string zone in s_Zones)
 		{
 			if (s_Ready.Add(zone) && OnAdAvailabilityChange != null) OnAdAvailabilityChange(true, zone);
@@ -44,7 +38,7 @@ public class AdColony : MonoBehaviour
 	{
 		if (!IsVideoAvailable()) return false;
 		s_Ready.Remove(s_Zones[0]);
-		SdkSession.NextFrame(Load);
+		SdkSession.NextFrameOnline(Load);
 		SdkSession.Print("[AdColony] video watched");
 		if (OnVideoFinished != null) OnVideoFinished(true);
 		return true;

@@ -24,6 +24,9 @@ internal static class SdkSession
 	/// <summary>Runs the call at the start of the next frame, as an SDK answering asynchronously would.</summary>
 	public static void NextFrame(Action call) { s_NextFrame.Enqueue(call); }
 
+	/// <summary>Runs the call at the start of the next frame with network, as an SDK loading an ad tries until it can.</summary>
+	public static void NextFrameOnline(Action call) { NextFrame(() => { if (Online) call(); else NextFrameOnline(call); }); }
+
 	static void OnFrameStarted()
 	{
 		for (int n = s_NextFrame.Count; n > 0; n--) s_NextFrame.Dequeue()();

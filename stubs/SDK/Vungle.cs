@@ -13,17 +13,11 @@ public static class Vungle
 
 	public static void init(string androidAppId, string iosAppId)
 	{
-		SdkSession.NextFrame(Cache);
+		SdkSession.NextFrameOnline(Cache);
 	}
 
-	/// <summary>Caches an ad, trying again each frame while offline.</summary>
 	static void Cache()
 	{
-		if (!SdkSession.Online)
-		{
-			SdkSession.NextFrame(Cache);
-			return;
-		}
 		if (s_Ready) return;
 		s_Ready = true;
 		if (onCachedAdAvailableEvent != null) onCachedAdAvailableEvent();
@@ -35,7 +29,7 @@ public static class Vungle
 	{
 		if (!s_Ready) return;
 		s_Ready = false;
-		SdkSession.NextFrame(Cache);
+		SdkSession.NextFrameOnline(Cache);
 		SdkSession.Print("[Vungle] ad watched");
 		if (onAdViewedEvent != null) onAdViewedEvent(AdLength, AdLength);
 	}
