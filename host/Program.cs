@@ -88,7 +88,7 @@ public static class Program
 	{
 		string method;
 		// any other method is matched only to be refused
-		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name, 0) != null || !NguiEvents.Contains(name));
+		List<Component> targets = Target(spec, out method, (c, name) => FindMethod(c.GetType(), name) != null || !NguiEvents.Contains(name));
 		if (targets == null) return;
 		WebViewObject view = targets[0] as WebViewObject;
 		if (view != null && view.Visible && method == "Close") view.Close();
@@ -183,12 +183,11 @@ public static class Program
 		return true;
 	}
 
-	static MethodInfo FindMethod(Type type, string name, int argc)
+	static MethodInfo FindMethod(Type type, string name)
 	{
 		for (Type t = type; t != null; t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(Members))
-				if (m.Name == name && !m.ContainsGenericParameters && m.GetParameters().Length >= argc
-					&& m.GetParameters().Count(p => !p.IsOptional) <= argc) return m;
+				if (m.Name == name && !m.ContainsGenericParameters && m.GetParameters().All(p => p.IsOptional)) return m;
 		return null;
 	}
 

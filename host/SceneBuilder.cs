@@ -98,6 +98,8 @@ public static class SceneBuilder
 		Set(myTab, "m_ConnectToFBButton", Buttons(myTab, "OnInfoClicked", "OnConnectFBClicked")[1].GetComponent<UIButton>());
 		QuestionTable questions = Table<QuestionTable, QuestionTableItem>(mine, "QuestionTable");
 		Set(overview.GetComponent<OverviewScreen>(), "m_Tabs", TabBar(overview, new[] { shop, write, mine }, mine, new[] { "", "", "OnTabSelected" }, "Shop", "Write", "My questions"));
+		// made after the Overview's pages, so its Start (which hides the Overview) runs after theirs, as the editor's script
+		// execution order would have it
 		Go("Transitions", screens.transform, true, typeof(ACEUINavigationController));
 
 		// the dialogs: their own root and camera, so they stay tappable while the main camera is off

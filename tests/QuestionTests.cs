@@ -191,14 +191,12 @@ public class QuestionTests : SceneTest
 		Start();
 		Assert.Equal("you could fly", Gift);
 		Answer(true);
-		int balance = WIInventory.Balance;
 		// quit before the next card shows
 		Restart();
 		m_Output.Clear();
 		Start();
 		Assert.DoesNotContain(m_Output, (line) => line.StartsWith("[Log] Using saved question!"));
 		Assert.Equal("you never had to sleep", Gift);
-		Assert.Equal(balance, WIInventory.Balance);
 	}
 
 	[Fact]

@@ -73,6 +73,19 @@ public class ShopTests : SceneTest
 	}
 
 	[Fact]
+	public void TheModeTableDraggedByLessThanTwoRowsKeepsTheThirdModeTappable()
+	{
+		OpenShop();
+		Program.Execute("drag GameModeTable 0 200");
+		Program.Run(0.5f);
+		List<GameModeItem> rows = new List<GameModeItem>(Object.FindObjectsOfType<GameModeItem>());
+		int third = rows.FindIndex((row) => row.CellItem == Mode(Superhero));
+		Assert.True(third >= 0);
+		Tap("GameModeItem#" + (third + 1) + ".OnClick");
+		Assert.Equal("Superhero", Text(Dialog<BuyItemDialog>(), "m_TitleLabel"));
+	}
+
+	[Fact]
 	public void BuyingAColourSetsTheTheme()
 	{
 		WIInventory.GiveCurrency(100);

@@ -23,8 +23,9 @@ public class ACEUITableCell : ACEMonoBehaviour
 	ACECellState m_State;
 	UIWidget m_Widget;
 	UIButton m_Button;
-	int m_Width, m_Height;
-	Vector3 m_Scale;
+	// Serialized so that a copy made under a hidden parent (no Awake yet) carries the template's size.
+	[SerializeField, HideInInspector] int m_Width, m_Height;
+	[SerializeField, HideInInspector] Vector3 m_Scale;
 
 	/// <summary>
 	/// The item shown; setting it sets the cell up, unless IsValidItemType refuses its type.
