@@ -182,12 +182,11 @@ public class ACEApp : ACEMonoSingleton<ACEApp>
 				{
 					// Caches
 					int layerIndex = Root.gameObject.layer;
-					// If no camera renders the root's layer this is null, and GetComponent on it
-					// throws before the warning below can log.
+					// If no camera renders the root's layer this is null, and the error below logs.
 					Camera camera = NGUITools.FindCameraForLayer(layerIndex);
 					
 					// Get UICamera component
-					Instance.m_UICamera = camera.GetComponent<UICamera>();
+					Instance.m_UICamera = camera ? camera.GetComponent<UICamera>() : null;
 					
 					// Warn if we've not found it
 					if (!Instance.m_UICamera)

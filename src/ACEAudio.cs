@@ -163,9 +163,8 @@ public class ACEAudio : ACEMonoSingleton<ACEAudio>, IStorable
 				Instance.m_PreviousMusic = MusicSource.clip;
 				MusicSource.clip = clip;
 				MusicSource.time = 0;
-				// This sets the raw user volume and skips the amplifier, so the source level
-				// differs from what the MusicVolume setter gives.
-				MusicSource.volume = MusicVolume;
+				// The source gets the user volume times the amplifier, as the MusicVolume setter gives.
+				MusicSource.volume = MusicVolume * Instance.m_MusicAmplifier;
 				MusicSource.Play();
 			}
 		}

@@ -88,9 +88,8 @@ public class ACEBundle : IEnumerable
 		object val = null;
 		if (m_Bundle.TryGetValue(key, out val))
 		{
-			// Interface types never pass, since IsSubclassOf is false for interfaces; asking for
-			// one gives default(T) and an error.
-			if (val.GetType() == typeof(T) || val.GetType().IsSubclassOf(typeof(T)))
+			// Any type that the value is, a base class or an interface too, passes.
+			if (val is T)
 			{
 				return (T)val;
 			}

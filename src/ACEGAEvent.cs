@@ -42,17 +42,17 @@ public abstract class ACEGAEvent
 
 		// Store
 		int i = 0;
-		// Null parts are skipped, but i still counts against the full array length, so a trailing
-		// null leaves a separator on the end.
+		// Null parts are skipped, and only the set parts count, so no separator trails the last one.
+		int count = System.Array.FindAll(eventHierarchy, (obj) => obj != null).Length;
 		foreach (object obj in eventHierarchy)
 		{
 			if (obj != null)
-				result += obj.ToString() + ((++i < eventHierarchy.Length) ? Separator : string.Empty);
+				result += obj.ToString() + ((++i < count) ? Separator : string.Empty);
 		}
 
 		// Cut off the first namespace?
 		if (RemoveFirstNamespace)
-			result = result.Remove(0, result.IndexOf(':') + 1);
+			result = result.Remove(0, result.IndexOf(Separator) + Separator.Length);
 
 		// Voila
 		m_Hierarchy = result;

@@ -855,6 +855,7 @@ public abstract class ACEUITable<T> : ACEMonoBehaviour where T : ACEUITableCell
         // remove from lists should not be done after a destroy.
         m_ReusableCells.Clear();
         m_VisibleCells.Clear();
+        m_AllCells.Clear();
     }
 
     #endregion
@@ -1121,8 +1122,9 @@ public abstract class ACEUITable<T> : ACEMonoBehaviour where T : ACEUITableCell
             return;
         }
 
-        // drag
-        DragEnabled = m_DragEnabled;
+        // drag: the setter skips an unchanged value, so the saved one is applied from its opposite
+        m_DragEnabled = !m_DragEnabled;
+        DragEnabled = !m_DragEnabled;
 
         // instantiate a hidden copy of the cell-object
         m_CellObject = CachedGameObject.InstantiateChild<T>(m_CellObject.CachedGameObject, true);
@@ -1130,7 +1132,7 @@ public abstract class ACEUITable<T> : ACEMonoBehaviour where T : ACEUITableCell
 
         // update vars
         m_ReusableCount = 0;
-        m_LastPosition = CachedTransform.position;
+        m_LastPosition = CurrentPanel.cachedTransform.localPosition;
 
         // setup scrollview
         SetupScrollview();
@@ -1173,7 +1175,7 @@ public abstract class ACEUITable<T> : ACEMonoBehaviour where T : ACEUITableCell
     /// <summary>
     /// Called when this script is being destructed.
     /// </summary>
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
         // Only the cached panel is checked, so the Panel getter is not used to look it up during
         // destroy.

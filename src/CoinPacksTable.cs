@@ -24,6 +24,17 @@ public class CoinPacksTable : ACEUITable<CoinPackTableItem>
 		OnCoinPacksChanged(ACEMonoSingleton<LocalDB>.Instance.CoinPacks);
 	}
 
+	protected override void OnDestroy ()
+	{
+		base.OnDestroy();
+		WIInventory.OnMarketPurchaseStarted -= OnMarkItemPurchaseStarted;
+		WIInventory.OnMarketPurchaseEnded -= OnMarkItemPurchaseEnded;
+		// LocalDB.Instance would make a new database while the scene closes, so only a live one is used.
+		LocalDB db = FindObjectOfType<LocalDB>();
+		if (db)
+			db.CoinPacks.onListChanged -= OnCoinPacksChanged;
+	}
+
 	void OnCoinPacksChanged (List<BuyableCoinPack> packs)
 	{
 		// Copies the list so later changes to the source don't shift indices under the table. A

@@ -147,7 +147,7 @@ public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 
 		// A question restored from storage is shown first; only with none current is the next one
 		// fetched. If the callback has not run yet, m_CurrentQuestion is still null and
-		// placeholder text is shown.
+		// placeholder text is shown until the question arrives.
 		if (m_CurrentQuestion == null) PrepareNextQuestion();
 		if (m_CurrentQuestion == null) {
 			Debug.LogWarning("Waiting for question to download...");
@@ -210,6 +210,10 @@ public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 			m_IsPreparingNextQuestion = false;
 			if (question != null) {
 				Debug.Log("Next question ready!");
+				// A question that arrives after the card was drawn is shown at once, so the card
+				// always shows the question that the next answer is for.
+				m_GiftLabel.text = question.Gift;
+				m_CurseLabel.text = question.Curse;
 			} else {
 				Debug.LogWarning("Next question not ready!");
 			}

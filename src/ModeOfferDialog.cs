@@ -19,9 +19,13 @@ public class ModeOfferDialog : ACEUIDialog {
 	private BuyableSpecialOffer_1 m_SpecialOffer;
 
 	void Start() {
-		// The subscription is never removed, so the handler can run after the dialog is hidden. It
-		// re-reads the price because store prices may arrive after Show has filled the label.
+		// The subscription stays while the dialog is hidden, until it is destroyed. It re-reads the
+		// price because store prices may arrive after Show has filled the label.
 		WIInventory.OnInventoryCoinPacksChange += WIInventory_OnInventoryCoinPacksChange;
+	}
+
+	void OnDestroy() {
+		WIInventory.OnInventoryCoinPacksChange -= WIInventory_OnInventoryCoinPacksChange;
 	}
 
 	void WIInventory_OnInventoryCoinPacksChange(System.Collections.Generic.List<BuyableCoinPack> obj) {

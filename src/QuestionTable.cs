@@ -15,6 +15,13 @@ public class QuestionTable : ACEUITable<QuestionTableItem> {
 		OnUserQuestionsChanged(LocalDB.Instance.UserQuestions);
 	}
 
+	protected override void OnDestroy () {
+		base.OnDestroy();
+		// LocalDB.Instance would make a new database while the scene closes, so only a live one is used.
+		LocalDB db = FindObjectOfType<LocalDB>();
+		if (db) db.UserQuestions.onListChanged -= OnUserQuestionsChanged;
+	}
+
 	public void OnUserQuestionsChanged(List<Question> questions) {
 		// Takes a copy so that later changes to the source list do not desync the rows.
 		m_Questions = new List<Question>(questions);

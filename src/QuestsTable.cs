@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class QuestsTable : ACEUITable<QuestTableItem> {
 	List<Quest> m_Quests;
-	bool hasInitializedListeners;
+	HashSet<Quest> m_ListenedQuests = new HashSet<Quest>();
 
 	/// <summary>
 	/// The cell count methods read m_Quests, which stays null until the first refresh event
@@ -18,20 +18,24 @@ public class QuestsTable : ACEUITable<QuestTableItem> {
 		WIQuestHandler.OnVisibleQuestsRefreshed += OnQuestsChanged;
 	}
 
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		WIQuestHandler.OnVisibleQuestsRefreshed -= OnQuestsChanged;
+	}
+
 	void OnQuestsChanged(List<Quest> quests) {
 		// A copy is kept so that later changes to the caller's list do not move rows under the
 		// table.
 		m_Quests = new List<Quest>(quests);
-		// Availability listeners are attached only for the quests in the first list. Quests that
-		// appear in later refreshes get no listener.
-		if (!hasInitializedListeners) {
-			m_Quests.ForEach((quest) => {
+		// Each quest gets its availability listener once, also one that first appears in a later
+		// refresh.
+		m_Quests.ForEach((quest) => {
+			if (m_ListenedQuests.Add(quest)) {
 				quest.OnAvailabilityChange += (q, availability) => {
 					Reload();
 				};
-			});
-			hasInitializedListeners = true;
-		}
+			}
+		});
 		Reload();
 	}
 

@@ -15,9 +15,12 @@ public class SubmitQuestionTab : ACEMonoBehaviour {
 
 	private void Start()
 	{
-		// The event is never unsubscribed here, so the handler stays registered after this object
-		// goes away.
 		WIInventory.OnInventoryItemsChange += WIInventory_OnInventoryItemsChange;
+	}
+
+	private void OnDestroy()
+	{
+		WIInventory.OnInventoryItemsChange -= WIInventory_OnInventoryItemsChange;
 	}
 
 	private void WIInventory_OnInventoryItemsChange(BuyableItems items)

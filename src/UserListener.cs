@@ -39,6 +39,12 @@ public class UserListener : ACEMonoBehaviour
 		OnStatsChanged(UserHandler.CurrentUser.Stats);
 	}
 
+	void OnDestroy ()
+	{
+		UserHandler.CurrentUser.onUserChanged -= OnUserChanged;
+		UserHandler.CurrentUser.Stats.onStatsChanged -= OnStatsChanged;
+	}
+
 	void OnUserChanged (User user)
 	{
 		if (m_CoinsLabel)

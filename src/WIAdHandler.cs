@@ -47,15 +47,13 @@ public class WIAdHandler : ACEMonoSingleton<WIAdHandler>
 		initAppGrade();
 
 		// For the first second every availability check returns false and showAd and cacheAd do
-		// nothing. After that a Chartboost rewarded video is requested for location "None".
+		// nothing. After that a Chartboost rewarded video is requested for location "None", and
+		// listeners are told that they can show and cache ads.
 		ACETools.RunAfterDelay(()=>{
 			m_HasInitializedAdHandler = true;
 			Chartboost.cacheRewardedVideo("None");
+			onAdFrameworksInitialized();
 		}, 1f);
-
-		// This fires synchronously in Start, before the one-second delay has run, so listeners
-		// cannot yet show or cache ads.
-		onAdFrameworksInitialized();
     }
 
 	#endregion

@@ -193,11 +193,14 @@ public class WIStoreAssets :IStorable, IStoreAssets
     }
 
     /// <summary>
-    /// Every call appends new entries to the goods, pack and temporary lists. Nothing here removes
-    /// entries from an earlier call, so calling it twice registers each item twice.
+    /// Each call replaces the goods and packs of an earlier call; the currency added at startup stays.
     /// </summary>
     private void setAndSaveVirtualAssets()
     {
+        mVirtualGoods.Clear();
+        mVirtualCurrencyPacks.Clear();
+        mTemporaryVirtualItems.RemoveAll(item => !(item is VirtualCurrency));
+
         // Update Buyables within the mTemporaryVirtualItems list, but do not change the Currency
         AddGoods(new SingleUseVG(string.Empty, string.Empty, mBuyableWriteQuestion.Id, new PurchaseWithVirtualItem(Currency.ItemId, mBuyableWriteQuestion.Price)));
 

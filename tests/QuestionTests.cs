@@ -118,6 +118,8 @@ public class QuestionTests : SceneTest
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Answer(true);
 		Assert.Equal(answers, UserHandler.CurrentUser.Stats.YesCount);
+		// the question that the retry brought shows before it can be answered
+		Assert.Equal("you could talk to cats", Gift);
 		Next();
 		Assert.Equal("you could talk to cats", Gift);
 	}
