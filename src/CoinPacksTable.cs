@@ -18,8 +18,8 @@ public class CoinPacksTable : ACEUITable<CoinPackTableItem>
 		// The table reloads whenever the local coin pack list changes.
 		ACEMonoSingleton<LocalDB>.Instance.CoinPacks.onListChanged += OnCoinPacksChanged;
 		
-		WIInventory.OnMarketPurchaseStarted += OnMarkItemPurchaseStarted;
-		WIInventory.OnMarketPurchaseEnded += OnMarkItemPurchaseEnded;
+		WIInventory.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
+		WIInventory.OnMarketPurchaseEnded += OnMarketPurchaseEnded;
 		
 		OnCoinPacksChanged(ACEMonoSingleton<LocalDB>.Instance.CoinPacks);
 	}
@@ -27,8 +27,8 @@ public class CoinPacksTable : ACEUITable<CoinPackTableItem>
 	protected override void OnDestroy ()
 	{
 		base.OnDestroy();
-		WIInventory.OnMarketPurchaseStarted -= OnMarkItemPurchaseStarted;
-		WIInventory.OnMarketPurchaseEnded -= OnMarkItemPurchaseEnded;
+		WIInventory.OnMarketPurchaseStarted -= OnMarketPurchaseStarted;
+		WIInventory.OnMarketPurchaseEnded -= OnMarketPurchaseEnded;
 		// LocalDB.Instance would make a new database while the scene closes, so only a live one is used.
 		LocalDB db = FindObjectOfType<LocalDB>();
 		if (db)
@@ -86,12 +86,12 @@ public class CoinPacksTable : ACEUITable<CoinPackTableItem>
 		ACEGAWrapper.PostEvent(new WIEvent.General.Button("Item:Store:" + pack.Name));
 	}
 
-	void OnMarkItemPurchaseStarted ()
+	void OnMarketPurchaseStarted ()
 	{
 		m_LoadingWidget.cachedGameObject.SetActive(true);
 	}
 
-	void OnMarkItemPurchaseEnded (bool succeeded)
+	void OnMarketPurchaseEnded (bool succeeded)
 	{
 		m_LoadingWidget.cachedGameObject.SetActive(false);
 	}
