@@ -172,9 +172,9 @@ public class GameModeTable : ACEUITable<GameModeItem>
 
     protected override bool RequestsCanSelectCell(ACEUITable<GameModeItem> table, ACEIndexPath cellIndex)
     {
-        var color = m_GameModes[cellIndex.index];
+        var mode = m_GameModes[cellIndex.index];
         // Only purchased modes can be selected.
-        return color.IsPurchased;
+        return mode.IsPurchased;
     }
 
     protected override void OnCellSelected(ACEUITable<GameModeItem> table, GameModeItem cell, ACEIndexPath cellIndex)
