@@ -27,7 +27,7 @@ public class PersistableString
 		{
 			return false;
 		}
-		return this.Id.Equals(((PersistableString)obj).Id);
+		return this.Id.Equals(otherPersistable.Id);
 	}
 	
 	public override int GetHashCode()

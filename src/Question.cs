@@ -63,8 +63,7 @@ public class Question : PersistableString
 				return 0;
 			}
 			
-			int result = Mathf.RoundToInt(100f * ((float)this.YesCount / (float)total));
-			return result;
+			return Mathf.RoundToInt(100f * ((float)this.YesCount / total));
 		}
 	}
 	
@@ -87,8 +86,7 @@ public class Question : PersistableString
 				return 0;
 			}
 			
-			int result = Mathf.RoundToInt(100f * ((float)this.NoCount / (float)total));
-			return result;
+			return Mathf.RoundToInt(100f * ((float)this.NoCount / total));
 		}
 	}
 
@@ -108,8 +106,7 @@ public class Question : PersistableString
 	{
 		get
 		{
-			int majorityPercentage = this.IsMajorityYes ? this.YesPercentage : this.NoPercentage;
-			return majorityPercentage;
+			return this.IsMajorityYes ? this.YesPercentage : this.NoPercentage;
 		}
 	}
 
@@ -183,8 +180,7 @@ public class Question : PersistableString
                     return 0;
                 }
 
-                int result = Mathf.RoundToInt(100f * ((float)YesCount / (float)(YesCount + NoCount)));
-                return result;
+                return Mathf.RoundToInt(100f * ((float)YesCount / (YesCount + NoCount)));
             }
         }
 
@@ -197,8 +193,7 @@ public class Question : PersistableString
                     return 0;
                 }
 
-                int result = Mathf.RoundToInt(100f * ((float)NoCount / (float)(YesCount + NoCount)));
-                return result;
+                return Mathf.RoundToInt(100f * ((float)NoCount / (YesCount + NoCount)));
             }
         }
 
@@ -210,8 +205,7 @@ public class Question : PersistableString
         {
             get
             {
-                int majorityPercentage = this.IsMajorityYes ? this.YesPercentage : this.NoPercentage;
-                return majorityPercentage;
+                return this.IsMajorityYes ? this.YesPercentage : this.NoPercentage;
             }
         }
 
