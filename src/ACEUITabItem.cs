@@ -80,10 +80,7 @@ public class ACEUITabItem : ACEMonoBehaviour
     /// <returns>The new sprite-instance.</returns>
     private UISprite CreateSprite(string name)
     {
-        // Assigned straight from AddChild; the null start is overwritten before any use.
-        UISprite sprite = null;
-
-        sprite = CachedGameObject.AddChild<UISprite>(name);
+        UISprite sprite = CachedGameObject.AddChild<UISprite>(name);
         // Sliced so the sprite can be stretched to the tab size without distorting its border.
         sprite.type = UISprite.Type.Sliced;
 
