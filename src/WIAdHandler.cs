@@ -390,12 +390,10 @@ public class WIAdHandler : ACEMonoSingleton<WIAdHandler>
 
 	private static void AdColony_onAdFinish(bool adShown)
 	{
-		// AdColony's shown flag is passed through as the reward eligibility.
-		bool didTapCallToActionButton = adShown;
-		
 		if (onAdFinished != null)
 		{
-			onAdFinished(new AdFinishedValues(didTapCallToActionButton));
+			// AdColony's shown flag is passed through as the reward eligibility.
+			onAdFinished(new AdFinishedValues(adShown));
 		}
 		
 		resetCallback();
