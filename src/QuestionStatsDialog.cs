@@ -32,10 +32,8 @@ public class QuestionStatsDialog : ACEUIDialog {
 		// Builds a list such as "A - B - C", with the separator only between entries. If there are
 		// no modes, the label stays empty.
 		m_ModesLabel.text = string.Empty;
-		BuyableMode mode = null;
 		for (int i = 0; i < modes.Count; i++) {
-			mode = modes[i];
-			m_ModesLabel.text += mode.Title + (i < modes.Count - 1 ? " - " : string.Empty);
+			m_ModesLabel.text += modes[i].Title + (i < modes.Count - 1 ? " - " : string.Empty);
 		}
 		base.Show(onDismissed);
 	}
