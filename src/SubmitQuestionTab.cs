@@ -193,10 +193,10 @@ public class SubmitQuestionTab : ACEMonoBehaviour {
 
 		foreach(var word in m_UnallowedWords)
 		{
-			var temp = word.ToLower();
-			if(text.Contains(temp))
+			var unallowedWord = word.ToLower();
+			if(text.Contains(unallowedWord))
 			{
-				Debug.LogError("Contained unallowed word: " + temp);
+				Debug.LogError("Contained unallowed word: " + unallowedWord);
 				return true;
 			}
 		}
