@@ -127,9 +127,8 @@ public class MainScreen : ACEMonoBehaviour, IStorable, IACEScreen {
 
 	void OnWillShowNextQuestion() {
 		if (m_LatestQuestion != null) {
-			// The vote is encoded as 1 for upvote and 2 for downvote, with upvote taking
-			// precedence, and 0 when neither is set.
-			QuestionAnswerAndVote.VoteType latestVote = (QuestionAnswerAndVote.VoteType)(m_UpvoteToggle.value ? 1 : (m_DownvoteToggle.value ? 2 : 0));
+			// Upvote takes precedence over downvote, and None is sent when neither is set.
+			QuestionAnswerAndVote.VoteType latestVote = m_UpvoteToggle.value ? QuestionAnswerAndVote.VoteType.UpVote : (m_DownvoteToggle.value ? QuestionAnswerAndVote.VoteType.DownVote : QuestionAnswerAndVote.VoteType.None);
 			// The previous answer and vote are submitted only here, once the player moves on.
 			// Clearing m_LatestQuestion stops a double submit.
 			LocalDB.Instance.SubmitAnswer(m_LatestQuestion, m_LatestAnswer, latestVote);
